@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.UI.Extensions;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 
 /// <summary>
 /// Drives the main menu as a string state machine: the back key or button moves one step back from

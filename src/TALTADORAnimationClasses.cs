@@ -2,6 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum Ferr2D_LoopMode
+{
+	Loop,
+	Once
+}
+
 [Serializable]
 public class Ferr2D_Frame
 {

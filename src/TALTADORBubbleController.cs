@@ -1,5 +1,4 @@
 using UnityEngine;
-using HutongGames.PlayMaker;
 using System.Diagnostics;
 
 public class TALTADORBubbleController : TALTADORCharacterController {

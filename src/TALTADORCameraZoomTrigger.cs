@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 //This script adjusts the camera distance (zoom) when Enki moves through it
 public class TALTADORCameraZoomTrigger : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Aims at the player while the player is inside the trigger and fires a ball once every

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DG.Tweening;
 
 /// <summary>
 /// A weapon hit shows TriggerEffect. OnComplete arms the rocket. It takes off once Target's z

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using DG.Tweening;
 using System;
 
 /// <summary>
@@ -16,7 +15,8 @@ public class TALTADORSliderRope : MonoBehaviour {
 	{
 		AUTO_SLIDER = 0,
 		MANUAL_SLIDER = 1,
-		ROPE_SLIDER = 2
+		ROPE_SLIDER = 2,
+		NONE = 3
 	}
 	
 	private TALTADORRopeScript rope;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using DG.Tweening;
 /// <summary>
 /// Player controller that, once inside a spaceship, routes input to steering, guns and missiles
 /// instead of walking.

@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.Vector4 (Unity 4.6): the 4D value type with Unity's maths.
+using System;
+using System.Globalization;
+
+namespace UnityEngine {
+    public struct Vector4 {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w) {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public float this[int index] {
+            get {
+                switch (index) {
+                    case 0: return x;
+                    case 1: return y;
+                    case 2: return z;
+                    case 3: return w;
+                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
+                }
+            }
+            set {
+                switch (index) {
+                    case 0: x = value; break;
+                    case 1: y = value; break;
+                    case 2: z = value; break;
+                    case 3: w = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
+                }
+            }
+        }
+
+        public static bool operator ==(Vector4 lhs, Vector4 rhs) {
+            float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z, dw = lhs.w - rhs.w;
+            return dx * dx + dy * dy + dz * dz + dw * dw < 9.99999944E-11f;
+        }
+
+        public static bool operator !=(Vector4 lhs, Vector4 rhs) {
+            return !(lhs == rhs);
+        }
+
+        public static implicit operator Vector4(Vector3 v) {
+            return new Vector4(v.x, v.y, v.z, 0f);
+        }
+
+        public static implicit operator Vector3(Vector4 v) {
+            return new Vector3(v.x, v.y, v.z);
+        }
+
+        public override bool Equals(object other) {
+            if (!(other is Vector4))
+                return false;
+            Vector4 v = (Vector4)other;
+            return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w);
+        }
+
+        public override int GetHashCode() {
+            return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2 ^ w.GetHashCode() >> 1;
+        }
+
+        public override string ToString() {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+        }
+    }
+}
