@@ -75,6 +75,7 @@ public class ENKUIContextMenuController : MonoBehaviour
     {
         DontDestroyOnLoad(gameObject);
         TALTADORGameData.ContextMenuController = this;
+        TALTADORGameData.JoystickCtrl = JoystickContainer.GetComponentInChildren<JoyStick>(true);
     }
 
 

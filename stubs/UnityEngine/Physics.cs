@@ -228,7 +228,11 @@ namespace UnityEngine {
                     rb.transform.position += push;
                     Vector3 n = push.normalized;
                     float into = Vector3.Dot(rb.velocity, n);
-                    if (into < 0f) rb.velocity -= n * into;
+                    if (into >= 0f) continue;
+                    rb.velocity -= n * into;
+                    Vector3 tangent = rb.velocity - n * Vector3.Dot(rb.velocity, n);
+                    float friction = (Friction(c) + Friction(o)) * 0.5f * -into;
+                    rb.velocity -= tangent.magnitude <= friction ? tangent : tangent.normalized * friction;
                 }
             }
             foreach (HingeJoint j in Live<HingeJoint>()) Hold(j);
@@ -261,6 +265,8 @@ namespace UnityEngine {
             s_Triggers = triggers;
             s_Collisions = collisions;
         }
+
+        static float Friction(Collider c) { return c.sharedMaterial != null ? c.sharedMaterial.dynamicFriction : 0.6f; }
 
         static Vector3 Freeze(Rigidbody rb, Vector3 v) {
             int c = (int)rb.constraints;

@@ -130,7 +130,10 @@ namespace UnityEngine {
         public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
         public static void LogError(object message, Object context) { Write(message, LogType.Error); }
-        public static void LogException(Exception exception) { Write(exception, LogType.Exception); }
+        public static void LogException(Exception exception) {
+            string[] lines = exception.ToString().Split('\n');
+            Write(lines[0] + (lines.Length > 1 ? "\n" + lines[1] : ""), LogType.Exception);
+        }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
