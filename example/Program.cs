@@ -15,6 +15,7 @@ public static class Program
 			else if (name == "Level_15") Scenes.Level15();
 		};
 		Scenes.Persistent();
+		StandIn.Frame();
 		TALTADORLoadScreen.LevelName = "Level_15";
 		Application.LoadLevel("LoadScreen");
 		int frames = 0;
@@ -28,7 +29,7 @@ public static class Program
 		TALTADORCharacterController player = TALTADORGameData.MainCharacterController;
 		GameObject enemy = GameObject.Find("Enemy");
 		StandIn.Press(KeyCode.RightArrow);
-		for (int i = 0; i < 200; i++) StandIn.Frame();
+		for (int i = 0; i < 300 && player.transform.position.x < 5.5f; i++) StandIn.Frame();
 		Console.WriteLine("Player at x=" + player.transform.position.x.ToString("F1") + ", score " + TALTADORGameData.ContextMenuController.Score);
 
 		// The attack: the X key. The animator controller would enter the attack state and its clip
@@ -40,14 +41,15 @@ public static class Program
 		StandIn.Frame();
 		player.GetComponentInChildren<TALTADORPlayerWeapon>().collider.enabled = true;
 		StandIn.Release(KeyCode.X);
-		StandIn.Frame(20);
+		StandIn.Frame(90);
 		Console.WriteLine(enemy == null ? "Enemy killed" : "Enemy still alive");
 
 		player.anim.Play("Idle");
 		player.GetComponentInChildren<TALTADORPlayerWeapon>().collider.enabled = false;
 		StandIn.Press(KeyCode.RightArrow);
-		for (int i = 0; i < 600 && !PlayerPrefs.HasKey("Level_15"); i++) {
+		for (int i = 0; i < 3000 && !TALTADORGameData.ContextMenuController.WinningUI.activeSelf; i++) {
 			StandIn.Frame();
+			// The count-up is paced by a real-time stopwatch.
 			System.Threading.Thread.Sleep(1);
 		}
 		Console.WriteLine("Level finished: " + TALTADORLoadScreen.IsWinningScreen + ", best score saved " + PlayerPrefs.GetInt("Level_15"));

@@ -68,6 +68,7 @@ public static class Scenes
 		c.JoystickContainer = Make("JoystickContainer", t);
 		Make("Joystick", c.JoystickContainer.transform).AddComponent<JoyStick>();
 		c.WinningUI = Make("WinningUI", t);
+		c.WinningUI.SetActive(false);
 		c.PausePanelUI = Make("PausePanel", t);
 		c.UnlockedText = Make("UnlockedText", t);
 		c.StandAloneLockMessage = Make("LockMessage", t);
@@ -131,6 +132,7 @@ public static class Scenes
 		cam.tag = "MainCamera";
 		cam.transform.position = target.transform.position + new Vector3(0f, 1f, -10f);
 		TALTADORCameraController c = cam.AddComponent<TALTADORCameraController>();
+		c.EffectObject = Make("LoseEffect", cam.transform, typeof(Animator), typeof(SpriteRenderer));
 		c.Target = target;
 		return c;
 	}

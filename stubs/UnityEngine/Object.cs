@@ -124,6 +124,7 @@ namespace UnityEngine {
             if (type == typeof(Transform)) return m_Transform;
             Component c = (Component)Activator.CreateInstance(type);
             c.m_GameObject = this;
+            if (c is MonoBehaviour) Engine.Deserialize(c);
             m_Components.Add(c);
             foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true)) {
                 RequireComponent r = (RequireComponent)a;

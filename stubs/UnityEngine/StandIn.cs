@@ -369,6 +369,21 @@ namespace UnityEngine {
             return v;
         }
 
+        // As Unity's serializer does for a new component: serialized strings, arrays, lists and
+        // serializable classes left null are made empty.
+        internal static void Deserialize(object o) {
+            for (Type t = o.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    if (f.GetValue(o) != null || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(o, Activator.CreateInstance(ft));
+                }
+        }
+
         internal static Type FindType(string name) {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
                 Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
