@@ -128,7 +128,7 @@ namespace UnityEngine {
             foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true)) {
                 RequireComponent r = (RequireComponent)a;
                 foreach (Type need in new Type[] { r.m_Type0, r.m_Type1 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                    if (need != null && typeof(Component).IsAssignableFrom(need) && GetComponent(need) == null) AddComponent(need);
             }
             if (activeInHierarchy) Engine.Awaken(c);
             return c;
