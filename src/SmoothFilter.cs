@@ -95,13 +95,11 @@ public class SmoothFilter : MonoBehaviour
         //caculate bi
         for (int i = 0; i < xyz.Length; i++)
         {
-            // Both terms use sv, so for any alpha this reduces to xyz - sv. For example, xyz.x 1.2
-            // and sv.x 1.0 give bi.x 0.2.
-            bi[i].x = xyz[i].x - (alpha * sv[i].x + (1f - alpha) * sv[i].x);
+            bi[i].x = xyz[i].x - (alpha * sv[i].x + (1f - alpha) * pv[i].x);
 
-            bi[i].y = xyz[i].y - (alpha * sv[i].y + (1f - alpha) * sv[i].y);
+            bi[i].y = xyz[i].y - (alpha * sv[i].y + (1f - alpha) * pv[i].y);
 
-            bi[i].z = xyz[i].z - (alpha * sv[i].z + (1f - alpha) * sv[i].z);
+            bi[i].z = xyz[i].z - (alpha * sv[i].z + (1f - alpha) * pv[i].z);
         }
 
         //caculate ci

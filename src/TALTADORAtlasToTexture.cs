@@ -70,6 +70,8 @@ public class TALTADORAtlasToTexture : MonoBehaviour
 
 	public void nextAsset()
 	{
+		if(!readingDone)
+			readAtlasFile();
 		CurrentIndex++;
 		// The index wraps around. With 3 assets, index 2 goes to 0.
 		if(CurrentIndex > assets.unityAssets.Count - 1)
@@ -78,6 +80,8 @@ public class TALTADORAtlasToTexture : MonoBehaviour
 
 	public void previousAsset()
 	{
+		if(!readingDone)
+			readAtlasFile();
 		CurrentIndex--;
 		// Wraps backwards, so 0 goes to the last index.
 		if(CurrentIndex < 0)

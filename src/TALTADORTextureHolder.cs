@@ -28,8 +28,12 @@ public class TALTADORTextureHolder : MonoBehaviour
  
     }
 
+    /// <summary>
+    /// Lists the .mat files under AssetsFolder (paths such as "Assets/Resources/Mats/A.mat").
+    /// </summary>
     public void updateMaterialsFolders()
     {
+        allfiles = System.IO.Directory.GetFiles(AssetsFolder, "*.mat", System.IO.SearchOption.AllDirectories);
     }
 
 
@@ -64,6 +68,8 @@ public class TALTADORTextureHolder : MonoBehaviour
 
     public void nextAsset()
     {
+        if (allfiles == null)
+            updateMaterialsFolders();
         // Wraps from the last file back to the first; previousAsset wraps the other way.
         if (CurrentIndex < allfiles.Length - 1)
         {
@@ -100,6 +106,8 @@ public class TALTADORTextureHolder : MonoBehaviour
 
     public void previousAsset()
     {
+        if (allfiles == null)
+            updateMaterialsFolders();
         if (CurrentIndex > 0)
         {
             CurrentIndex--;

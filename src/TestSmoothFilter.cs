@@ -13,9 +13,7 @@ public class TestSmoothFilter : MonoBehaviour
 
 		this.sourceMesh = skinnderMeshRender.sharedMesh;
 
-		// Both fields refer to one shared Mesh. Each pass therefore also changes what
-		// sourceMesh.vertices returns, and the change reaches every renderer using that mesh.
-		this.workingMesh = skinnderMeshRender.sharedMesh;
+		this.workingMesh = CloneMesh(this.sourceMesh);
 
 		skinnderMeshRender.sharedMesh = this.workingMesh;
 //start smoothing
