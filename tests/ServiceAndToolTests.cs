@@ -50,6 +50,20 @@ public class ServiceAndToolTests : GameTest
 	}
 
 	[Fact]
+	public void EveryOtherAnalyticsCallSendsItsEventNameAndValues()
+	{
+		TALTADORAnalytics a = Scenes.Make("Analytics", null, typeof(TALTADORAnalytics)).GetComponent<TALTADORAnalytics>();
+		a.AddVideoUnavailableEvent("Rewarded");
+		a.AddLevelCompleteEvent("Level_15", 12);
+		a.AddCharacterUnlockEvent("Sparta");
+		a.AddSelectedCharacter("Layla");
+		a.AddChapterUnlockEvent("Caves");
+		Assert.Equal(new[] { "UnAvailableVideo NoVideoAvailable=Rewarded", "LevelComplete LevelCompleteName=Level_15 CoinsCount=12",
+			"UnlockedCharacter UnlockedCharacterName=Sparta", "SelectedCharacter SelectedCharacterName=Layla", "UnlockedChapter UnlockedChapterName=Caves" },
+			UnityAnalytics.Events.Select(e => e.Name + " " + string.Join(" ", e.Values.Select(v => v.Key + "=" + v.Value))));
+	}
+
+	[Fact]
 	public void J35_SteamGetsTheAchievementsSavedScoresEarnedAndTheOneAFreedHeroGives()
 	{
 		foreach (string level in TALTADORLoadScreen.ForestsLevels) PlayerPrefs.SetInt(level, 90);
@@ -149,17 +163,23 @@ public class ServiceAndToolTests : GameTest
 		TALTADORDontDestroy.Created = false;
 		WriteResource("MusicTest.prefab", "AudioSource\nTALTADORDontDestroy\n");
 		GameObject prefab = (GameObject)Resources.Load("MusicTest");
-		StandIn.SceneBuilder = name => {
+		System.Func<bool, GameObject> createOnce = keepOnly => {
 			GameObject go = new GameObject("CreateOnce");
 			go.SetActive(false);
-			go.AddComponent<TALTADORCreateOnce>().PrefabTemplate = prefab;
+			TALTADORCreateOnce c = go.AddComponent<TALTADORCreateOnce>();
+			c.PrefabTemplate = prefab;
+			c.KeepOnly = keepOnly;
 			go.SetActive(true);
+			return go;
 		};
+		GameObject keeper = createOnce(true);
+		StandIn.SceneBuilder = name => createOnce(false);
 		Application.LoadLevel("MainMenu2");
 		StandIn.Frame();
 		Application.LoadLevel("Level_15");
 		StandIn.Frame();
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<TALTADORDontDestroy>());
+		Assert.True(keeper != null);
 	}
 
 	[Fact]
