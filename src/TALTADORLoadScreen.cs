@@ -41,10 +41,11 @@ public class TALTADORLoadScreen : MonoBehaviour {
 
 	/// <summary>
 	/// Returns the index of LevelName within its chapter, or -1, and sets nextLevelName as a side
-	/// effect. nextLevelName becomes empty at a chapter's last level.
+	/// effect. nextLevelName becomes empty at a chapter's last level or an unlisted one.
 	/// </summary>
 	static int getLevelIndex()
 	{
+		nextLevelName=string.Empty;
 		foreach (string[] cArray in ChaptersArray)
 		{
 		for(int i=0;i<cArray.Length;i++)

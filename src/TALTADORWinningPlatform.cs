@@ -135,22 +135,25 @@ public class TALTADORWinningPlatform : MonoBehaviour {
 					TextObject.text = cnt.ToString();
 					DiamondSoundFX.volume = TALTADORDontDestroy.SfxVolume;
 					DiamondSoundFX.Play();
-					// Gem one appears at 1, gem two is retriggered on every step from 50 to 89,
-					// and gem three from 90 on; a score of 0 gives no gem.
+					// Gem one appears at 1, gem two at 50 and gem three at 90; a score of 0 gives
+					// no gem.
 					if(cnt==1){
 						GemsCollected=1;
 						LeftGem.GetComponent<Animator>().SetTrigger("Collect");
-					}else if(cnt>=50 && cnt < 90){
+					}else if(cnt==50){
 						GemsCollected=2;
 						RightGem.GetComponent<Animator>().SetTrigger("Collect");
-					}else if (cnt>=90){
+					}else if (cnt==90){
 						TopGem.GetComponent<Animator>().SetTrigger("Collect");
 						GemsCollected=3;
 					}
+					timer.Reset();
+					timer.Start();
+					cnt++;
 				}else{
-					// Once past the score, this branch runs on every later tick; wUIOn keeps the
-					// winning UI and the save to a single run.
-					timer.Stop();
+					// Once past the score, this branch runs once: the timer is reset and not
+					// started again.
+					timer.Reset();
 					if(!NoBackgroundAnimation){
 						BackgroundLayer.GetComponent<Animator>().SetTrigger("Appear");
 					}
@@ -175,10 +178,6 @@ public class TALTADORWinningPlatform : MonoBehaviour {
 						ENKGPS.Instance.PostLeaderboardScore();
 					}
 				}
-
-				timer.Reset();
-				timer.Start();
-				cnt++;
 			}			
 		}
 	}
