@@ -501,7 +501,7 @@ public class MenuTests : GameTest, IDisposable
 	{
 		Scenes.Persistent();
 		MenuCamera();
-		ENKUIButton info = Button3D(-3f), sound = Button3D(-1.5f), link = Button3D(0f), back = Button3D(1.5f), launch = Button3D(3f);
+		ENKUIButton info = Button3D(-3f), sound = Button3D(-1.5f), link = Button3D(0f), back = Button3D(1.5f), launch = null;
 		info.InfoButton = true;
 		info.CreditsImg = Scenes.Box("Credits", new Vector3(0f, 5f, 0f), Vector3.one);
 		info.CreditsImg.SetActive(false);
@@ -512,7 +512,10 @@ public class MenuTests : GameTest, IDisposable
 		link.IsWebLinkButton = true;
 		link.linkAddress = "https://example.org/game";
 		back.IsBackButton = true;
-		launch.LevelName = "Level_36";
+		StandIn.SceneBuilder = n => {
+			if (n == "LoadScreen") Scenes.LoadScreen();
+			else { MenuCamera(); launch = Button3D(0f); launch.LevelName = "Level_36"; }
+		};
 		TALTADORLoadScreen.LevelName = "Forests_Menu";
 		StandIn.Frame();
 		Assert.False(back.gameObject.activeSelf);
@@ -528,7 +531,33 @@ public class MenuTests : GameTest, IDisposable
 		back.gameObject.SetActive(true);
 		Click(back);
 		Assert.Equal("Levels_Menu", TALTADORLoadScreen.LevelName);
+		StandIn.Frame(25);
+		Click(launch);
+		Assert.Equal("Level_36", TALTADORLoadScreen.LevelName);
+		Assert.Equal("Levels_Menu", TALTADORLoadScreen.PreviousLevelsMenu);
 		Assert.Equal("LoadScreen", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void LegacyArtIsScaledToTheScreenAndKeptInItsOrder()
+	{
+		Screen.width = 2510;
+		Screen.height = 1248;
+		GameObject icon = Scenes.Make("Icon", null, typeof(GUITexture));
+		icon.guiTexture.pixelInset = new Rect(10f, 20f, 30f, 40f);
+		icon.AddComponent<TALTADORAutoResize>().PixelInsetResize = true;
+		GameObject label = Scenes.Make("Label", null, typeof(GUIText));
+		label.guiText.fontSize = 20;
+		label.guiText.pixelOffset = new Vector2(10f, 10f);
+		label.AddComponent<ENKUIRelativeLocation>();
+		GameObject panel = Scenes.Make("Panel");
+		Scenes.Make("Back", panel.transform);
+		GameObject front = Scenes.Make("Front", panel.transform, typeof(ENKUIOrder));
+		StandIn.Frame();
+		Assert.Equal(new Rect(20f, 40f, 60f, 80f), icon.guiTexture.pixelInset);
+		Assert.Equal(20, label.guiText.fontSize);
+		Assert.Equal(new Vector2(10f, 20f), label.guiText.pixelOffset);
+		Assert.Equal(front.transform, panel.transform.GetChild(0));
 	}
 
 	[Fact]
