@@ -34,6 +34,9 @@ public class ENKUICharacterButton : MonoBehaviour {
 		if(!SelectionButton.isOn)
 			return;
 
+		// The store's product list names the heroes that are sold; it is loaded before it is read,
+		// so no hero counts as free only because the list was not loaded yet.
+		TALTADORInAppPurchase.LoadLicense();
 		bool isFree = !TALTADORInAppPurchase.ProductsPrices.ContainsKey("Unlock." + CharacterName);
 		bool isUnlocked = PlayerPrefs.GetInt(CharacterName) == 99;
 

@@ -460,8 +460,6 @@ public class MenuTests : GameTest, IDisposable
 		hero.CharacterName = "Sparta";
 		hero.SelectionButton = hero.gameObject.AddComponent<Toggle>();
 		menu.StandAloneLockMessage.SetActive(false);
-		// The store's prices, as the first purchase loads them.
-		TALTADORInAppPurchase.LoadLicense();
 		StandIn.Frame(3);
 		Tap(KeyCode.Space);
 		Assert.True(menu.StandAloneLockMessage.activeSelf && !menu.BuyButton.activeSelf);
