@@ -420,7 +420,7 @@ public class TALTADORCharacterController : MonoBehaviour
 			anim.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.KnightAttackAnim_4")){
 			
 			// During attack animations an airborne player gets heavy drag and hangs in the air;
-			// outside attacks drag is reset to the default.
+			// outside attacks drag is reset to the default, except on a wall, which keeps its own.
 			if(!anim.IsInTransition(0) && !m_Grounded){
 				rigidbody.drag = 20;
 			}
@@ -428,7 +428,9 @@ public class TALTADORCharacterController : MonoBehaviour
 				playerWeapon.Attacking = true;
 			}
 		}else{
-			rigidbody.drag = DefaultDrag;
+			if(!IsOnWall){
+				rigidbody.drag = DefaultDrag;
+			}
 
 			if(playerWeapon != null){
 				playerWeapon.Attacking = false;
@@ -483,7 +485,7 @@ public class TALTADORCharacterController : MonoBehaviour
         }
 
 		// Rope contact attaches the player to the rope's body with a hinge, anchored on the side
-		// the sprite faces; onRope blocks a second joint.
+		// the sprite faces; onRope blocks a second joint until the jump off the rope.
 		if( pCollision.gameObject.tag == "Rope" && onRope == false ){
 			UnityEngine.Debug.Log("Rope Hanging");
 			onRope = true;
@@ -1099,6 +1101,10 @@ public class TALTADORCharacterController : MonoBehaviour
 		if (!isGrounded && fsmController.PreviousState.Name != "RopeHanging") {
 			return;
 		}
+
+		if(onRope){
+			breakRopeJoint();
+		}
 						
 		anim.SetTrigger("JumpTrigger");
 
@@ -1222,6 +1228,7 @@ public class TALTADORCharacterController : MonoBehaviour
 	
 	public void breakRopeJoint(){
 		
+		onRope = false;
 		if(gameObject.rigidbody.hingeJoint != null){
 			
 			UnityEngine.Debug.Log("Break joint");
@@ -1342,8 +1349,8 @@ public class TALTADORCharacterController : MonoBehaviour
 	protected void checkInput(){
 
 
-		// Jump fires once per press: buttonDownCheck stays set until a later frame's WasPressed
-		// clears it.
+		// Jump fires once per press: buttonDownCheck stays set until the button's release clears
+		// it.
 		if( TALTADORInputManager.m_PlayerActions.Jump.IsPressed && !buttonDownCheck){
 
 			if(IsOnSliderRope && CurrentSliderRope != null){
@@ -1360,7 +1367,7 @@ public class TALTADORCharacterController : MonoBehaviour
 				fsmController.handle(jumpEvent.getCode());
 			}
 		}else{
-			if(TALTADORInputManager.m_PlayerActions.Jump.WasPressed){
+			if(TALTADORInputManager.m_PlayerActions.Jump.WasReleased){
 				buttonDownCheck = false;
 			}
 		}
@@ -1370,7 +1377,7 @@ public class TALTADORCharacterController : MonoBehaviour
 			attackButtonDown = true;
 			OnAttackButtonDown();
 		}else{
-			if(TALTADORInputManager.m_PlayerActions.Attack.WasPressed){
+			if(TALTADORInputManager.m_PlayerActions.Attack.WasReleased){
 				attackButtonDown = false;
 			}
 		}
@@ -1721,9 +1728,9 @@ public class TALTADORCharacterController : MonoBehaviour
 	public TALTADORBounceToTarget CurrentBounceToTarget;
 	
 	/// <summary>
-	/// Order matters: wall and attack drag are set before grounding is tested, grounding and
-	/// AllowMovement before stomp and input checks, and the queued FSM event is handled after input
-	/// has chosen it.
+	/// Order matters: wall and attack drag are set before grounding is tested (the attack check
+	/// keeps the wall's drag), grounding and AllowMovement before stomp and input checks, and the
+	/// queued FSM event is handled after input has chosen it.
 	/// </summary>
 	protected virtual void FixedUpdate() {
 
@@ -1778,6 +1785,10 @@ public class TALTADORCharacterController : MonoBehaviour
     private void checkAxisInputs() {
 
         float axisValue = TALTADORInputManager.m_PlayerActions.Move.X;
+        // Keys win; the on-screen joystick is read only when they give nothing.
+        if (axisValue == 0 && joystick != null) {
+            axisValue = joystick.position.x;
+        }
                                 
 
         if(EnableScreenBounding){
@@ -1802,7 +1813,7 @@ public class TALTADORCharacterController : MonoBehaviour
         // Stick input is smoothed 10% per step; once released, a value within ±0.5 snaps to zero
         // so the player stops instead of drifting.
         tempAxis = Mathf.Lerp(tempAxis, axisValue, 0.1f);
-        if(tempAxis > -m_SmoothingAxis && tempAxis < m_SmoothingAxis && TALTADORInputManager.m_PlayerActions.Move.IsPressed == false){
+        if(tempAxis > -m_SmoothingAxis && tempAxis < m_SmoothingAxis && TALTADORInputManager.m_PlayerActions.Move.IsPressed == false && axisValue == 0){
             tempAxis = 0;
         }
 

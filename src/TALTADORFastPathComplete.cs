@@ -14,6 +14,17 @@ public class TALTADORFastPathComplete : MonoBehaviour
         controller = Player.GetComponent<TALTADORCharacterController>();
     }
 
+    /// <summary>
+    /// The player landing on the platform is joined to it until the path's end.
+    /// </summary>
+    void OnCollisionEnter(Collision other)
+    {
+        if (other.gameObject == Player)
+        {
+            controller.setOnFastPlatform(gameObject);
+        }
+    }
+
     public void OnFastPathComplete()
     {
         Debug.Log("Path Complete");

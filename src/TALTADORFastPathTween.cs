@@ -18,13 +18,8 @@ public class TALTADORFastPathTween : MonoBehaviour
         {
             verts[index] = path.pathVerts[index];
         }
-    }
-
-    void FixedUpdate()
-    {
-        // Speed is passed to LeanTween as the tween time, and a tween is started every physics
-        // step.
-        LeanTween.moveSpline(gameObject, verts, Speed);
+        // Speed is passed to LeanTween as the tween time; the path's end runs OnFastPathComplete.
+        LeanTween.moveSpline(gameObject, verts, Speed).setOnComplete(() => SendMessage("OnFastPathComplete", SendMessageOptions.DontRequireReceiver));
     }
 
     // Update is called once per frame

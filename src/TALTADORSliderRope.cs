@@ -285,10 +285,10 @@ public class TALTADORSliderRope : MonoBehaviour {
 					var Joint = AddForceToCurrentJoint();
 					wd = Joint.transform.position.y - HiddenSlider.transform.position.y;
 					int index = Joints.Length-1;
-					// The index is clamped to the last joint, so an AUTO slider past the end keeps
+					// The index is clamped to the rope's joints, so an AUTO slider past the end keeps
 					// easing toward the end of the rope. wd keeps the slider at the hanging
 					// joint's height.
-					HiddenSlider.transform.position =  Vector3.Lerp(HiddenSlider.transform.position, Joints[Mathf.Min(StartIndex,index)].gameObject.transform.position + new Vector3(0,wd,0),0.2f);
+					HiddenSlider.transform.position =  Vector3.Lerp(HiddenSlider.transform.position, Joints[Mathf.Clamp(StartIndex,0,index)].gameObject.transform.position + new Vector3(0,wd,0),0.2f);
 					HiddenSlider.transform.position += Offset;
 				}
 				else if(SliderType == SliderTypes.ROPE_SLIDER)
