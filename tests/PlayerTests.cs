@@ -96,7 +96,8 @@ public class PlayerTests : GameTest
 		Assert.True(player.transform.position.y > 10f);
 		Tap(KeyCode.Space);
 		Assert.True(body.velocity.y < 8f);
-		StandIn.Frame(150);
+		for (int i = 0; i < 150 && !player.isGrounded; i++) StandIn.Frame();
+		Assert.True(player.JumpEffect.particleSystem.isPlaying);
 		StandIn.Press(KeyCode.RightArrow);
 		StandIn.Frame(120);
 		StandIn.Release(KeyCode.RightArrow);
