@@ -27,6 +27,16 @@ public static class Scenes
 		return go;
 	}
 
+	/// <summary>A particle effect that plays when the game's code plays it.</summary>
+	public static GameObject Effect(string name, Transform parent)
+	{
+		GameObject go = Make(name, parent);
+		go.SetActive(false);
+		go.AddComponent<ParticleSystem>().playOnAwake = false;
+		go.SetActive(true);
+		return go;
+	}
+
 	/// <summary>The objects made once by the first scene and kept across loads.</summary>
 	public static void Persistent()
 	{
@@ -122,6 +132,8 @@ public static class Scenes
 		sfx.AttacksSoundFX = new AudioSource[] { player.AddComponent<AudioSource>() };
 		TALTADORCharacterController c = player.AddComponent<TALTADORCharacterController>();
 		c.playerSoundFX = sfx;
+		c.JumpEffect = Effect("JumpEffect", player.transform);
+		c.WallHangEffect = Effect("WallHangEffect", player.transform);
 		player.SetActive(true);
 		return c;
 	}

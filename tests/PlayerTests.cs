@@ -12,9 +12,6 @@ public class PlayerTests : GameTest
 		StartLevel(() => {
 			Scenes.Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 4f));
 			player = Scenes.Player(pos);
-			// The prefab's landing and wall-hang effects.
-			player.JumpEffect = Scenes.Make("JumpEffect", player.transform, typeof(ParticleSystem));
-			player.WallHangEffect = Scenes.Make("WallHangEffect", player.transform, typeof(ParticleSystem));
 			Scenes.MainCamera(player.gameObject);
 			if (add != null) add(player);
 		});
