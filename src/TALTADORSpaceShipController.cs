@@ -172,7 +172,7 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 			}
 
 			// Horizontal then vertical target speed: path speed plus input times axis speed.
-			setRunPhysics(SpaceshipConstantSpeed.x+xAxis*SpaceshipHorizontalSpeed);
+			setRunPhysics(SpaceshipConstantSpeed.x+xAxis*SpaceshipHorizontalSpeed,false);
 			
 			setRunPhysics(SpaceshipConstantSpeed.y+yAxis*SpaceshipVerticalSpeed,true);
 		}

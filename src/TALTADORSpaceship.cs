@@ -48,7 +48,7 @@ public class TALTADORSpaceship : MonoBehaviour {
 
 			if (other.gameObject.tag == "Player") {
 						other.gameObject.GetComponent<TALTADORSpaceShipController> ().enterSpaceship (this.gameObject);
-						mPlayer = other.gameObject;
+						PlayerObject = mPlayer = other.gameObject;
 						rigidbody.isKinematic = false;
 						foreach (GameObject obj in ObjectsToHide) {
 								obj.SetActive (false);
