@@ -1,0 +1,207 @@
+using UnityEngine;
+using Xunit;
+
+public class VehicleTests : GameTest
+{
+	/// <summary>Scenes.Player with its controller swapped for the vehicle level's subclass.</summary>
+	static T Rider<T>(Vector3 position) where T : TALTADORCharacterController
+	{
+		TALTADORCharacterController plain = Scenes.Player(position);
+		GameObject player = plain.gameObject;
+		player.SetActive(false);
+		T c = player.AddComponent<T>();
+		c.playerSoundFX = plain.playerSoundFX;
+		Object.DestroyImmediate(plain);
+		player.SetActive(true);
+		return c;
+	}
+
+	static GameObject Body(GameObject go, bool gravity)
+	{
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.useGravity = gravity;
+		body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+		return go;
+	}
+
+	static GameObject Off(string name, Transform parent)
+	{
+		GameObject go = Scenes.Make(name, parent);
+		go.SetActive(false);
+		return go;
+	}
+
+	// ---- J10 spaceship ----
+
+	static TALTADORSpaceShipController pilot;
+	static TALTADORSpaceship ship;
+
+	/// <summary>A space level: the player left of the ship, the camera pivot on its path to the right.</summary>
+	static void SpaceLevel()
+	{
+		StartLevel(() => {
+			Scenes.Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 4f));
+			pilot = Rider<TALTADORSpaceShipController>(new Vector3(0f, 0.5f, 0f));
+			Scenes.MainCamera(pilot.gameObject);
+			GameObject pivot = Scenes.Make("CameraPivot", null, typeof(iTweenPath));
+			pivot.GetComponent<iTweenPath>().nodes = new System.Collections.Generic.List<Vector3> { new Vector3(3f, 2f, 0f), new Vector3(1003f, 2f, 0f) };
+			pivot.AddComponent<ENKITweenSpeedAdjust>().Speed = 5f;
+			pivot.transform.position = new Vector3(3f, 2f, 0f);
+			pilot.CameraPivot = pivot;
+
+			GameObject s = Body(Scenes.Box("Spaceship", new Vector3(3f, 0.5f, 0f), new Vector3(2f, 1f, 1f), true), false);
+			s.tag = "Spaceship";
+			ship = s.AddComponent<TALTADORSpaceship>();
+			Transform t = s.transform;
+			ship.PlayerPivot = Scenes.Make("PlayerPivot", t);
+			ship.EngineEffect = Off("Engine", t);
+			ship.SpaceshipWindow = Scenes.Make("Window", t);
+			ship.SmokeEffect = Off("Smoke", t);
+			ship.FireWallEffect = Off("Fire", t);
+			ship.DeathEffect = Off("ShipDeath", t);
+			ship.ObjectsToHide = new GameObject[0];
+			ship.ObjectsToShow = new GameObject[0];
+			ship.LBulletPivot = Scenes.Make("LGun", t);
+			ship.RBulletPivot = Scenes.Make("RGun", t);
+			ship.LBulletPivot.transform.localPosition = new Vector3(2f, 0.3f, 0f);
+			ship.RBulletPivot.transform.localPosition = new Vector3(2f, -0.3f, 0f);
+			ship.LBullet = ship.RBullet = Body(Scenes.Box("Bullet", Vector3.zero, new Vector3(0.5f, 0.2f, 1f)), false);
+			ship.LBullet.AddComponent<TALTADORBullet>();
+			ship.LBullet.SetActive(false);
+			ship.LRocket = Rocket("LRocket", t);
+			ship.RRocket = Rocket("RRocket", t);
+		});
+	}
+
+	static GameObject Rocket(string name, Transform ship)
+	{
+		GameObject r = Scenes.Box(name, ship.position + new Vector3(0.5f, -0.6f, 0f), new Vector3(0.6f, 0.2f, 1f), true);
+		r.transform.SetParent(ship, true);
+		TALTADORRocket rocket = r.AddComponent<TALTADORRocket>();
+		rocket.EngineEffect = Off("Flame", r.transform);
+		rocket.ExplosionEffect = Off("Blast", r.transform);
+		rocket.ExplosionPivot = Scenes.Make("BlastPivot", r.transform);
+		return r;
+	}
+
+	static ENKUFO Ufo(Vector3 position)
+	{
+		GameObject u = Body(Scenes.Box("UFO", position, new Vector3(1f, 1f, 1f)), false);
+		u.tag = "UFO";
+		ENKUFO ufo = u.AddComponent<ENKUFO>();
+		ufo.DeathEffect = Off("UFODeath", u.transform);
+		ufo.SmokeEffect = Off("UFOSmoke", u.transform);
+		ufo.ExplosionEffect = Off("UFOBlast", u.transform);
+		return ufo;
+	}
+
+	/// <summary>Walks the player into the ship and waits out the 1 s lift-off of a fresh start.</summary>
+	static void Board()
+	{
+		StandIn.Press(KeyCode.RightArrow);
+		StandIn.Frame(30);
+		StandIn.Release(KeyCode.RightArrow);
+		System.Threading.Thread.Sleep(1000);
+		StandIn.Frame(2);
+	}
+
+	[Fact]
+	public void PlayerBoardsTheSpaceshipAndTheRightKeyMovesItRightInsideTheScreen()
+	{
+		SpaceLevel();
+		Board();
+		Assert.Equal(ship.gameObject, pilot.transform.parent.gameObject);
+		Assert.Equal(pilot.CameraPivot, Camera.main.GetComponent<TALTADORCameraController>().Target);
+		Vector3 pivotStart = pilot.CameraPivot.transform.position;
+		float ahead = ship.transform.position.x - pivotStart.x;
+		StandIn.Press(KeyCode.RightArrow);
+		StandIn.Frame(300);
+		Assert.True(pilot.CameraPivot.transform.position.x > pivotStart.x + 40f);
+		Assert.True(ship.transform.position.x - pilot.CameraPivot.transform.position.x > ahead + 20f);
+		Assert.InRange(Camera.main.WorldToScreenPoint(ship.transform.position).x, Screen.width * 0.9f, Screen.width);
+		Assert.False(pilot.Death);
+	}
+
+	[Fact]
+	public void AGemTheShipFliesThroughIsTakenForItsPilot()
+	{
+		SpaceLevel();
+		Board();
+		GameObject gem = Scenes.Box("Gem", ship.transform.position + new Vector3(4f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), true);
+		TALTADORMoneyBag bag = gem.AddComponent<TALTADORMoneyBag>();
+		bag.EffectObject = Off("GemEffect", gem.transform);
+		StandIn.Press(KeyCode.RightArrow);
+		StandIn.Frame(20);
+		Assert.Equal(pilot.gameObject, ship.PlayerObject);
+		Assert.True(bag.EffectObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheAttackKeyFiresBulletsThatKillAUfo()
+	{
+		SpaceLevel();
+		Board();
+		ENKUFO ufo = Ufo(ship.transform.position + new Vector3(8f, 0f, 0f));
+		StandIn.Press(KeyCode.X);
+		StandIn.Frame(5);
+		Assert.True(ufo.SmokeEffect.activeSelf);
+		Assert.True(ufo.rigidbody.useGravity);
+	}
+
+	[Fact]
+	public void RocketsBlowUpTheUfosInTheirBlastAndOpenADoor()
+	{
+		SpaceLevel();
+		Board();
+		Vector3 line = ship.LRocket.transform.position + new Vector3(12f, -1.25f, 0f);
+		ENKUFO hit = Ufo(line), near = Ufo(line + new Vector3(0f, 2.5f, 0f)), far = Ufo(line + new Vector3(0f, 8f, 0f));
+		GameObject door = Scenes.Box("Door", line + new Vector3(12f, 0f, 0f), new Vector3(1f, 6f, 1f));
+		door.tag = "Door";
+		door.AddComponent<TALTADORDoor>();
+		StandIn.Press(KeyCode.Space);
+		StandIn.Frame(30);
+		Assert.True(hit.ExplosionEffect.activeSelf);
+		Assert.True(near.ExplosionEffect.activeSelf);
+		Assert.False(far.ExplosionEffect.activeSelf);
+		Assert.True(door.activeSelf);
+		StandIn.Release(KeyCode.Space);
+		StandIn.Frame(1);
+		StandIn.Press(KeyCode.Space);
+		StandIn.Frame(30);
+		Assert.False(door.activeSelf);
+	}
+
+	[Fact]
+	public void ThreeSecondsOffScreenKillThePilot()
+	{
+		SpaceLevel();
+		Board();
+		ship.transform.position += new Vector3(0f, 300f, 0f);
+		StandIn.Frame(80);
+		Assert.False(pilot.Death);
+		StandIn.Frame(15);
+		Assert.True(pilot.Death);
+	}
+
+	[Fact]
+	public void APathTriggerHandsTheCameraAndShipToTheNextPath()
+	{
+		SpaceLevel();
+		GameObject pivot = pilot.CameraPivot;
+		pivot.tag = "PathPivot";
+		pivot.AddComponent<BoxCollider>();
+		pivot.AddComponent<Rigidbody>().isKinematic = true;
+		GameObject next = Scenes.Make("UpPath", null, typeof(iTweenPath));
+		next.GetComponent<iTweenPath>().nodes = new System.Collections.Generic.List<Vector3> { new Vector3(6f, 2f, 0f), new Vector3(6f, 1002f, 0f) };
+		next.AddComponent<ENKITweenSpeedAdjust>().Speed = 5f;
+		TALTADORPathAdjustmentTrigger t = Scenes.Box("PathTrigger", new Vector3(6f, 2f, 0f), Vector3.one, true).AddComponent<TALTADORPathAdjustmentTrigger>();
+		t.NewPathToFollow = next;
+		t.PlayerObject = pilot.gameObject;
+		Board();
+		StandIn.Frame(30);
+		Assert.Equal(next, pilot.CameraPivot);
+		Assert.Equal(next, Camera.main.GetComponent<TALTADORCameraController>().Target);
+		Assert.Equal(Vector3.zero, pivot.GetComponent<ENKITweenSpeedAdjust>().CurrentSpeed);
+		Assert.Equal(5f, ship.rigidbody.velocity.y, 2);
+	}
+}
