@@ -31,6 +31,106 @@ public class VehicleTests : GameTest
 		return go;
 	}
 
+	// ---- J9 bubble ship ----
+
+	static TALTADORBubbleController diver;
+	static TALTADORBubbleShip bubble;
+
+	/// <summary>A sea level: the player, a "BubbleEnter" trigger to the right and the bubble above it, engines up.</summary>
+	static void SeaLevel()
+	{
+		StartLevel(() => {
+			Scenes.Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 4f));
+			diver = Rider<TALTADORBubbleController>(new Vector3(0f, 0.5f, 0f));
+			Scenes.MainCamera(diver.gameObject);
+			GameObject s = Body(Scenes.Box("Bubble", new Vector3(3f, 3f, 0f), new Vector3(2f, 2f, 1f)), false);
+			s.tag = "BubbleShip";
+			bubble = s.AddComponent<TALTADORBubbleShip>();
+			bubble.LeftEngine = Scenes.Make("LeftEngine", s.transform, typeof(ParticleScaler));
+			bubble.RightEngine = Scenes.Make("RightEngine", s.transform, typeof(ParticleScaler));
+			bubble.LeftEngine.transform.rotation = bubble.RightEngine.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+			bubble.Cracks = new GameObject[] { Off("Crack", s.transform) };
+			bubble.FullGlass = Scenes.Make("Glass", s.transform);
+			bubble.BreakableGlass = Off("Shards", s.transform);
+			GameObject enter = Scenes.Box("BubbleEnter", new Vector3(2f, 0.5f, 0f), Vector3.one, true);
+			enter.tag = "BubbleEnter";
+			enter.AddComponent<TALTADORBubbleEnterTrigger>().TargetShip = s;
+		});
+		StandIn.Press(KeyCode.RightArrow);
+		for (int i = 0; i < 60 && !diver.InsideBubble; i++) StandIn.Frame();
+		StandIn.Release(KeyCode.RightArrow);
+		StandIn.Frame();
+	}
+
+	[Fact]
+	public void PlayerEntersTheBubbleAndJumpThrustsItUp()
+	{
+		SeaLevel();
+		GameObject monster = Scenes.Make("SeaMonster", null, typeof(Animator));
+		TALTADORSeaBossTrigger boss = Scenes.Box("BossTrigger", bubble.transform.position + new Vector3(0f, 2.5f, 0f), Vector3.one, true).AddComponent<TALTADORSeaBossTrigger>();
+		boss.SeaMonster = monster;
+		boss.TriggerName = "Rise";
+		Assert.True(diver.InsideBubble);
+		Assert.Equal(bubble.transform, diver.transform.parent);
+		Assert.Equal("20", TALTADORGameData.ContextMenuController.AirTimeLabel.text);
+		Assert.False(TALTADORGameData.ContextMenuController.JumpButton.activeSelf);
+		float y = bubble.transform.position.y;
+		StandIn.Press(KeyCode.Space);
+		StandIn.Frame(20);
+		Assert.True(bubble.transform.position.y > y + 0.5f);
+		Assert.True(monster.GetComponent<Animator>().GetBool("Rise"));
+	}
+
+	[Fact]
+	public void TheJoystickTurnsTheEnginesAndThrustsThatWay()
+	{
+		SeaLevel();
+		TALTADORGameData.JoystickCtrl.position = new Vector2(-1f, 0f);
+		StandIn.Frame(30);
+		Assert.True(bubble.rigidbody.velocity.x < -1f);
+		Assert.True(bubble.LeftEngine.transform.right.x < -0.9f);
+	}
+
+	[Fact]
+	public void AirRunningOutKillsThePlayer()
+	{
+		SeaLevel();
+		// The countdown ticks on the wall clock: the supply is cut to its last second and the test waits it out.
+		diver.AirTime = 1;
+		System.Threading.Thread.Sleep(1000);
+		StandIn.Frame(2);
+		Assert.Equal("0", TALTADORGameData.ContextMenuController.AirTimeLabel.text);
+		Assert.True(diver.Death);
+	}
+
+	[Fact]
+	public void AnEngineBoostPickupAddsThrust()
+	{
+		SeaLevel();
+		GameObject kit = Scenes.Box("Boost", bubble.transform.position + new Vector3(0f, 2.5f, 0f), Vector3.one, true);
+		Scenes.Make("Sprite", kit.transform, typeof(SpriteRenderer));
+		Scenes.Make("Sparkle", kit.transform, typeof(ParticleSystem));
+		kit.AddComponent<TALTADORBubbleEngineBoost>();
+		StandIn.Press(KeyCode.Space);
+		StandIn.Frame(1);
+		float v = bubble.rigidbody.velocity.y;
+		StandIn.Frame(20);
+		Assert.False(kit.GetComponentInChildren<SpriteRenderer>().enabled);
+		Assert.True(bubble.rigidbody.velocity.y > v + 0.5f);
+	}
+
+	[Fact]
+	public void AStaticEnemyBreaksTheBubbleAndKillsThePlayer()
+	{
+		SeaLevel();
+		Scenes.Box("Spikes", bubble.transform.position + new Vector3(0f, 2.5f, 0f), Vector3.one, true).tag = "EnemyStatic";
+		StandIn.Press(KeyCode.Space);
+		StandIn.Frame(20);
+		Assert.True(bubble.BreakableGlass.activeSelf);
+		Assert.False(bubble.FullGlass.activeSelf);
+		Assert.True(diver.Death);
+	}
+
 	// ---- J10 spaceship ----
 
 	static TALTADORSpaceShipController pilot;
