@@ -17,6 +17,7 @@ public class TALTADORCartExit : MonoBehaviour
 				// parent gets the same release that TALTADORCartController does on a CartExit
 				// collision.
 				other.gameObject.transform.parent.gameObject.GetComponent<TALTADORCartController>().trackKills = false;
+				TALTADORGameData.MainCharacterController.TrackKills = false;
 				other.gameObject.transform.parent.gameObject.GetComponent<TALTADORCartController>().ReleasePlayer();
 				other.gameObject.transform.parent.gameObject.GetComponent<TALTADORCartController>().enabled = false;
 			}
