@@ -11,6 +11,7 @@ public class VehicleTests : GameTest
 		player.SetActive(false);
 		T c = player.AddComponent<T>();
 		c.playerSoundFX = plain.playerSoundFX;
+		c.JumpEffect = Scenes.Make("JumpEffect", player.transform, typeof(ParticleSystem));
 		Object.DestroyImmediate(plain);
 		player.SetActive(true);
 		return c;
@@ -120,6 +121,23 @@ public class VehicleTests : GameTest
 	}
 
 	[Fact]
+	public void AHardScrapeCracksTheHullAndARepairKitMendsIt()
+	{
+		SeaLevel();
+		Vector3 top = bubble.transform.position + new Vector3(0f, 1f, 0f);
+		Scenes.Box("Rock", top + new Vector3(1.51f, 3f, 0f), new Vector3(1f, 2f, 1f));
+		GameObject kit = Scenes.Box("Repair", top + new Vector3(0f, 10f, 0f), Vector3.one, true);
+		Scenes.Make("Sprite", kit.transform, typeof(SpriteRenderer));
+		Scenes.Make("Sparkle", kit.transform, typeof(ParticleSystem));
+		kit.AddComponent<TALTADORBubbleEngineBoost>().ToolType = TALTADORBubbleEngineBoost.BubbleEngineTools.Engine_Fix;
+		TALTADORGameData.JoystickCtrl.position = new Vector2(0f, 1f);
+		StandIn.Frame(10);
+		Assert.True(bubble.Cracks[0].activeSelf);
+		StandIn.Frame(10);
+		Assert.False(bubble.Cracks[0].activeSelf);
+	}
+
+	[Fact]
 	public void AStaticEnemyBreaksTheBubbleAndKillsThePlayer()
 	{
 		SeaLevel();
@@ -129,6 +147,76 @@ public class VehicleTests : GameTest
 		Assert.True(bubble.BreakableGlass.activeSelf);
 		Assert.False(bubble.FullGlass.activeSelf);
 		Assert.True(diver.Death);
+	}
+
+	// ---- J11 mine cart ----
+
+	static TALTADORCartController cart;
+
+	/// <summary>A rail (layer 31) with the cart on it and the player dropping into the cart's seat trigger.</summary>
+	static void MineLevel()
+	{
+		StartLevel(() => {
+			Scenes.Box("Rail", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 4f)).layer = 31;
+			TALTADORCharacterController player = Scenes.Player(new Vector3(3f, 6f, 0f));
+			player.JumpEffect = player.WallHangEffect = Scenes.Make("JumpEffect", player.transform, typeof(ParticleSystem));
+			Scenes.MainCamera(player.gameObject);
+			GameObject c = Body(Scenes.Box("Cart", new Vector3(3f, 0.3f, 0f), new Vector3(2f, 0.6f, 1f)), true);
+			BoxCollider seat = c.AddComponent<BoxCollider>();
+			seat.isTrigger = true;
+			seat.center = new Vector3(0f, 1f, 0f);
+			seat.size = new Vector3(2f, 1.4f, 1f);
+			cart = c.AddComponent<TALTADORCartController>();
+			cart.BrakesEffect = Scenes.Make("Sparks", c.transform, typeof(ParticleSystem));
+		});
+		StandIn.Frame(30);
+	}
+
+	[Fact]
+	public void PlayerEntersTheCartAndTheJumpButtonJumpsOnlyFromTheRail()
+	{
+		MineLevel();
+		ENKUIContextMenuController menu = TALTADORGameData.ContextMenuController;
+		Assert.True(menu.KartButtons.activeSelf);
+		Assert.False(menu.JoystickContainer.activeSelf);
+		menu.OnKartJumpButtonClick();
+		Assert.Equal(50f, cart.rigidbody.velocity.y, 1);
+		StandIn.Frame(3);
+		float v = cart.rigidbody.velocity.y;
+		menu.OnKartJumpButtonClick();
+		Assert.Equal(v, cart.rigidbody.velocity.y);
+	}
+
+	[Fact]
+	public void SpeedPushesTheCartAndBrakeSlowsIt()
+	{
+		MineLevel();
+		TALTADORGameData.ContextMenuController.OnKartSpeedButtonClick();
+		Assert.Equal(50f, cart.rigidbody.velocity.x, 1);
+		TALTADORGameData.ContextMenuController.OnKartBrakeButtonClick();
+		Assert.Equal(0f, cart.rigidbody.velocity.x, 1);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ACartExitReleasesThePlayer(bool exitGate)
+	{
+		MineLevel();
+		Vector3 exit = cart.transform.position + new Vector3(1.6f, 0f, 0f);
+		if (exitGate) {
+			GameObject hull = Scenes.Box("Hull", cart.transform.position, new Vector3(1f, 0.4f, 1f));
+			hull.tag = "Cart";
+			hull.transform.SetParent(cart.transform, true);
+			Scenes.Box("ExitGate", exit, Vector3.one, true).AddComponent<TALTADORCartExit>();
+		}
+		else Scenes.Box("Exit", exit, Vector3.one).tag = "CartExit";
+		TALTADORGameData.ContextMenuController.OnKartSpeedButtonClick();
+		StandIn.Frame(2);
+		Assert.False(cart.enabled);
+		Assert.False(TALTADORGameData.ContextMenuController.KartButtons.activeSelf);
+		Assert.True(TALTADORGameData.ContextMenuController.JoystickContainer.activeSelf);
+		Assert.False(TALTADORGameData.MainCharacterController.TrackKills);
 	}
 
 	// ---- J10 spaceship ----
@@ -229,7 +317,8 @@ public class VehicleTests : GameTest
 		Board();
 		GameObject gem = Scenes.Box("Gem", ship.transform.position + new Vector3(4f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), true);
 		TALTADORMoneyBag bag = gem.AddComponent<TALTADORMoneyBag>();
-		bag.EffectObject = Off("GemEffect", gem.transform);
+		bag.EffectObject = Scenes.Make("GemEffect", gem.transform, typeof(ParticleSystem));
+		bag.EffectObject.SetActive(false);
 		StandIn.Press(KeyCode.RightArrow);
 		StandIn.Frame(20);
 		Assert.Equal(pilot.gameObject, ship.PlayerObject);
