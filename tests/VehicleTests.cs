@@ -274,7 +274,7 @@ public class VehicleTests : GameTest
 
 	static ENKUFO Ufo(Vector3 position)
 	{
-		GameObject u = Body(Scenes.Box("UFO", position, new Vector3(1f, 1f, 1f)), false);
+		GameObject u = Body(Scenes.Box("UFO", position, new Vector3(2f, 2f, 1f)), false);
 		u.tag = "UFO";
 		ENKUFO ufo = u.AddComponent<ENKUFO>();
 		ufo.DeathEffect = Off("UFODeath", u.transform);
