@@ -11,7 +11,8 @@ public class VehicleTests : GameTest
 		player.SetActive(false);
 		T c = player.AddComponent<T>();
 		c.playerSoundFX = plain.playerSoundFX;
-		c.JumpEffect = Scenes.Make("JumpEffect", player.transform, typeof(ParticleSystem));
+		c.JumpEffect = plain.JumpEffect;
+		c.WallHangEffect = plain.WallHangEffect;
 		Object.DestroyImmediate(plain);
 		player.SetActive(true);
 		return c;
@@ -159,7 +160,6 @@ public class VehicleTests : GameTest
 		StartLevel(() => {
 			Scenes.Box("Rail", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 4f)).layer = 31;
 			TALTADORCharacterController player = Scenes.Player(new Vector3(3f, 6f, 0f));
-			player.JumpEffect = player.WallHangEffect = Scenes.Make("JumpEffect", player.transform, typeof(ParticleSystem));
 			Scenes.MainCamera(player.gameObject);
 			GameObject c = Body(Scenes.Box("Cart", new Vector3(3f, 0.3f, 0f), new Vector3(2f, 0.6f, 1f)), true);
 			BoxCollider seat = c.AddComponent<BoxCollider>();
