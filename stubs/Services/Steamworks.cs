@@ -25,12 +25,6 @@ namespace Steamworks
             return true;
         }
 
-        public static bool GetAchievement(string pchName, out bool pbAchieved)
-        {
-            pbAchieved = Achievements.Contains(pchName);
-            return true;
-        }
-
         public static bool StoreStats()
         {
             return true;

@@ -10,15 +10,10 @@ namespace UnityEngine.EventSystems
     /// <summary>The first enabled EventSystem becomes current, and stops being it when disabled.</summary>
     public class EventSystem : UIBehaviour
     {
-        private GameObject selected;
-
         public static EventSystem current { get; set; }
-
-        public GameObject currentSelectedGameObject { get { return selected; } }
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            this.selected = selected;
         }
 
         private void OnEnable()

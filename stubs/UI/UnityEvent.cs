@@ -28,11 +28,6 @@ namespace UnityEngine.Events
         {
             return calls.ToArray();
         }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
     }
 
     public class UnityEvent : UnityEventBase

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
 
     public struct AnimatorStateInfo {
         internal string m_Name;
@@ -15,18 +14,14 @@ namespace UnityEngine {
         public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
         public float normalizedTime { get { return m_Time; } }
         public float length { get { return 1f; } }
-        public int nameHash { get { return m_Name == null ? 0 : m_Name.GetHashCode(); } }
     }
 
-    public class RuntimeAnimatorController : Object { }
 
     public class Animator : Behaviour {
         Dictionary<string, object> m_Params = new Dictionary<string, object>();
         string m_State = "";
         float m_StateStart;
         public float speed = 1f;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
 
         T Get<T>(string name) { object v; return m_Params.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
         public void SetTrigger(string name) { m_Params[name] = true; }
@@ -34,7 +29,6 @@ namespace UnityEngine {
         public void SetBool(string name, bool value) { m_Params[name] = value; }
         public bool GetBool(string name) { return Get<bool>(name); }
         public void SetInteger(string name, int value) { m_Params[name] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
         public void SetFloat(string name, float value) { m_Params[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
@@ -75,7 +69,6 @@ namespace UnityEngine {
             if (this.clip == null) this.clip = clip;
         }
         public AnimationState this[string name] { get { return m_States.Find(s => s.name == name); } }
-        public int GetClipCount() { return m_States.Count; }
         public IEnumerator GetEnumerator() { return m_States.GetEnumerator(); }
         public bool Play() { return clip != null && Play(m_States.Find(s => s.clip == clip).name); }
         public bool Play(string animation) {
@@ -129,8 +122,6 @@ namespace UnityEngine {
         bool m_Playing;
         public float duration = 1f, startLifetime = 1f, startSpeed = 5f, startSize = 1f, playbackSpeed = 1f, emissionRate = 10f, gravityModifier;
         public bool loop, playOnAwake = true, enableEmission = true;
-        public Color startColor = Color.white;
-        public ParticleSystemSimulationSpace simulationSpace;
         internal override void OnEngineAwake() { if (playOnAwake && !m_Playing) Play(); }
         public void Play() { Play(true); }
         public void Play(bool withChildren) {
@@ -141,11 +132,8 @@ namespace UnityEngine {
         public void Stop(bool withChildren) { Stop(); }
         public void Pause() { m_Playing = false; }
         public void Clear() { }
-        public void Emit(int count) { }
         public bool isPlaying { get { return m_Playing && (loop || Time.time - m_Started < duration); } }
-        public bool isStopped { get { return !isPlaying; } }
         public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren) { return m_Playing && (loop || Time.time - m_Started < duration + startLifetime); }
-        public int particleCount { get { return isPlaying ? 1 : 0; } }
     }
 }

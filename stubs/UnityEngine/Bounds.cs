@@ -46,11 +46,6 @@ namespace UnityEngine {
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
 
-        public bool Intersects(Bounds bounds) {
-            Vector3 lo = min, hi = max, bLo = bounds.min, bHi = bounds.max;
-            return lo.x <= bHi.x && hi.x >= bLo.x && lo.y <= bHi.y && hi.y >= bLo.y && lo.z <= bHi.z && hi.z >= bLo.z;
-        }
-
         public void Encapsulate(Vector3 point) {
             Vector3 lo = min, hi = max;
             SetMinMax(

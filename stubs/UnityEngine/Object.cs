@@ -26,7 +26,6 @@ namespace UnityEngine {
         public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && IsNull(this)); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
-        public int GetInstanceID() { return base.GetHashCode(); }
 
         public static Object Instantiate(Object original) {
             return Engine.Clone(original, null, null);
@@ -64,8 +63,6 @@ namespace UnityEngine {
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public sealed class GameObject : Object {
         internal List<Component> m_Components = new List<Component>();
@@ -75,7 +72,6 @@ namespace UnityEngine {
         Transform m_Transform;
         public string tag = "Untagged";
         public int layer;
-        public HideFlags hideFlags;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
@@ -106,16 +102,12 @@ namespace UnityEngine {
                 return true;
             }
         }
-        public bool isStatic;
 
         public void SetActive(bool value) {
             if (value == m_ActiveSelf) return;
             List<GameObject> before = Engine.ActiveTree(this);
             m_ActiveSelf = value;
             if (value) Engine.Activated(before, this); else Engine.Deactivated(before);
-        }
-        public void SetActiveRecursively(bool value) {
-            foreach (Transform t in transform.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(value);
         }
 
         public bool CompareTag(string t) { return tag == t; }
@@ -192,22 +184,12 @@ namespace UnityEngine {
                 if (go.name == name && go.activeInHierarchy && !go.m_PendingDestroy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) {
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) {
             return Engine.Objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type) {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-            else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-            else go.AddComponent<BoxCollider>();
-            return go;
         }
 
         // The Unity 4 shortcuts.
@@ -273,11 +255,6 @@ namespace UnityEngine {
             }
             return default(T);
         }
-        public T[] GetComponentsInParent<T>() {
-            List<T> found = new List<T>();
-            for (Transform t = transform; t != null; t = t.m_Parent) found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
 
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
@@ -319,7 +296,6 @@ namespace UnityEngine {
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
     }
 
     public class YieldInstruction { }
@@ -336,17 +312,13 @@ namespace UnityEngine {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public class MonoBehaviour : Behaviour {
         internal bool m_Awoken;
         internal bool m_Started;
         internal List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal List<Engine.Invocation> m_Invokes = new List<Engine.Invocation>();
-        public bool useGUILayout = true;
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -356,7 +328,6 @@ namespace UnityEngine {
             object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName) {
             foreach (Coroutine c in m_Coroutines) if (c.m_Name == methodName) c.m_Done = true;
         }
@@ -383,7 +354,6 @@ namespace UnityEngine {
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
     public sealed class ExecuteInEditMode : Attribute { }
-    public sealed class DisallowMultipleComponent : Attribute { }
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public sealed class HideInInspector : Attribute { }
     public sealed class SerializeField : Attribute { }

@@ -9,8 +9,6 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine {
 
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
     [Flags]
     public enum RigidbodyConstraints {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
@@ -47,16 +45,12 @@ namespace UnityEngine {
         public Vector3 velocity, angularVelocity;
         public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         public Vector3 centerOfMass;
         internal Vector3 m_Force, m_Acceleration;
 
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
@@ -89,8 +83,6 @@ namespace UnityEngine {
             AddForce(dir * explosionForce * falloff, mode);
         }
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
-        public bool IsSleeping() { return velocity.sqrMagnitude < 1e-6f; }
     }
 
     public class Collider : Component {
@@ -110,7 +102,6 @@ namespace UnityEngine {
                 return new Bounds(transform.TransformPoint(LocalCenter), new Vector3(Mathf.Abs(s.x * l.x), Mathf.Abs(s.y * l.y), Mathf.Abs(s.z * l.z)));
             }
         }
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return Physics.Closest(bounds, position); }
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Physics.Cast(this, ray, maxDistance, out hitInfo); }
     }
     public class BoxCollider : Collider {
@@ -129,11 +120,6 @@ namespace UnityEngine {
         internal override Vector3 LocalSize {
             get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Mathf.Max(height, radius * 2f); return s; }
         }
-    }
-    public class MeshCollider : Collider {
-        public Mesh sharedMesh; public bool convex;
-        internal override Vector3 LocalCenter { get { return sharedMesh != null ? sharedMesh.bounds.center : Vector3.zero; } }
-        internal override Vector3 LocalSize { get { return sharedMesh != null ? sharedMesh.bounds.size : Vector3.one; } }
     }
 
     public struct ContactPoint {
@@ -176,7 +162,6 @@ namespace UnityEngine {
         public static int solverIterationCount = 6;
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 1 << 2;
 
         sealed class PairComparer : IEqualityComparer<(Collider, Collider)> {
             public bool Equals((Collider, Collider) a, (Collider, Collider) b) { return ReferenceEquals(a.Item1, b.Item1) && ReferenceEquals(a.Item2, b.Item2); }

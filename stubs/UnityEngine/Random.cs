@@ -1,16 +1,7 @@
-// Stand-in for UnityEngine.Random (Unity 4.6): the engine's random numbers, seedable.
+// Stand-in for UnityEngine.Random (Unity 4.6): the engine's random numbers.
 namespace UnityEngine {
     public sealed class Random {
-        private static int s_Seed = System.Environment.TickCount;
-        private static System.Random s_Random = new System.Random(s_Seed);
-
-        public static int seed {
-            get { return s_Seed; }
-            set {
-                s_Seed = value;
-                s_Random = new System.Random(value);
-            }
-        }
+        private static System.Random s_Random = new System.Random();
 
         public static float value {
             get { return s_Random.Next(0x1000001) / (float)0x1000000; }

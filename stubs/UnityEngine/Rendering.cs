@@ -7,21 +7,13 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
     public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2 }
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Camera : Behaviour {
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
         public bool orthographic;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public TransparencySortMode transparencySortMode;
-        public int cullingMask = -1;
 
         public static Camera main {
             get {
@@ -34,8 +26,6 @@ namespace UnityEngine {
             }
         }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         float HalfHeight(float depth) { return orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -57,12 +47,10 @@ namespace UnityEngine {
         public Vector3 ScreenToWorldPoint(Vector3 position) {
             return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
         }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
         public Ray ScreenPointToRay(Vector3 position) {
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
             return orthographic ? new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward) : new Ray(transform.position, near - transform.position);
         }
-        public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(new Vector3(position.x * Screen.width, position.y * Screen.height, 0f)); }
     }
 
     public class Shader : Object {
@@ -73,12 +61,10 @@ namespace UnityEngine {
         internal int m_Width = 1, m_Height = 1;
         public int width { get { return m_Width; } set { m_Width = value; } }
         public int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode;
     }
     public class Texture2D : Texture {
         public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-        public void Apply() { }
     }
 
     public class Material : Object {
@@ -87,8 +73,6 @@ namespace UnityEngine {
         public Color color = Color.white;
         public Texture mainTexture;
         public Vector2 mainTextureScale = Vector2.one;
-        public Vector2 mainTextureOffset;
-        public int renderQueue;
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; mainTextureScale = source.mainTextureScale; name = source.name; m_Values = new Dictionary<string, object>(source.m_Values); }
         T Get<T>(string n) { object v; return m_Values.TryGetValue(n, out v) ? (T)v : default(T); }
@@ -96,14 +80,9 @@ namespace UnityEngine {
         public float GetFloat(string propertyName) { return Get<float>(propertyName); }
         public void SetVector(string propertyName, Vector4 value) { m_Values[propertyName] = value; }
         public Vector4 GetVector(string propertyName) { return Get<Vector4>(propertyName); }
-        public void SetColor(string propertyName, Color value) { m_Values[propertyName] = value; }
-        public Color GetColor(string propertyName) { return Get<Color>(propertyName); }
-        public void SetTexture(string propertyName, Texture value) { m_Values[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName); }
-        public bool HasProperty(string propertyName) { return m_Values.ContainsKey(propertyName); }
     }
 
-    public struct BoneWeight { public int boneIndex0, boneIndex1, boneIndex2, boneIndex3; public float weight0, weight1, weight2, weight3; }
+    public struct BoneWeight { }
     public class Mesh : Object {
         public Vector3[] vertices = new Vector3[0];
         public Vector3[] normals = new Vector3[0];
@@ -119,23 +98,6 @@ namespace UnityEngine {
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
         public int vertexCount { get { return vertices.Length; } }
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-        public void RecalculateBounds() {
-            if (vertices.Length == 0) { m_Bounds = new Bounds(); return; }
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            m_Bounds = b;
-        }
-        public void RecalculateNormals() {
-            Vector3[] n = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3) {
-                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-                Vector3 f = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
-                n[a] += f; n[b] += f; n[c] += f;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            normals = n;
-        }
-        public void Optimize() { }
     }
     public class MeshFilter : Component {
         public Mesh sharedMesh;
@@ -148,13 +110,11 @@ namespace UnityEngine {
         public Material[] sharedMaterials = new Material[0];
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public bool castShadows, receiveShadows;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Material material {
             get { if (sharedMaterial == null) sharedMaterial = new Material((Shader)null); return sharedMaterial; }
             set { sharedMaterial = value; }
         }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
         public Bounds bounds {
             get {
                 Collider c = GetComponent<Collider>();
@@ -172,11 +132,8 @@ namespace UnityEngine {
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; public Transform[] bones = new Transform[0]; }
-    public class LineRenderer : Renderer { }
-    public class TrailRenderer : Renderer { }
 
     public class Sprite : Object {
-        public Rect rect;
         public Texture2D texture;
         public Bounds bounds;
     }
@@ -192,8 +149,6 @@ namespace UnityEngine {
     }
     public static class RenderSettings {
         public static bool fog;
-        public static Color fogColor, ambientLight;
-        public static float fogDensity, fogStartDistance, fogEndDistance = 300f;
     }
 
     public class GUIElement : Behaviour { }
@@ -212,6 +167,5 @@ namespace UnityEngine {
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
     }
 }

@@ -19,13 +19,8 @@ namespace UnityEngine {
         public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixed ? s_FixedDeltaTime : s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return 1f / 30f; } }
-        public static float unscaledTime { get { return s_RealTime; } }
-        public static float realtimeSinceStartup { get { return s_RealTime; } }
-        public static float timeSinceLevelLoad { get { return s_Time; } }
-        public static float fixedTime { get { return s_FixedTime; } }
         public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = value; } }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
-        public static int frameCount { get { return s_FrameCount; } }
     }
 
     public enum KeyCode {
@@ -53,8 +48,6 @@ namespace UnityEngine {
         public static bool GetKeyDown(KeyCode key) { return s_Now.Contains(key) && !s_Before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !s_Now.Contains(key) && s_Before.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && GetKey(KeyCode.Mouse0); }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && GetKeyDown(KeyCode.Mouse0); }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && GetKeyUp(KeyCode.Mouse0); }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
 
         static KeyCode[] Button(string name) {
@@ -66,8 +59,6 @@ namespace UnityEngine {
                 default: return new KeyCode[0];
             }
         }
-        public static bool GetButton(string name) { return Button(name).Any(GetKey); }
-        public static bool GetButtonDown(string name) { return Button(name).Any(GetKeyDown); }
         public static bool GetButtonUp(string name) { return Button(name).Any(GetKeyUp); }
         public static float GetAxisRaw(string name) {
             if (name == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
@@ -95,16 +86,11 @@ namespace UnityEngine {
         internal static string s_LoadedLevelName = "";
         internal static LogCallback s_Log;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         internal static void Reset() { s_LoadedLevelName = ""; targetFrameRate = -1; }
 
         public static string loadedLevelName { get { return s_LoadedLevelName; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string persistentDataPath { get { return StandIn.DataPath; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
 
         public static void LoadLevel(string name) { Engine.LoadLevel(name); }
         public static AsyncOperation LoadLevelAsync(string name) {
@@ -171,8 +157,6 @@ namespace UnityEngine {
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
-        public static void DeleteAll() { Prefs.Clear(); }
         public static void Save() {
             Directory.CreateDirectory(StandIn.DataPath);
             File.WriteAllLines(FilePath, Prefs.Select(p =>
@@ -184,13 +168,11 @@ namespace UnityEngine {
     public static class Screen {
         public static int width = 1280;
         public static int height = 720;
-        public static float dpi { get { return 96f; } }
     }
 
     public class TextAsset : Object {
         internal string m_Text;
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
     }
 
     public static class Resources {

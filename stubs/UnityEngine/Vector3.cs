@@ -97,19 +97,6 @@ namespace UnityEngine {
             return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
         }
 
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) {
-            if (vector.sqrMagnitude > maxLength * maxLength)
-                return vector.normalized * maxLength;
-            return vector;
-        }
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal) {
-            float sqrMag = Dot(onNormal, onNormal);
-            if (sqrMag < float.Epsilon)
-                return zero;
-            return onNormal * Dot(vector, onNormal) / sqrMag;
-        }
-
         public static Vector3 Lerp(Vector3 from, Vector3 to, float t) {
             t = Mathf.Clamp01(t);
             return new Vector3(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t, from.z + (to.z - from.z) * t);
