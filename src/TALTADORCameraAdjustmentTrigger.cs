@@ -42,7 +42,7 @@ public class TALTADORCameraAdjustmentTrigger : MonoBehaviour {
     void FixedUpdate() {
         if (startChanging) {
             // Keeps easing toward the new rotation on every step after the trigger, with no end.
-            Camera.main.transform.rotation = Quaternion.Lerp(Camera.main.transform.rotation, newQuat, 0.005f);
+            Camera.main.transform.rotation = Quaternion.Lerp(Camera.main.transform.rotation, newQuat, LerpSpeed);
 
         }
     }

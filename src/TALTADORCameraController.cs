@@ -120,18 +120,17 @@ public class TALTADORCameraController : MonoBehaviour
 	void startLoseAnim()
 	{
 		EffectObject.SetActive(true);
-		// The flag keeps the lose trigger and fade from restarting, but this method runs again
-		// each step while doReplayAnimation is set, starting a new loseAnimation coroutine every
-		// time.
+		// This runs each step while doReplayAnimation is set; the flag starts the lose trigger,
+		// fade and loseAnimation once.
 		if (!animPlaying) {
 			animPlaying = true;
 			if (FadeScreen != null) {
 				FadeScreen.SetActive(true);
 			}
 			EffectObject.GetComponent<Animator>().SetTrigger("LoseAnimTrigger");
+			StartCoroutine("loseAnimation");
 		}
 		TALTADORGameData.ContextMenuController.gameObject.SetActive(false);
-		StartCoroutine("loseAnimation");
 	}
 
 	IEnumerator DelayStart()
@@ -142,12 +141,13 @@ public class TALTADORCameraController : MonoBehaviour
 
 	IEnumerator loseAnimation()
 	{
-		if (FadeScreen != null) {
-			// This lerps the fade colour once, by deltaTime/2, before the wait, so the fade screen
-			// only moves slightly toward black.
-			FadeScreen.guiTexture.color = Color.Lerp(FadeScreen.guiTexture.color, Color.black, Time.deltaTime / 2);
+		// The fade colour moves toward black each frame of the 2.5 s wait.
+		for (float t = 0; t < 2.5f; t += Time.deltaTime) {
+			if (FadeScreen != null) {
+				FadeScreen.guiTexture.color = Color.Lerp(FadeScreen.guiTexture.color, Color.black, Time.deltaTime / 2);
+			}
+			yield return null;
 		}
-		yield return new WaitForSeconds(2.5f);
 
 		pause = true;
 		// Reloading the current scene restarts the level; Start then applies the checkpoint again.
@@ -179,9 +179,10 @@ public class TALTADORCameraController : MonoBehaviour
 
 		if (ctr != null) {
 			if (ctr.Death) {
-				// Death stays true, so every physics step until the reload starts another
-				// DelayStart coroutine.
+				// Death stays true until the reload; pausing starts DelayStart once and keeps the
+				// camera still.
 				StartCoroutine("DelayStart");
+				pause = true;
 				return;
 			}
 		}

@@ -93,8 +93,8 @@ public class TALTADORMoneyBag : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 
-	// Off-screen bags skip all work, including glow and cleanup.
-	if(!renderer.isVisible)
+	// Untaken off-screen bags skip the glow; a taken bag's renderer is off, so it always runs.
+	if(!taken && !renderer.isVisible)
 		   {
 			return;
 				}

@@ -55,7 +55,9 @@ public class TALTADORSpawn : MonoBehaviour {
 					timer.Reset();
 					timer.Stop();
 				} 
-			} 
+			} else {
+				startSpawning = true;
+			}
 		
 			if (startSpawning) {
 
@@ -115,16 +117,17 @@ public class TALTADORSpawn : MonoBehaviour {
 	}
 	
 	void spawn () {
-		// The cap counts this spawner's children, while new items are parented to RootObject.
-		if (transform.childCount < MaxNumber) {
+		// The cap counts the spawned items still alive.
+		if (Items.Count < MaxNumber) {
 						GameObject tmp = (GameObject) GameObject.Instantiate (TemplateObject [Random.Range (0, TemplateObject.Length)], this.transform.position, TemplateObject [0].transform.rotation);
 						tmp.transform.parent = RootObject;
 						if (UnPackOnCreation) {
-								foreach (Transform child in tmp.transform) {
+								while (tmp.transform.childCount > 0) {
+										Transform child = tmp.transform.GetChild (0);
 										child.transform.parent = RootObject;
 										if (child.gameObject.name == RandomeTNTBoxName) {
 												if (UseRandomLocation)
-														tmp.transform.localPosition += new Vector3 (Random.Range (-RelativeRandomeLocation.x, RelativeRandomeLocation.x), Random.Range (-RelativeRandomeLocation.y, RelativeRandomeLocation.y), Random.Range (-RelativeRandomeLocation.z, RelativeRandomeLocation.z));
+														child.transform.localPosition += new Vector3 (Random.Range (-RelativeRandomeLocation.x, RelativeRandomeLocation.x), Random.Range (-RelativeRandomeLocation.y, RelativeRandomeLocation.y), Random.Range (-RelativeRandomeLocation.z, RelativeRandomeLocation.z));
 										}
 								}
 						} else {

@@ -14,8 +14,6 @@ public class TALTADORSpawnEnemies : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		spawn ();
-
-		this.StartCoroutine ("spawnEnemies");
 	}
 
 	IEnumerator spawnEnemies(){
@@ -34,7 +32,7 @@ public class TALTADORSpawnEnemies : MonoBehaviour {
 				bat.transform.position = new Vector3((BatTemplate.transform.position.x+Random.Range(-6,6)),(BatTemplate.transform.position.y+Random.Range(-2,2)),(BatTemplate.transform.position.z));
 				bat.SetActive (true);
 				GameObject zombie = (GameObject) GameObject.Instantiate (ZombieTemplate);
-				zombie.transform.position = new Vector3((ZombieTemplate.transform.position.x+Random.Range(-6,6)),(ZombieTemplate.transform.position.y),(BatTemplate.transform.position.z));
+				zombie.transform.position = new Vector3((ZombieTemplate.transform.position.x+Random.Range(-6,6)),(ZombieTemplate.transform.position.y),(ZombieTemplate.transform.position.z));
 				zombie.SetActive (true);
 			}
 			NumberOfEnemies-=MaxNumberAtOnce;

@@ -20,14 +20,12 @@ public class TALTADORStairs : MonoBehaviour {
 
     void updateObjectPosition()
     {
-        // LookAt uses the centre from the previous call, so facing lags one call behind the
-        // position update.
+        TargetCenter = new Vector3(TargetObject.transform.position.x, transform.position.y, TargetObject.transform.position.z);
         transform.LookAt(TargetCenter);
         Quaternion q;
         q = new Quaternion();
         q.eulerAngles = transform.rotation.eulerAngles + RotateAngles;
         transform.rotation = q;
-        TargetCenter = new Vector3(TargetObject.transform.position.x, transform.position.y, TargetObject.transform.position.z);
         float dist = Vector3.Distance(TargetCenter, transform.position);
 
         // Moves only when the distance falls outside the band from distance - 0.1 to distance; the
@@ -43,6 +41,8 @@ public class TALTADORStairs : MonoBehaviour {
     }
 	// Update is called once per frame
 	void Update () {
-
+		if (updateInGame || !Application.isPlaying) {
+			updateObjectPosition();
+		}
     }
 }

@@ -24,7 +24,8 @@ public class TALTADORSteamElevator : MonoBehaviour {
 		
 		if(other.gameObject.tag=="Player")
 		{
-			// The timer is never stopped, so later entries keep counting from earlier ones.
+			// The timer restarts on each entry, so the first push is not replaced at once.
+			timer.Reset();
 			timer.Start();
 
 			pushUp(other.gameObject, FirstPush, HorizontalForce);
