@@ -131,7 +131,7 @@ namespace UnityEngine {
         public bool loop, playOnAwake = true, enableEmission = true;
         public Color startColor = Color.white;
         public ParticleSystemSimulationSpace simulationSpace;
-        internal override void OnEngineAwake() { if (playOnAwake && !m_Playing) Play(); }
+        internal override void OnEngineAwake() { if (playOnAwake && !isPlaying) Play(); }
         public void Play() { Play(true); }
         public void Play(bool withChildren) {
             m_Playing = true; m_Started = Time.time;
