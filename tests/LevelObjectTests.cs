@@ -263,6 +263,29 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(-1f, stairs.transform.forward.x, 3);
 	}
 
+	/// <summary>J7's steam vent (its entry timer is mended here): the first push on each entry is not cut short.</summary>
+	[Fact]
+	public void SteamVentGivesItsFirstPushOnEveryEntry()
+	{
+		TALTADORCharacterController player = Level(() => {
+			TALTADORSteamElevator vent = Scenes.Box("Steam", new Vector3(3f, 1.5f, 0f), new Vector3(1f, 3f, 2f), true).AddComponent<TALTADORSteamElevator>();
+			vent.FirstPush = 8f;
+			vent.UpWardForce = 1f;
+			vent.TimeBetweenPush = 500;
+		});
+		float peak = 0f;
+		// The vent times its pushes in real milliseconds, so the frames take real time too. The
+		// player runs through the vent, then back into it as he falls.
+		for (int i = 0; i < 120; i++) {
+			StandIn.Press(i < 60 ? KeyCode.RightArrow : KeyCode.LeftArrow);
+			StandIn.Release(i < 60 ? KeyCode.LeftArrow : KeyCode.RightArrow);
+			StandIn.Frame();
+			System.Threading.Thread.Sleep(15);
+			if (i >= 80) peak = Mathf.Max(peak, player.transform.position.y);
+		}
+		Assert.True(peak > 3f);
+	}
+
 	// J21
 	[Fact]
 	public void SpawnerNearThePlayerSpawnsUpToItsCap()
