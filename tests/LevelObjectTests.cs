@@ -108,6 +108,7 @@ public class LevelObjectTests : GameTest
 		Level(() => {
 			GameObject p = Scenes.Box("OneWay", new Vector3(4f, 3f, 0f), new Vector3(2f, 0.2f, 2f));
 			solid = p.collider;
+			solid.enabled = false;
 			p.layer = LayerMask.NameToLayer("IgnorePlayer");
 			BoxCollider zone = p.AddComponent<BoxCollider>();
 			zone.isTrigger = true;
@@ -220,6 +221,7 @@ public class LevelObjectTests : GameTest
 		StandIn.Press(KeyCode.LeftArrow);
 		StandIn.Frame(30);
 		StandIn.Release(KeyCode.LeftArrow);
+		Assert.True(TALTADORGameData.MainPlayer.transform.position.x < 2.4f);
 		RunTo(3f);
 		StandIn.Frame(30);
 		Assert.Equal(3f, lift.transform.position.y, 2);
