@@ -122,7 +122,7 @@ namespace UnityEngine {
         bool m_Playing;
         public float duration = 1f, startLifetime = 1f, startSpeed = 5f, startSize = 1f, playbackSpeed = 1f, emissionRate = 10f, gravityModifier;
         public bool loop, playOnAwake = true, enableEmission = true;
-        internal override void OnEngineAwake() { if (playOnAwake && !m_Playing) Play(); }
+        internal override void OnEngineAwake() { if (playOnAwake && !isPlaying) Play(); }
         public void Play() { Play(true); }
         public void Play(bool withChildren) {
             m_Playing = true; m_Started = Time.time;
