@@ -73,7 +73,11 @@ namespace UnityEngine {
             return t;
         }
         public Transform FindChild(string name) { return Find(name); }
-        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
+        // As Unity's: walks the live child list by index, so a child moved out while walking
+        // shifts the next one into its place.
+        public IEnumerator GetEnumerator() {
+            for (int i = 0; i < m_Children.Count; i++) yield return m_Children[i];
+        }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
