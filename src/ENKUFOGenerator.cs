@@ -103,9 +103,7 @@ public class ENKUFOGenerator : MonoBehaviour
                 spawnObj.GetComponent<ENKUFO>().UFOGenerator = gameObject;
                 spawnObj.GetComponent<ENKUFO>().UFOType = UFOType;
                 spawnObj.SetActive(true);
-                // The stored shift here is in degrees, while updateWaveShape adds it to an angle
-                // in radians.
-                mObjects.Add(spawnObj, shift);
+                mObjects.Add(spawnObj, (shift * Mathf.Deg2Rad));
                 shift += (360f / Count);
 
                 if (ParentPivot != null)

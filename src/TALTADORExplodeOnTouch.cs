@@ -22,7 +22,7 @@ public class TALTADORExplodeOnTouch : MonoBehaviour
 
         if (other.gameObject.tag == TargetTag)
         {
-            rigidbody.AddExplosionForce(ExplosionForce, rigidbody.centerOfMass, Radius);
+            rigidbody.AddExplosionForce(ExplosionForce, rigidbody.worldCenterOfMass, Radius);
             exploded = true;
         }
     }

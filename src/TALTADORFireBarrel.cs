@@ -17,7 +17,7 @@ public class TALTADORFireBarrel : TALTADOREnemy
 
     private bool dead;
     private bool init;
-    private bool reverse = true;
+    private bool reverse;
     private float dir = 1f;
 
     /// <summary>
@@ -104,8 +104,6 @@ public class TALTADORFireBarrel : TALTADOREnemy
         reverse = !reverse;
         float rot = 0;
 
-        // reverse starts true, so the first call sets dir to 1 with rotation 0, the same direction
-        // as before any turn.
         if (reverse)
         {
             dir = -1;

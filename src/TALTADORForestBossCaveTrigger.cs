@@ -99,6 +99,7 @@ public class TALTADORForestBossCaveTrigger : MonoBehaviour
                 }
 
                 BossAnim.SetTrigger("PlayDeath");
+                StartCoroutine("delayLevelEnd");
             }
             else
             {

@@ -72,14 +72,14 @@ public class TALTADORShipBoss : MonoBehaviour {
 			// Only x follows the player; y and z stay at the boss's own values, so the chase is
 			// horizontal.
 			Vector3 targetDir = new Vector3 (PlayerObject.transform.position.x, transform.position.y, transform.position.z);
-			transform.position = Vector3.Slerp (transform.position, targetDir, Speed);
+			transform.position = Vector3.Lerp (transform.position, targetDir, Speed);
 		}else if (died){
 			// Once dead, the boss turns toward the player on the player's z and drifts at a tenth
 			// of its speed.
 			Vector3 targetDir = new Vector3 (PlayerObject.transform.position.x, transform.position.y, PlayerObject.transform.position.z);
 			Quaternion rot = Quaternion.LookRotation (targetDir - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation,rot,Speed/2);
-			transform.position = Vector3.Slerp (transform.position, PlayerObject.transform.position, Speed/10);
+			transform.position = Vector3.Lerp (transform.position, PlayerObject.transform.position, Speed/10);
 		}
 	}
 	void Update () {

@@ -52,6 +52,7 @@ public class TALTADORSpiderBoss : MonoBehaviour
         {
             dead = true;
             anim.SetTrigger("Die");
+            StartCoroutine("delayLevelEnd");
             if (m_OnDeathEvent != null)
             {
                 m_OnDeathEvent.Invoke();
@@ -99,6 +100,7 @@ public class TALTADORSpiderBoss : MonoBehaviour
             anim.SetTrigger("Die");
             // Pushes the body to z = -5 on death.
             transform.position = new Vector3(transform.position.x, transform.position.y, -5);
+            StartCoroutine("delayLevelEnd");
             if (m_OnDeathEvent != null)
             {
                 m_OnDeathEvent.Invoke();

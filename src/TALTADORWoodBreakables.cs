@@ -45,9 +45,7 @@ public class TALTADORWoodBreakables : MonoBehaviour {
 
 			Rigidbody[] allChildRigidBodies= BreakableParts.GetComponentsInChildren<Rigidbody>();
 			foreach(Rigidbody rb in allChildRigidBodies){
-				// The force is centred on each body's own position, so pieces are pushed by their
-				// own explosion, not from one shared point.
-				rb.AddExplosionForce(ExplosionForce, rb.transform.position,ExplosionRadius);
+				rb.AddExplosionForce(ExplosionForce, transform.position,ExplosionRadius);
 			}
 
 		}
