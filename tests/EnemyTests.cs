@@ -5,7 +5,7 @@ using Xunit;
 public class EnemyTests : GameTest
 {
 	/// <summary>Ground, the player at x 0 with the sword tagged "Weapon" as the scene has it, the camera.</summary>
-	static TALTADORCharacterController Level(System.Action more)
+	static TALTADORCharacterController Level(System.Action<GameObject> more)
 	{
 		return StartLevel(() => {
 			Scenes.Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 4f));
@@ -15,7 +15,7 @@ public class EnemyTests : GameTest
 			TALTADORCameraController cam = Scenes.MainCamera(p.gameObject);
 			cam.HorizontalAlignment = 0f;
 			cam.Distance = 0.5f;
-			more();
+			more(p.gameObject);
 		});
 	}
 
@@ -58,7 +58,7 @@ public class EnemyTests : GameTest
 	public void EnemyPatrolsAttacksInReachAndDiesBySwordIntoItsRagdoll()
 	{
 		TALTADOREnemyController enemy = null;
-		TALTADORCharacterController player = Level(() => {
+		TALTADORCharacterController player = Level(p => {
 			GameObject go = Body("Enemy", new Vector3(3.8f, 0.5f, 0f), new Vector3(0.8f, 1f, 1f), "Enemy");
 			GameObject art = Scenes.Make("EnemyArt", go.transform, typeof(Animator), typeof(SpriteRenderer));
 			enemy = go.AddComponent<TALTADOREnemyController>();
@@ -83,5 +83,87 @@ public class EnemyTests : GameTest
 		Assert.False(player.Death);
 		StandIn.Frame(80);
 		Assert.True(enemy == null);
+	}
+
+	[Fact]
+	public void SwordOnARagdollBoneShowsTheRagdollThenTheModelAgain()
+	{
+		GameObject bone = null, model = null;
+		TALTADORCharacterController player = Level(p => {
+			GameObject enemy = Scenes.Make("RagdollEnemy", null, typeof(TALTADOREnemyRagdollManager));
+			model = Scenes.Make("ArmModel", enemy.transform, typeof(MeshRenderer));
+			model.transform.position = new Vector3(1.5f, 0.5f, 0f);
+			bone = Body("Arm", new Vector3(1.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0.5f));
+			bone.transform.SetParent(enemy.transform, true);
+			bone.AddComponent<TALTADOREnemyRagdol>().Target = model;
+		});
+		Assert.False(bone.renderer.enabled);
+		Swing(player);
+		Assert.True(bone.renderer.enabled);
+		Assert.False(model.renderer.enabled);
+		Assert.False(bone.rigidbody.isKinematic);
+		StandIn.Frame(95); // TransitionTime 2 s, then 1 s easing back
+		Assert.True(model.renderer.enabled);
+		Assert.False(bone.renderer.enabled);
+		Assert.True(bone.rigidbody.isKinematic);
+	}
+
+	/// <summary>The barrel's timers run on real time: lets the hop and/or turn timer lapse once.</summary>
+	static void Lapse(TALTADORFireBarrel barrel, bool hop, bool turn)
+	{
+		if (hop) barrel.TimeToMoveMS = 20;
+		if (turn) barrel.TimeToReverseMS = 20;
+		System.Threading.Thread.Sleep(40);
+		StandIn.Frame();
+		barrel.TimeToMoveMS = barrel.TimeToReverseMS = int.MaxValue;
+	}
+
+	[Fact]
+	public void FireBarrelHopsAndTurnsDemonClosesInRunAwayEnemyDiesAfterItsHits()
+	{
+		TALTADORFireBarrel barrel = null;
+		TALTADORFlyingDemonController demon = null;
+		TALTADORRunAwayEnemy runner = null;
+		Level(p => {
+			GameObject b = Body("FireBarrel", new Vector3(-7f, 0.5f, 0f), Vector3.one, "Enemy");
+			b.AddComponent<AudioSource>();
+			Scenes.Make("BarrelArt", b.transform, typeof(SpriteRenderer));
+			barrel = b.AddComponent<TALTADORFireBarrel>();
+			barrel.Force = new Vector3(1f, 3f, 0f);
+			barrel.TimeToMoveMS = barrel.TimeToReverseMS = int.MaxValue;
+
+			GameObject d = Scenes.Make("FlyingDemon");
+			d.transform.position = new Vector3(-3f, 5f, 0f);
+			Scenes.Make("DemonArt", d.transform, typeof(SpriteRenderer));
+			demon = d.AddComponent<TALTADORFlyingDemonController>();
+			demon.Speed = 0.05f;
+			demon.PlayerObject = p;
+
+			GameObject r = Body("RunAway", new Vector3(2f, 0.5f, 0f), new Vector3(0.8f, 1f, 1f), "Enemy");
+			Scenes.Make("RunAwayArt", r.transform, typeof(SpriteRenderer), typeof(Animator));
+			runner = r.AddComponent<TALTADORRunAwayEnemy>();
+			runner.HitsCount = 2;
+			runner.SmokeEffect = Effect("Smoke", r);
+			Scenes.Box("Spikes", new Vector3(5f, 0.5f, 0f), new Vector3(0.2f, 1f, 1f), true).tag = "EnemyStatic";
+			Scenes.Box("Spikes", new Vector3(8f, 0.5f, 0f), new Vector3(0.2f, 1f, 1f), true).tag = "EnemyStatic";
+		});
+		Lapse(barrel, true, false);
+		float demonGap = Vector3.Distance(demon.transform.position, TALTADORGameData.MainPlayer.transform.position);
+		while (runner.transform.position.x < 6.5f) StandIn.Frame();
+		Assert.True(runner.rigidbody != null); // one hit of two
+		StandIn.Frame(10);
+		Assert.True(runner.rigidbody == null);
+		Assert.True(runner.GetComponentInChildren<Animator>().GetBool("DeathTrigger"));
+		StandIn.Frame(70);
+		Assert.True(runner == null);
+
+		Assert.True(barrel.transform.position.x > -6.7f);
+		Assert.Equal(0f, barrel.transform.rotation.eulerAngles.y, 1);
+		Assert.True(Vector3.Distance(demon.transform.position, TALTADORGameData.MainPlayer.transform.position) < demonGap - 1f);
+		Assert.Equal(180f, demon.transform.rotation.eulerAngles.y, 1); // faces right, at the player
+
+		Lapse(barrel, true, true);
+		Assert.Equal(180f, barrel.transform.rotation.eulerAngles.y, 1); // the first turn turns it
+		Assert.True(barrel.rigidbody.velocity.x < 0f);
 	}
 }
