@@ -166,4 +166,80 @@ public class EnemyTests : GameTest
 		Assert.Equal(180f, barrel.transform.rotation.eulerAngles.y, 1); // the first turn turns it
 		Assert.True(barrel.rigidbody.velocity.x < 0f);
 	}
+
+	/// <summary>An inactive bullet or ball template, as the prefabs the guns clone.</summary>
+	static GameObject Shot(string name, string tag, float size, System.Type script = null)
+	{
+		GameObject shot = Body(name, new Vector3(0f, -50f, 0f), Vector3.one * size, tag, false);
+		if (script != null) shot.AddComponent(script);
+		shot.SetActive(false);
+		return shot;
+	}
+
+	[Fact]
+	public void AirDefenseFiresAtTheShipInItsTriggerAndDiesUnderItsBullets()
+	{
+		TALTADORSpaceship ship = null;
+		TALTADORAirDefense gun = null;
+		Level(p => {
+			GameObject s = Body("Spaceship", new Vector3(-3f, 4f, 0f), new Vector3(2f, 1f, 1f), "Spaceship");
+			ship = s.AddComponent<TALTADORSpaceship>();
+			ship.LBullet = Shot("ShipBullet", "Weapon", 0.2f, typeof(TALTADORBullet));
+			ship.RBullet = ship.LBullet;
+			ship.LBulletPivot = Scenes.Make("LPivot", s.transform);
+			ship.LBulletPivot.transform.localPosition = new Vector3(1.5f, 0.3f, 0f);
+			ship.RBulletPivot = Scenes.Make("RPivot", s.transform);
+			ship.RBulletPivot.transform.localPosition = new Vector3(1.5f, -0.3f, 0f);
+
+			GameObject mount = Scenes.Make("AirDefenseMount", null, typeof(Animator));
+			GameObject turret = Scenes.Box("AirDefense", new Vector3(5f, 4f, 0f), new Vector3(2f, 2f, 2f));
+			turret.tag = "Enemy";
+			turret.transform.SetParent(mount.transform, true);
+			SphereCollider range = turret.AddComponent<SphereCollider>();
+			range.isTrigger = true;
+			range.radius = 9f;
+			gun = turret.AddComponent<TALTADORAirDefense>();
+			gun.Spaceship = s;
+			gun.AimAccurcy = Vector3.zero;
+			gun.ReloadingTime = 0.2f;
+			gun.HitCounts = 1;
+			gun.LBullet = gun.RBullet = Shot("AABullet", "Untagged", 0.2f);
+			gun.LBulletPivot = gun.RBulletPivot = Scenes.Make("Muzzle", turret.transform);
+			gun.LBulletPivot.transform.position = new Vector3(3.5f, 4f, 0f);
+			gun.HitEffect = Effect("Hit", turret);
+			gun.ExplosionEffect = Effect("Explosion", turret);
+		});
+		StandIn.Frame(6);
+		Assert.True(GameObject.Find("AABullet(Clone)").rigidbody.velocity.x < 0f); // at the ship
+
+		ship.machineGunShoot(); // the ship's shoot button: two bullets, two hits
+		StandIn.Frame(5);
+		Assert.True(gun.ExplosionEffect.activeSelf);
+		StandIn.Frame(65); // the explosion plays out, then the mount goes
+		Assert.True(gun == null);
+	}
+
+	[Fact]
+	public void CannonBallSpendsThePlayersExtraLife()
+	{
+		TALTADORCannon cannon = null;
+		TALTADORCharacterController player = Level(p => {
+			Scenes.Box("Life", p.transform.position, new Vector3(0.5f, 0.5f, 0.5f), true).AddComponent<TALTADORCollectableLife>();
+			GameObject c = Scenes.Box("Cannon", new Vector3(8f, 1f, 0f), new Vector3(20f, 4f, 2f), true);
+			c.tag = "Cannon";
+			cannon = c.AddComponent<TALTADORCannon>();
+			cannon.PlayerObject = p;
+			cannon.AimAccurcy = Vector3.zero;
+			cannon.CannonBallSpeed = 10f;
+			cannon.CannonBall = Shot("CannonBall", "CannonBall", 0.5f, typeof(TALTADORCannonBall));
+			cannon.CannonBall.GetComponent<TALTADORCannonBall>().ExplosionEffect = Effect("Boom", cannon.CannonBall);
+			cannon.CannonBall.GetComponent<TALTADORCannonBall>().ExplosionEffectGround = Effect("Dust", cannon.CannonBall);
+			cannon.CannonBallPivot = Scenes.Make("Muzzle", c.transform);
+			cannon.CannonBallPivot.transform.localPosition = new Vector3(0f, 0f, 2f); // on its forward
+		});
+		Assert.NotNull(player.ExtraLife);
+		StandIn.Frame(60);
+		Assert.Null(player.ExtraLife);
+		Assert.False(player.Death);
+	}
 }
