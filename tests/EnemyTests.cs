@@ -242,4 +242,68 @@ public class EnemyTests : GameTest
 		Assert.Null(player.ExtraLife);
 		Assert.False(player.Death);
 	}
+
+	/// <summary>A UFO generator over the level, its ship far off, an inactive UFO template.</summary>
+	static ENKUFOGenerator Generator(ENKUFOGenerator.PathShapes path)
+	{
+		ENKUFOGenerator gen = Scenes.Make("UFOGenerator", null, typeof(ENKUFOGenerator)).GetComponent<ENKUFOGenerator>();
+		gen.transform.position = new Vector3(4f, 12f, 0f);
+		gen.PathShape = path;
+		gen.Radius = 2f;
+		gen.Spaceship = Scenes.Make("Spaceship");
+		gen.Spaceship.transform.position = new Vector3(-300f, 5f, 0f);
+		GameObject ufo = Shot("UFO", "UFO", 0.5f, typeof(ENKUFO));
+		ufo.GetComponent<ENKUFO>().ExplosionEffect = Effect("Explosion", ufo);
+		gen.ObjectTemplate = ufo;
+		gen.Prize = Scenes.Make("Prize");
+		gen.Prize.SetActive(false);
+		gen.UFOType = ENKUFO.UFOTypes.Explode_On_Death;
+		return gen;
+	}
+
+	[Fact]
+	public void UFOGeneratorSpawnsWhenTheShipNearsCirclesThemAndDropsThePrizeWhereTheLastDied()
+	{
+		ENKUFOGenerator gen = null;
+		Level(p => gen = Generator(ENKUFOGenerator.PathShapes.Path_Circular));
+		Assert.Empty(Object.FindObjectsOfType<ENKUFO>());
+		gen.Spaceship.transform.position = new Vector3(-100f, 5f, 0f); // the ship flies in
+		StandIn.Frame();
+		ENKUFO[] ufos = Object.FindObjectsOfType<ENKUFO>();
+		Assert.Equal(4, ufos.Length);
+		Vector3 start = ufos[0].transform.position;
+		StandIn.Frame(10);
+		Assert.True(Vector3.Distance(start, ufos[0].transform.position) > 0.5f);
+		foreach (ENKUFO u in ufos) Assert.Equal(2f, Vector3.Distance(u.transform.position, gen.transform.position), 1);
+
+		for (int i = 0; i < 3; i++) ufos[i].Die(); // as the ship's bullets do
+		StandIn.Frame(2);
+		Vector3 last = ufos[3].transform.position;
+		ufos[3].Die();
+		StandIn.Frame();
+		GameObject prize = GameObject.Find("Prize(Clone)");
+		Assert.Equal(last.x, prize.transform.position.x, 1);
+		Assert.Equal(last.y, prize.transform.position.y, 1);
+	}
+
+	[Theory]
+	[InlineData(ENKUFOGenerator.PathShapes.Path_Wave)]
+	[InlineData(ENKUFOGenerator.PathShapes.Path_ShrinkAndGrow)]
+	public void UFOsFollowTheWaveInEvenPhasesAndThePulsingCircle(ENKUFOGenerator.PathShapes path)
+	{
+		ENKUFOGenerator gen = null;
+		Level(p => gen = Generator(path));
+		gen.Speed = 0f; // the formation holds its phases
+		gen.Spaceship.transform.position = new Vector3(-100f, 5f, 0f);
+		StandIn.Frame(10);
+		ENKUFO[] ufos = Object.FindObjectsOfType<ENKUFO>();
+		System.Array.Sort(ufos, (a, b) => a.transform.position.x.CompareTo(b.transform.position.x));
+		for (int k = 0; k < 4; k++) {
+			Vector3 d = ufos[k].transform.position - gen.transform.position;
+			if (path == ENKUFOGenerator.PathShapes.Path_Wave) // amplitude 2 x Radius 2, omega 0.5, phases k x 90 degrees
+				Assert.Equal(4f * Mathf.Sin(0.5f * k * Mathf.PI / 2f), d.y, 1);
+			else // radius between one and three times Radius
+				Assert.InRange(d.magnitude, 2f, 6f);
+		}
+	}
 }
