@@ -49,8 +49,10 @@ public class EnemyTests : GameTest
 	/// <summary>An inactive child holding a particle system, as the effects are.</summary>
 	static GameObject Effect(string name, GameObject parent)
 	{
-		GameObject fx = Scenes.Make(name, parent.transform, typeof(ParticleSystem));
+		GameObject fx = new GameObject(name);
 		fx.SetActive(false);
+		fx.transform.SetParent(parent.transform, false);
+		fx.AddComponent<ParticleSystem>();
 		return fx;
 	}
 
@@ -176,20 +178,27 @@ public class EnemyTests : GameTest
 		return shot;
 	}
 
+	/// <summary>The spaceship with its two guns: bullets tagged "Weapon".</summary>
+	static TALTADORSpaceship Ship(Vector3 pos)
+	{
+		GameObject s = Body("Spaceship", pos, new Vector3(2f, 1f, 1f), "Spaceship");
+		TALTADORSpaceship ship = s.AddComponent<TALTADORSpaceship>();
+		ship.LBullet = ship.RBullet = Shot("ShipBullet", "Weapon", 0.2f, typeof(TALTADORBullet));
+		ship.LBulletPivot = Scenes.Make("LPivot", s.transform);
+		ship.LBulletPivot.transform.localPosition = new Vector3(1.5f, 0.3f, 0f);
+		ship.RBulletPivot = Scenes.Make("RPivot", s.transform);
+		ship.RBulletPivot.transform.localPosition = new Vector3(1.5f, -0.3f, 0f);
+		return ship;
+	}
+
 	[Fact]
 	public void AirDefenseFiresAtTheShipInItsTriggerAndDiesUnderItsBullets()
 	{
 		TALTADORSpaceship ship = null;
 		TALTADORAirDefense gun = null;
 		Level(p => {
-			GameObject s = Body("Spaceship", new Vector3(-3f, 4f, 0f), new Vector3(2f, 1f, 1f), "Spaceship");
-			ship = s.AddComponent<TALTADORSpaceship>();
-			ship.LBullet = Shot("ShipBullet", "Weapon", 0.2f, typeof(TALTADORBullet));
-			ship.RBullet = ship.LBullet;
-			ship.LBulletPivot = Scenes.Make("LPivot", s.transform);
-			ship.LBulletPivot.transform.localPosition = new Vector3(1.5f, 0.3f, 0f);
-			ship.RBulletPivot = Scenes.Make("RPivot", s.transform);
-			ship.RBulletPivot.transform.localPosition = new Vector3(1.5f, -0.3f, 0f);
+			ship = Ship(new Vector3(-3f, 4f, 0f));
+			GameObject s = ship.gameObject;
 
 			GameObject mount = Scenes.Make("AirDefenseMount", null, typeof(Animator));
 			GameObject turret = Scenes.Box("AirDefense", new Vector3(5f, 4f, 0f), new Vector3(2f, 2f, 2f));
@@ -219,6 +228,14 @@ public class EnemyTests : GameTest
 		Assert.True(gun == null);
 	}
 
+	static GameObject CannonBall()
+	{
+		GameObject ball = Shot("CannonBall", "CannonBall", 0.5f, typeof(TALTADORCannonBall));
+		ball.GetComponent<TALTADORCannonBall>().ExplosionEffect = Effect("Boom", ball);
+		ball.GetComponent<TALTADORCannonBall>().ExplosionEffectGround = Effect("Dust", ball);
+		return ball;
+	}
+
 	[Fact]
 	public void CannonBallSpendsThePlayersExtraLife()
 	{
@@ -231,9 +248,7 @@ public class EnemyTests : GameTest
 			cannon.PlayerObject = p;
 			cannon.AimAccurcy = Vector3.zero;
 			cannon.CannonBallSpeed = 10f;
-			cannon.CannonBall = Shot("CannonBall", "CannonBall", 0.5f, typeof(TALTADORCannonBall));
-			cannon.CannonBall.GetComponent<TALTADORCannonBall>().ExplosionEffect = Effect("Boom", cannon.CannonBall);
-			cannon.CannonBall.GetComponent<TALTADORCannonBall>().ExplosionEffectGround = Effect("Dust", cannon.CannonBall);
+			cannon.CannonBall = CannonBall();
 			cannon.CannonBallPivot = Scenes.Make("Muzzle", c.transform);
 			cannon.CannonBallPivot.transform.localPosition = new Vector3(0f, 0f, 2f); // on its forward
 		});
@@ -305,5 +320,142 @@ public class EnemyTests : GameTest
 			else // radius between one and three times Radius
 				Assert.InRange(d.magnitude, 2f, 6f);
 		}
+	}
+
+	static bool LevelCompleted()
+	{
+		return PlayerPrefs.HasKey("Level_15") && Application.loadedLevelName == "LoadScreen";
+	}
+
+	[Fact]
+	public void SpiderBossTakesItsHitsOnTheSliderDiesAndCompletesTheLevel()
+	{
+		TALTADORSpiderBoss boss = null;
+		TALTADORCharacterController player = Level(p => {
+			GameObject b = Body("SpiderBoss", new Vector3(2.2f, 0.5f, 0f), Vector3.one);
+			boss = b.AddComponent<TALTADORSpiderBoss>();
+			boss.anim = b.AddComponent<Animator>();
+			boss.PlayerObject = p;
+			boss.MinDistanceToAttack = 3f;
+			boss.HitsCount = 2;
+			boss.m_HealthSlider = Scenes.Make("Health").AddComponent<UnityEngine.UI.Slider>();
+			boss.levelCompleteTrigger = Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger)).GetComponent<TALTADORLevelCompleteTrigger>();
+		});
+		Swing(player);
+		Assert.Equal(0.5f, boss.m_HealthSlider.value, 2);
+		Swing(player);
+		Assert.True(boss.anim.GetBool("Die"));
+		Assert.False(boss.m_HealthSlider.gameObject.activeSelf);
+		StandIn.Frame(150);
+		Assert.True(LevelCompleted());
+	}
+
+	[Fact]
+	public void SpaceBossExplodesUnderTheShipsBulletsAndCompletesTheLevel()
+	{
+		TALTADORSpaceship ship = null;
+		TALTADORSpaceBoss boss = null;
+		Level(p => {
+			ship = Ship(new Vector3(-3f, 4f, 0f));
+			GameObject b = Scenes.Box("SpaceBoss", new Vector3(5f, 4f, 0f), new Vector3(2f, 3f, 2f));
+			b.tag = "Enemy";
+			b.AddComponent<Animator>();
+			boss = b.AddComponent<TALTADORSpaceBoss>();
+			boss.HitCounts = 1;
+			boss.HitEffect = Effect("Hit", b);
+			boss.ExplosionEffect = Effect("Explosion", b);
+			boss.EnginesEffects = new GameObject[] { Scenes.Make("Engine", b.transform) };
+			Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger));
+		});
+		ship.machineGunShoot(); // two bullets: a hit, then the death
+		StandIn.Frame(5);
+		Assert.True(boss.ExplosionEffect.activeSelf);
+		Assert.False(boss.renderer.enabled);
+		Assert.False(boss.EnginesEffects[0].activeSelf);
+		StandIn.Frame(150);
+		Assert.True(LevelCompleted());
+	}
+
+	[Fact]
+	public void ShipBossChasesStraightDiesUnderCannonBallsAndCompletesTheLevel()
+	{
+		TALTADORShipBoss boss = null;
+		Level(p => {
+			GameObject b = Scenes.Box("ShipBoss", new Vector3(6f, 1.5f, 0f), new Vector3(2f, 2f, 2f));
+			b.AddComponent<SphereCollider>().radius = 8f;
+			b.GetComponent<SphereCollider>().isTrigger = true;
+			boss = b.AddComponent<TALTADORShipBoss>();
+			boss.PlayerObject = p;
+			boss.HitsLimit = 2;
+			boss.DeathEffect = Effect("Death", b);
+			TALTADORLevelCompleteTrigger end = Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger)).GetComponent<TALTADORLevelCompleteTrigger>();
+			boss.m_OnDestroyedEvent = new UnityEngine.Events.UnityEvent();
+			boss.m_OnDestroyedEvent.AddListener(end.LevelComplete); // wired in the scene
+
+			// The player's deck cannon, shooting at the boss while the player stands by it.
+			GameObject c = Scenes.Box("DeckCannon", new Vector3(-2f, 1.5f, 0f), new Vector3(6f, 4f, 2f), true);
+			c.tag = "Cannon";
+			TALTADORCannon cannon = c.AddComponent<TALTADORCannon>();
+			cannon.PlayerObject = b;
+			cannon.AimAccurcy = Vector3.zero;
+			cannon.CannonBallSpeed = 10f;
+			cannon.ReloadingTime = 0.2f;
+			cannon.CannonBall = CannonBall();
+			cannon.CannonBallPivot = Scenes.Make("Muzzle", c.transform);
+			cannon.CannonBallPivot.transform.localPosition = new Vector3(0f, 0f, 1f);
+		});
+		StandIn.Frame(20);
+		Assert.True(boss.transform.position.x < 5f);
+		Assert.Equal(1.5f, boss.transform.position.y, 3); // only x follows the player
+		StandIn.Frame(25);
+		Assert.True(boss.DeathEffect.activeSelf);
+		StandIn.Frame(370);
+		Assert.True(LevelCompleted());
+	}
+
+	[Fact]
+	public void ForestBossBumpBurstsAndTheCaveColumnCollapsesAndCompletesTheLevel()
+	{
+		TALTADORForestBoss bump = null;
+		TALTADORForestBossCaveTrigger cave = null;
+		TALTADORCharacterController player = Level(p => {
+			GameObject boss = Scenes.Make("ForestBoss", null, typeof(Animator));
+			TALTADORForestBossTrigger start = Scenes.Box("FightStart", p.transform.position, Vector3.one, true).AddComponent<TALTADORForestBossTrigger>();
+			start.anim = boss.GetComponent<Animator>();
+			start.TriggerName = "StartFight";
+
+			bump = Scenes.Box("HeadBumpHitArea", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true).AddComponent<TALTADORForestBoss>();
+			bump.HitsCount = 1;
+			bump.HeadBump = Scenes.Make("HeadBump", boss.transform, typeof(MeshRenderer));
+			bump.BumpCollider = Scenes.Box("BumpCollider", new Vector3(1.5f, 3f, 0f), Vector3.one);
+			bump.BumpEffect = Effect("Burst", boss);
+			bump.BumpHitEffect = Effect("BumpHit", boss);
+
+			cave = Scenes.Box("CaveColumn", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true).AddComponent<TALTADORForestBossCaveTrigger>();
+			cave.HitCount = 1;
+			cave.HitEffect = Effect("ColumnHit", cave.gameObject);
+			cave.MainColumn = Scenes.Box("Column", new Vector3(10f, 3f, 0f), new Vector3(1f, 4f, 1f));
+			cave.Ceiling1 = Scenes.Make("Ceiling1");
+			Scenes.Box("Rock", new Vector3(10f, 8f, 0f), Vector3.one).transform.SetParent(cave.Ceiling1.transform, true);
+			cave.Ceiling2 = Scenes.Make("Ceiling2");
+			cave.groundCollider = Scenes.Box("CaveFloor", new Vector3(10f, -2f, 0f), Vector3.one).collider;
+			cave.MonsterFakeCollider = Scenes.Box("MonsterFake", new Vector3(14f, 1f, 0f), Vector3.one).collider;
+			cave.groundCollider.enabled = cave.MonsterFakeCollider.enabled = false;
+			cave.BossAnim = boss.GetComponent<Animator>();
+			Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger));
+		});
+		Assert.True(cave.BossAnim.GetBool("StartFight"));
+		Swing(player);
+		StandIn.Frame(35); // the hit effects play out
+		Assert.True(bump.HeadBump.renderer.enabled);
+		Assert.Null(cave.MainColumn.GetComponent<Rigidbody>());
+		Swing(player);
+		Assert.False(bump.HeadBump.renderer.enabled);
+		Assert.True(bump.BumpEffect.activeSelf);
+		Assert.NotNull(cave.MainColumn.GetComponent<Rigidbody>());
+		Assert.True(cave.groundCollider.enabled);
+		Assert.True(cave.BossAnim.GetBool("PlayDeath"));
+		StandIn.Frame(150);
+		Assert.True(LevelCompleted());
 	}
 }
