@@ -50,7 +50,7 @@ namespace UnityEngine {
         public RigidbodyInterpolation interpolation;
         public CollisionDetectionMode collisionDetectionMode;
         public Vector3 centerOfMass;
-        internal Vector3 m_Force, m_Acceleration;
+        internal Vector3 m_Force, m_Acceleration, m_Impulse;
 
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -65,8 +65,8 @@ namespace UnityEngine {
             switch (mode) {
                 case ForceMode.Force: m_Force += force; break;
                 case ForceMode.Acceleration: m_Acceleration += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
+                case ForceMode.Impulse: m_Impulse += force / mass; break;
+                case ForceMode.VelocityChange: m_Impulse += force; break;
             }
         }
         public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
@@ -201,11 +201,11 @@ namespace UnityEngine {
 
         internal static void Step(float dt) {
             foreach (Rigidbody rb in Live<Rigidbody>()) {
-                if (rb.isKinematic) { rb.m_Force = rb.m_Acceleration = Vector3.zero; continue; }
-                Vector3 v = rb.velocity + (rb.m_Force / rb.mass + rb.m_Acceleration) * dt;
+                if (rb.isKinematic) { rb.m_Force = rb.m_Acceleration = rb.m_Impulse = Vector3.zero; continue; }
+                Vector3 v = rb.velocity + rb.m_Impulse + (rb.m_Force / rb.mass + rb.m_Acceleration) * dt;
                 if (rb.useGravity) v += gravity * dt;
                 v *= Mathf.Clamp01(1f - rb.drag * dt);
-                rb.m_Force = rb.m_Acceleration = Vector3.zero;
+                rb.m_Force = rb.m_Acceleration = rb.m_Impulse = Vector3.zero;
                 rb.velocity = Freeze(rb, v);
                 rb.transform.position += rb.velocity * dt;
             }
