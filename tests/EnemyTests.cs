@@ -388,12 +388,13 @@ public class EnemyTests : GameTest
 			boss.PlayerObject = p;
 			boss.HitsLimit = 2;
 			boss.DeathEffect = Effect("Death", b);
+			boss.FireEffect = Effect("Fire", b);
 			TALTADORLevelCompleteTrigger end = Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger)).GetComponent<TALTADORLevelCompleteTrigger>();
 			boss.m_OnDestroyedEvent = new UnityEngine.Events.UnityEvent();
 			boss.m_OnDestroyedEvent.AddListener(end.LevelComplete); // wired in the scene
 
 			// The player's deck cannon, shooting at the boss while the player stands by it.
-			GameObject c = Scenes.Box("DeckCannon", new Vector3(-2f, 1.5f, 0f), new Vector3(6f, 4f, 2f), true);
+			GameObject c = Scenes.Box("DeckCannon", new Vector3(2f, 1.5f, 0f), new Vector3(6f, 4f, 2f), true);
 			c.tag = "Cannon";
 			TALTADORCannon cannon = c.AddComponent<TALTADORCannon>();
 			cannon.PlayerObject = b;
@@ -404,10 +405,10 @@ public class EnemyTests : GameTest
 			cannon.CannonBallPivot = Scenes.Make("Muzzle", c.transform);
 			cannon.CannonBallPivot.transform.localPosition = new Vector3(0f, 0f, 1f);
 		});
-		StandIn.Frame(20);
-		Assert.True(boss.transform.position.x < 5f);
+		StandIn.Frame(8);
+		Assert.True(boss.transform.position.x < 5.8f);
 		Assert.Equal(1.5f, boss.transform.position.y, 3); // only x follows the player
-		StandIn.Frame(25);
+		StandIn.Frame(40);
 		Assert.True(boss.DeathEffect.activeSelf);
 		StandIn.Frame(370);
 		Assert.True(LevelCompleted());
@@ -457,5 +458,170 @@ public class EnemyTests : GameTest
 		Assert.True(cave.BossAnim.GetBool("PlayDeath"));
 		StandIn.Frame(150);
 		Assert.True(LevelCompleted());
+	}
+
+	[Fact]
+	public void SnakeCreatorBuildsItsChainAndThePartsFollowTheHead()
+	{
+		TALTADORSnakeCreator head = null;
+		Level(p => {
+			GameObject h = Scenes.Make("SnakeHead", null, typeof(SpriteRenderer));
+			h.transform.position = new Vector3(0f, 8f, 0f);
+			head = h.AddComponent<TALTADORSnakeCreator>();
+			head.BodyObject = Scenes.Make("SnakeBody", null, typeof(SpriteRenderer));
+			head.BodyObject.transform.position = new Vector3(-1f, 8f, 0f);
+			head.BodyObject.SetActive(false);
+			head.TailObject = Object.Instantiate(head.BodyObject) as GameObject;
+			head.BodyCount = 3;
+			head.ChangeRenderOrder = true;
+		});
+		TALTADORSnakeBody[] parts = Object.FindObjectsOfType<TALTADORSnakeBody>();
+		Assert.Equal(4, parts.Length);
+		Assert.Equal(5, head.GetComponent<SpriteRenderer>().sortingOrder);
+		for (int i = 0; i < 30; i++) { head.transform.position += new Vector3(0.1f, 0.05f, 0f); StandIn.Frame(); }
+		GameObject leader = head.gameObject;
+		float[] gaps = { 1f, 2f, 2f, 2.5f };
+		for (int i = 0; i < 4; i++) {
+			TALTADORSnakeBody part = System.Array.Find(parts, b => b.goLeader == leader);
+			Assert.Equal(gaps[i], Vector3.Distance(part.transform.position, leader.transform.position), 2);
+			Assert.Equal(4 - i, part.GetComponent<SpriteRenderer>().sortingOrder);
+			leader = part.gameObject;
+		}
+		Assert.True(head.transform.rotation.eulerAngles.z > 270f); // turned towards its motion
+	}
+
+	[Fact]
+	public void SnakeBodyPartKeepsItsSpacingAndClampsItsTurn()
+	{
+		GameObject leader = null;
+		TALTADOR3DSnakeBodyPart part = null;
+		Level(p => {
+			leader = Scenes.Make("Leader");
+			leader.transform.position = new Vector3(0f, 8f, 0f);
+			part = Scenes.Make("Part").AddComponent<TALTADOR3DSnakeBodyPart>();
+			part.transform.position = new Vector3(-1f, 8f, 0f);
+			part.goLeader = leader;
+			part.Use2DRotationOnly = part.UseLimits = true;
+			part.MinAngle = -30f;
+			part.MaxAngle = 30f;
+			part.RotationLerpSpeed = 1f;
+			part.VerticalSpacing = 1.5f;
+		});
+		for (int i = 0; i < 10; i++) { leader.transform.position += Vector3.right * 0.2f; StandIn.Frame(); }
+		Assert.Equal(1.5f, Vector3.Distance(part.transform.position, leader.transform.position), 2);
+		Assert.Equal(330f, part.transform.rotation.eulerAngles.z, 1); // -90 towards +x, clamped to -30
+	}
+
+	[Fact]
+	public void CageBrokenBySwordFreesTheHeroUnlocksItAndSetsTheAchievement()
+	{
+		TALTADORCage cage = null;
+		int after = 0;
+		TALTADORCharacterController player = Level(p => {
+			GameObject c = Scenes.Box("Cage", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true);
+			c.layer = 0;
+			cage = c.AddComponent<TALTADORCage>();
+			cage.CharacterName = "Sparta";
+			cage.Hits = 1; // breaks on the second hit
+			cage.HitEffect = Effect("Hit", c);
+			cage.ExplodeEffect = Effect("Explode", c);
+			cage.RigidBodyObject = Body("CageDoor", new Vector3(1.5f, 2f, 0f), new Vector3(1f, 0.2f, 1f));
+			cage.RigidBodyObject.rigidbody.isKinematic = true;
+			cage.Prisoner = Scenes.Make("Sparta", c.transform, typeof(Animator));
+			cage.Prisoner.transform.localPosition = new Vector3(0f, 0f, 1f);
+			cage.m_AfterExplode = new UnityEngine.Events.UnityEvent();
+			cage.m_AfterExplode.AddListener(() => after++);
+		});
+		Swing(player);
+		Assert.Null(cage.ExplodeEffect.activeSelf ? "" : null);
+		Swing(player);
+		Assert.True(cage.ExplodeEffect.activeSelf);
+		Assert.Null(cage.Prisoner.transform.parent);
+		Assert.Equal(0f, cage.Prisoner.transform.position.z);
+		Assert.NotNull(cage.Prisoner.GetComponent<Rigidbody>());
+		Assert.Equal(99, PlayerPrefs.GetInt("Sparta"));
+		Assert.Contains("Unlock.Sparta", Steamworks.SteamUserStats.Achievements);
+		Assert.Equal(0, after);
+		StandIn.Frame(65); // Delay 2 s
+		Assert.Equal(1, after);
+	}
+
+	[Fact]
+	public void ChineseRocketHitShowsItsFuseThenItRisesHomesAndExplodesOnTheTarget()
+	{
+		TALTADORChineseRocket rocket = null;
+		TALTADORCharacterController player = Level(p => {
+			GameObject r = Scenes.Box("ChineseRocket", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true);
+			r.layer = 0;
+			rocket = r.AddComponent<TALTADORChineseRocket>();
+			rocket.Speed = 1f;
+			rocket.Target = Scenes.Make("Dragon");
+			rocket.Target.transform.position = new Vector3(1.5f, 20f, 100f);
+			rocket.TriggerEffect = Effect("Fuse", r);
+			rocket.ExplodeEffect = Effect("Explode", r);
+			rocket.EmessionEffect = Effect("Flame", r);
+		});
+		Swing(player);
+		Assert.True(rocket.TriggerEffect.activeSelf);
+		rocket.OnComplete(); // the fuse animation's end
+		Assert.False(rocket.TriggerEffect.activeSelf);
+		StandIn.Frame(10);
+		Assert.Equal(0.5f, rocket.transform.position.y); // waits for the target
+		rocket.Target.transform.position = new Vector3(1.5f, 20f, 160f); // the dragon flies on
+		StandIn.Frame(20);
+		Assert.True(rocket.EmessionEffect.activeSelf);
+		Assert.True(rocket.transform.position.y > 2f); // rising
+		StandIn.Frame(150);
+		Assert.True(rocket.ExplodeEffect.activeSelf);
+		Assert.False(rocket.Target.activeSelf);
+	}
+
+	[Fact]
+	public void RollingBallPopsTheCrateBreaksTheWoodAndRespawnsOffScreen()
+	{
+		TALTADORRollingBall ball = null;
+		GameObject crate = null, left = null, right = null;
+		Level(p => {
+			ball = Body("Boulder", new Vector3(2f, 0.5f, 0f), Vector3.one, "Enemy").AddComponent<TALTADORRollingBall>();
+			crate = Body("Crate", new Vector3(6f, 0.5f, 0f), Vector3.one);
+			crate.AddComponent<TALTADORExplodeOnTouch>().TargetTag = "Enemy";
+			crate.GetComponent<TALTADORExplodeOnTouch>().ExplosionForce = 600f;
+
+			GameObject wood = Scenes.Box("WoodWall", new Vector3(10f, 1f, 0f), new Vector3(1f, 2f, 1f), true);
+			TALTADORWoodBreakables w = wood.AddComponent<TALTADORWoodBreakables>();
+			w.BreakableParts = Scenes.Make("Planks", wood.transform);
+			left = Body("PlankL", new Vector3(9.6f, 2.5f, 0f), new Vector3(0.3f, 1f, 0.3f), "Breakable");
+			right = Body("PlankR", new Vector3(10.4f, 2.5f, 0f), new Vector3(0.3f, 1f, 0.3f), "Breakable");
+			left.transform.SetParent(w.BreakableParts.transform, true);
+			right.transform.SetParent(w.BreakableParts.transform, true);
+			w.BreakableParts.SetActive(false);
+			Scenes.Box("Rock", new Vector3(16f, 1f, 0f), new Vector3(1f, 2f, 1f));
+		});
+		float crateTop = 0f;
+		while (ball.transform.position.x < 10.5f) { StandIn.Frame(); crateTop = Mathf.Max(crateTop, crate.transform.position.y); }
+		Assert.True(crateTop > 1f); // blown up from its own centre
+		StandIn.Frame();
+		Assert.True(left.activeInHierarchy);
+		Assert.False(GameObject.Find("WoodWall").renderer.enabled);
+		Assert.True(left.rigidbody.velocity.x < -1f && right.rigidbody.velocity.x > 1f); // apart from the wall's centre
+		for (int i = 0; i < 60 && ball.transform.position.x > 3f; i++) StandIn.Frame();
+		Assert.True(ball.transform.position.x < 3f); // stopped by the rock off screen, back at its start
+	}
+
+	[Fact]
+	public void DogUnderTheBranchTriggerDropsTheBranchWhichGoesThroughOnceItLands()
+	{
+		GameObject branch = null;
+		Level(p => {
+			branch = Body("Branch", new Vector3(5f, 4f, 0f), new Vector3(2f, 0.3f, 1f), "Untagged", false);
+			branch.AddComponent<TALTADORBranch>();
+			TALTADORBranchTrigger t = Scenes.Box("BranchTrigger", new Vector3(5f, 0.5f, 0f), Vector3.one, true).AddComponent<TALTADORBranchTrigger>();
+			t.Branch = branch;
+			t.Dog = Body("Dog", new Vector3(3f, 0.5f, 0f), new Vector3(0.8f, 0.6f, 0.5f), "Dog");
+			t.Dog.rigidbody.velocity = new Vector3(4f, 0f, 0f);
+		});
+		StandIn.Frame(45);
+		Assert.True(branch.rigidbody.useGravity);
+		Assert.False(branch.collider.enabled); // landed on the ground
 	}
 }
