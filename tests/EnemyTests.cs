@@ -151,7 +151,7 @@ public class EnemyTests : GameTest
 		});
 		Lapse(barrel, true, false);
 		float demonGap = Vector3.Distance(demon.transform.position, TALTADORGameData.MainPlayer.transform.position);
-		while (runner.transform.position.x < 6.5f) StandIn.Frame();
+		for (int i = 0; i < 30 && runner.transform.position.x < 6.5f; i++) StandIn.Frame();
 		Assert.True(runner.rigidbody != null); // one hit of two
 		StandIn.Frame(10);
 		Assert.True(runner.rigidbody == null);
@@ -598,7 +598,7 @@ public class EnemyTests : GameTest
 			Scenes.Box("Rock", new Vector3(16f, 1f, 0f), new Vector3(1f, 2f, 1f));
 		});
 		float crateTop = 0f;
-		while (ball.transform.position.x < 10.5f) { StandIn.Frame(); crateTop = Mathf.Max(crateTop, crate.transform.position.y); }
+		for (int i = 0; i < 60 && ball.transform.position.x < 10.5f; i++) { StandIn.Frame(); crateTop = Mathf.Max(crateTop, crate.transform.position.y); }
 		Assert.True(crateTop > 1f); // blown up from its own centre
 		StandIn.Frame();
 		Assert.True(left.activeInHierarchy);
