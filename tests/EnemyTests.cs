@@ -299,6 +299,9 @@ public class EnemyTests : GameTest
 		GameObject prize = GameObject.Find("Prize(Clone)");
 		Assert.Equal(last.x, prize.transform.position.x, 1);
 		Assert.Equal(last.y, prize.transform.position.y, 1);
+		gen.Spaceship.transform.position = new Vector3(300f, 5f, 0f); // flown past
+		StandIn.Frame();
+		Assert.True(gen == null);
 	}
 
 	[Theory]
@@ -519,7 +522,6 @@ public class EnemyTests : GameTest
 		int after = 0;
 		TALTADORCharacterController player = Level(p => {
 			GameObject c = Scenes.Box("Cage", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true);
-			c.layer = 0;
 			cage = c.AddComponent<TALTADORCage>();
 			cage.CharacterName = "Sparta";
 			cage.Hits = 1; // breaks on the second hit
@@ -552,7 +554,6 @@ public class EnemyTests : GameTest
 		TALTADORChineseRocket rocket = null;
 		TALTADORCharacterController player = Level(p => {
 			GameObject r = Scenes.Box("ChineseRocket", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true);
-			r.layer = 0;
 			rocket = r.AddComponent<TALTADORChineseRocket>();
 			rocket.Speed = 1f;
 			rocket.Target = Scenes.Make("Dragon");
@@ -623,5 +624,85 @@ public class EnemyTests : GameTest
 		StandIn.Frame(45);
 		Assert.True(branch.rigidbody.useGravity);
 		Assert.False(branch.collider.enabled); // landed on the ground
+	}
+
+	[Fact]
+	public void SwordBreaksTheFireBarrelIntoItsPartsAndKillsTheFlyingDemon()
+	{
+		TALTADORFireBarrel barrel = null;
+		TALTADORFlyingDemonController demon = null;
+		TALTADORCharacterController player = Level(p => {
+			GameObject b = Body("FireBarrel", new Vector3(1.6f, 0.5f, 0f), Vector3.one, "Enemy");
+			b.AddComponent<AudioSource>();
+			Scenes.Make("BarrelArt", b.transform, typeof(SpriteRenderer));
+			barrel = b.AddComponent<TALTADORFireBarrel>();
+			barrel.TimeToMoveMS = barrel.TimeToReverseMS = int.MaxValue;
+			barrel.ExplosionForce = 500f;
+			barrel.m_Weapon = Body("Flame", new Vector3(1.6f, 1.2f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
+			barrel.Parts = new GameObject[] { Body("Stave", new Vector3(2f, 0.5f, 0f), new Vector3(0.2f, 1f, 0.2f)) };
+			barrel.Parts[0].rigidbody.isKinematic = true;
+			barrel.Parts[0].collider.enabled = false;
+
+			GameObject d = Scenes.Box("FlyingDemon", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true);
+			d.tag = "Enemy";
+			demon = d.AddComponent<TALTADORFlyingDemonController>();
+			demon.ReactionDistance = 0f; // hovers
+			demon.PlayerObject = p;
+			demon.EffectObject = Effect("Smoke", d);
+		});
+		Swing(player);
+		Assert.False(barrel.m_Weapon.activeSelf);
+		Assert.False(barrel.Parts[0].rigidbody.isKinematic);
+		Assert.True(barrel.Parts[0].collider.enabled);
+		Assert.True(barrel.Parts[0].transform.position.x > 2.2f); // blown off the barrel's centre
+		Assert.False(demon.renderer.enabled);
+		Assert.True(demon.EffectObject.activeSelf);
+		Assert.False(player.Death);
+		StandIn.Frame(90);
+		Assert.True(barrel == null && demon == null);
+	}
+
+	[Fact]
+	public void SpiderBossWalksOntoTheDeathPathDiesAndCompletesTheLevel()
+	{
+		TALTADORSpiderBoss boss = null;
+		Level(p => {
+			GameObject b = Body("SpiderBoss", new Vector3(8f, 0.5f, 0f), Vector3.one);
+			boss = b.AddComponent<TALTADORSpiderBoss>();
+			boss.anim = b.AddComponent<Animator>();
+			boss.PlayerObject = p;
+			boss.RunSpeed = 4f;
+			boss.m_HealthSlider = Scenes.Make("Health").AddComponent<UnityEngine.UI.Slider>();
+			boss.levelCompleteTrigger = Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger)).GetComponent<TALTADORLevelCompleteTrigger>();
+			Scenes.Box("Lava", new Vector3(5f, 0.5f, 0f), Vector3.one, true).tag = "DeathPath";
+		});
+		StandIn.Frame(30);
+		Assert.True(boss.anim.GetBool("Die"));
+		StandIn.Frame(150);
+		Assert.True(LevelCompleted());
+	}
+
+	[Fact]
+	public void FallingUFOTakesItsHitsFromTheShipsBulletsThenFalls()
+	{
+		TALTADORSpaceship ship = null;
+		ENKUFO ufo = null;
+		Level(p => {
+			ship = Ship(new Vector3(-3f, 4f, 0f));
+			GameObject u = Body("UFO", new Vector3(4f, 4f, 0f), new Vector3(1f, 2f, 1f), "UFO", false);
+			ufo = u.AddComponent<ENKUFO>();
+			ufo.HitsCount = 3;
+			ufo.DeathEffect = Effect("Sparks", u);
+			ufo.SmokeEffect = Effect("Smoke", u);
+		});
+		ship.machineGunShoot(); // two hits of three
+		StandIn.Frame(5);
+		Assert.False(ufo.rigidbody.useGravity);
+		ship.machineGunShoot();
+		StandIn.Frame(5);
+		Assert.True(ufo.rigidbody.useGravity);
+		Assert.Equal(11, ufo.gameObject.layer);
+		Assert.True(ufo.SmokeEffect.activeSelf);
+		Assert.True(ufo.rigidbody.velocity.x < -5f && ufo.rigidbody.velocity.y < -5f); // driven down and left
 	}
 }
