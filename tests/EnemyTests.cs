@@ -198,8 +198,6 @@ public class EnemyTests : GameTest
 		TALTADORAirDefense gun = null;
 		Level(p => {
 			ship = Ship(new Vector3(-3f, 4f, 0f));
-			GameObject s = ship.gameObject;
-
 			GameObject mount = Scenes.Make("AirDefenseMount", null, typeof(Animator));
 			GameObject turret = Scenes.Box("AirDefense", new Vector3(5f, 4f, 0f), new Vector3(2f, 2f, 2f));
 			turret.tag = "Enemy";
@@ -208,7 +206,7 @@ public class EnemyTests : GameTest
 			range.isTrigger = true;
 			range.radius = 9f;
 			gun = turret.AddComponent<TALTADORAirDefense>();
-			gun.Spaceship = s;
+			gun.Spaceship = ship.gameObject;
 			gun.AimAccurcy = Vector3.zero;
 			gun.ReloadingTime = 0.2f;
 			gun.HitCounts = 1;
@@ -427,6 +425,11 @@ public class EnemyTests : GameTest
 			TALTADORForestBossTrigger start = Scenes.Box("FightStart", p.transform.position, Vector3.one, true).AddComponent<TALTADORForestBossTrigger>();
 			start.anim = boss.GetComponent<Animator>();
 			start.TriggerName = "StartFight";
+			start.Boat = Body("Boat", new Vector3(-8f, 0.5f, 0f), Vector3.one);
+			start.Boat.AddComponent<TALTADORFloatingObject>();
+			start.DragonHead = Scenes.Box("DragonHead", new Vector3(20f, 2f, 0f), Vector3.one);
+			start.DragonHead.collider.enabled = false;
+			start.HeadCollider = (BoxCollider)start.DragonHead.collider;
 
 			bump = Scenes.Box("HeadBumpHitArea", new Vector3(1.5f, 0.5f, 0f), Vector3.one, true).AddComponent<TALTADORForestBoss>();
 			bump.HitsCount = 1;
@@ -448,7 +451,10 @@ public class EnemyTests : GameTest
 			cave.BossAnim = boss.GetComponent<Animator>();
 			Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger));
 		});
+		TALTADORForestBossTrigger start = Object.FindObjectOfType<TALTADORForestBossTrigger>();
 		Assert.True(cave.BossAnim.GetBool("StartFight"));
+		Assert.False(start.Boat.GetComponent<TALTADORFloatingObject>().enabled);
+		Assert.True(start.DragonHead.collider.enabled);
 		Swing(player);
 		StandIn.Frame(35); // the hit effects play out
 		Assert.True(bump.HeadBump.renderer.enabled);
@@ -459,7 +465,11 @@ public class EnemyTests : GameTest
 		Assert.NotNull(cave.MainColumn.GetComponent<Rigidbody>());
 		Assert.True(cave.groundCollider.enabled);
 		Assert.True(cave.BossAnim.GetBool("PlayDeath"));
-		StandIn.Frame(150);
+		StandIn.Frame(40);
+		Assert.False(start.Boat.collider.enabled); // released 2.5 s after the start
+		Assert.NotNull(start.DragonHead.GetComponent<Rigidbody>());
+		Assert.Equal(8f, start.HeadCollider.size.z);
+		StandIn.Frame(110);
 		Assert.True(LevelCompleted());
 	}
 
@@ -535,7 +545,7 @@ public class EnemyTests : GameTest
 			cage.m_AfterExplode.AddListener(() => after++);
 		});
 		Swing(player);
-		Assert.Null(cage.ExplodeEffect.activeSelf ? "" : null);
+		Assert.False(cage.ExplodeEffect.activeSelf);
 		Swing(player);
 		Assert.True(cage.ExplodeEffect.activeSelf);
 		Assert.Null(cage.Prisoner.transform.parent);
