@@ -102,6 +102,7 @@ public class PlayerTests : GameTest
 		StandIn.Frame(90);
 		Assert.InRange(body.velocity.y, -1.5f, 0f);
 		Tap(KeyCode.Space);
+		StandIn.Frame();
 		Assert.True(body.velocity.x < -10f && body.velocity.y > 20f);
 		Assert.Equal(TALTADORCharacterController.PlayerDirections.Direction_Left, player.PlayerDirection);
 	}
@@ -261,6 +262,7 @@ public class PlayerTests : GameTest
 		StandIn.Frame(180);
 		Assert.True(player.isGrounded);
 		Tap(KeyCode.Space);
+		StandIn.Frame();
 		Assert.True(player.rigidbody.velocity.y > 10f);
 	}
 

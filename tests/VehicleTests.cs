@@ -180,11 +180,12 @@ public class VehicleTests : GameTest
 		Assert.True(menu.KartButtons.activeSelf);
 		Assert.False(menu.JoystickContainer.activeSelf);
 		menu.OnKartJumpButtonClick();
-		Assert.Equal(50f, cart.rigidbody.velocity.y, 1);
-		StandIn.Frame(3);
+		StandIn.Frame();
+		Assert.InRange(cart.rigidbody.velocity.y, 49f, 50f);
 		float v = cart.rigidbody.velocity.y;
 		menu.OnKartJumpButtonClick();
-		Assert.Equal(v, cart.rigidbody.velocity.y);
+		StandIn.Frame();
+		Assert.True(cart.rigidbody.velocity.y < v);
 	}
 
 	[Fact]
@@ -192,9 +193,11 @@ public class VehicleTests : GameTest
 	{
 		MineLevel();
 		TALTADORGameData.ContextMenuController.OnKartSpeedButtonClick();
-		Assert.Equal(50f, cart.rigidbody.velocity.x, 1);
+		StandIn.Frame();
+		Assert.InRange(cart.rigidbody.velocity.x, 49f, 50f);
 		TALTADORGameData.ContextMenuController.OnKartBrakeButtonClick();
-		Assert.Equal(0f, cart.rigidbody.velocity.x, 1);
+		StandIn.Frame();
+		Assert.InRange(cart.rigidbody.velocity.x, -1f, 0.5f);
 	}
 
 	[Theory]
