@@ -125,6 +125,7 @@ public static class Scenes
 		sword.collider.enabled = false;
 		sword.transform.SetParent(knight.transform, true);
 		sword.layer = player.layer;
+		sword.tag = "Weapon";
 		sword.AddComponent<TALTADORPlayerWeapon>();
 		TALTADORPlayerSoundSFX sfx = player.AddComponent<TALTADORPlayerSoundSFX>();
 		sfx.JumpSoundFX = player.AddComponent<AudioSource>();

@@ -4,13 +4,12 @@ using Xunit;
 /// <summary>J12-J18: enemies, bosses, snakes and set pieces, hit as the game delivers it.</summary>
 public class EnemyTests : GameTest
 {
-	/// <summary>Ground, the player at x 0 with the sword tagged "Weapon" as the scene has it, the camera.</summary>
+	/// <summary>Ground, the player at x 0, the camera.</summary>
 	static TALTADORCharacterController Level(System.Action<GameObject> more)
 	{
 		return StartLevel(() => {
 			Scenes.Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 4f));
 			TALTADORCharacterController p = Scenes.Player(new Vector3(0f, 0.5f, 0f));
-			p.GetComponentInChildren<TALTADORPlayerWeapon>().tag = "Weapon";
 			// The camera's lerp keeps its offsets divided by LerpSpeed: these centre the player.
 			TALTADORCameraController cam = Scenes.MainCamera(p.gameObject);
 			cam.HorizontalAlignment = 0f;
