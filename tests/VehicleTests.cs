@@ -154,20 +154,21 @@ public class VehicleTests : GameTest
 
 	static TALTADORCartController cart;
 
-	/// <summary>A rail (layer 31) with the cart on it and the player dropping into the cart's seat trigger.</summary>
+	/// <summary>A rail (layer 31) with the 10 kg cart on it and the player dropping into the cart's seat trigger.</summary>
 	static void MineLevel()
 	{
 		StartLevel(() => {
 			Scenes.Box("Rail", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 4f)).layer = 31;
-			TALTADORCharacterController player = Scenes.Player(new Vector3(3f, 6f, 0f));
-			Scenes.MainCamera(player.gameObject);
 			GameObject c = Body(Scenes.Box("Cart", new Vector3(3f, 0.3f, 0f), new Vector3(2f, 0.6f, 1f)), true);
+			c.rigidbody.mass = 10f;
 			BoxCollider seat = c.AddComponent<BoxCollider>();
 			seat.isTrigger = true;
 			seat.center = new Vector3(0f, 1f, 0f);
 			seat.size = new Vector3(2f, 1.4f, 1f);
 			cart = c.AddComponent<TALTADORCartController>();
 			cart.BrakesEffect = Scenes.Make("Sparks", c.transform, typeof(ParticleSystem));
+			TALTADORCharacterController player = Scenes.Player(new Vector3(3f, 6f, 0f));
+			Scenes.MainCamera(player.gameObject);
 		});
 		StandIn.Frame(30);
 	}
@@ -179,9 +180,12 @@ public class VehicleTests : GameTest
 		ENKUIContextMenuController menu = TALTADORGameData.ContextMenuController;
 		Assert.True(menu.KartButtons.activeSelf);
 		Assert.False(menu.JoystickContainer.activeSelf);
+		// The cart with its rider rests on the rail.
+		Assert.Equal(0.3f, cart.transform.position.y, 2);
 		menu.OnKartJumpButtonClick();
 		StandIn.Frame();
-		Assert.InRange(cart.rigidbody.velocity.y, 49f, 50f);
+		// The impulse lifts the cart, which carries its rider up with it.
+		Assert.InRange(cart.rigidbody.velocity.y, 4f, 5f);
 		float v = cart.rigidbody.velocity.y;
 		menu.OnKartJumpButtonClick();
 		StandIn.Frame();
@@ -194,7 +198,7 @@ public class VehicleTests : GameTest
 		MineLevel();
 		TALTADORGameData.ContextMenuController.OnKartSpeedButtonClick();
 		StandIn.Frame();
-		Assert.InRange(cart.rigidbody.velocity.x, 49f, 50f);
+		Assert.InRange(cart.rigidbody.velocity.x, 4.5f, 5f);
 		TALTADORGameData.ContextMenuController.OnKartBrakeButtonClick();
 		StandIn.Frame();
 		Assert.InRange(cart.rigidbody.velocity.x, -1f, 0.5f);
@@ -215,7 +219,7 @@ public class VehicleTests : GameTest
 		}
 		else Scenes.Box("Exit", exit, Vector3.one).tag = "CartExit";
 		TALTADORGameData.ContextMenuController.OnKartSpeedButtonClick();
-		StandIn.Frame(2);
+		StandIn.Frame(10);
 		Assert.False(cart.enabled);
 		Assert.False(TALTADORGameData.ContextMenuController.KartButtons.activeSelf);
 		Assert.True(TALTADORGameData.ContextMenuController.JoystickContainer.activeSelf);

@@ -1,7 +1,7 @@
 // Stand-in for Unity's 3D physics (Unity 4.6), plain: Rigidbody integration with gravity, drag
-// and forces; colliders as world axis-aligned boxes; push-out of solid overlaps; trigger and
-// collision messages to both sides; Raycast and OverlapSphere; a HingeJoint that holds its body
-// at the connected anchor; LayerMask with the project's layer names.
+// and forces; colliders as world axis-aligned boxes; solid overlaps pushed apart by mass;
+// trigger and collision messages to both sides; Raycast and OverlapSphere; a HingeJoint that
+// holds its body at the connected anchor; LayerMask with the project's layer names.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -195,30 +195,16 @@ namespace UnityEngine {
                 rb.transform.position += rb.velocity * dt;
             }
             List<Collider> colliders = Live<Collider>();
-            foreach (Collider c in colliders) {
-                Rigidbody rb = c.attachedRigidbody;
-                if (c.isTrigger || rb == null || rb.isKinematic) continue;
-                foreach (Collider o in colliders) {
-                    if (o.isTrigger || ReferenceEquals(o.attachedRigidbody, rb)) continue;
-                    Bounds a = c.bounds, b = o.bounds;
-                    Vector3 push = Vector3.zero; float best = float.MaxValue;
-                    for (int i = 0; i < 3; i++) {
-                        float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
-                        if (up <= 0f || down <= 0f) { best = -1f; break; }
-                        if (up < best) { best = up; push = Vector3.zero; push[i] = up; }
-                        if (down < best) { best = down; push = Vector3.zero; push[i] = -down; }
-                    }
-                    if (best <= 0f) continue;
-                    if (((int)rb.constraints & (2 << (push.x != 0 ? 0 : push.y != 0 ? 1 : 2))) != 0) continue;
-                    rb.transform.position += push;
-                    Vector3 n = push.normalized;
-                    float into = Vector3.Dot(rb.velocity, n);
-                    if (into >= 0f) continue;
-                    rb.velocity -= n * into;
-                    Vector3 tangent = rb.velocity - n * Vector3.Dot(rb.velocity, n);
-                    float friction = (Friction(c) + Friction(o)) * 0.5f * -into;
-                    rb.velocity -= tangent.magnitude <= friction ? tangent : tangent.normalized * friction;
-                }
+            // Contacts are solved together: each pass first parts moving bodies, then pushes them
+            // out of static colliders, so a body between a static collider and a lighter body
+            // ends up out of the static one.
+            for (int it = 0; it < Mathf.Max(1, solverIterationCount); it++) {
+                bool moved = false;
+                foreach (bool bothMoving in new bool[] { true, false })
+                    for (int i = 0; i < colliders.Count; i++)
+                        for (int k = i + 1; k < colliders.Count; k++)
+                            moved |= Contact(colliders[i], colliders[k], bothMoving);
+                if (!moved) break;
             }
             foreach (HingeJoint j in Live<HingeJoint>()) Hold(j);
 
@@ -249,6 +235,43 @@ namespace UnityEngine {
                 if (!collisions.Contains(p) && p.Item1 && p.Item2) SendBoth(p, "OnCollisionExit", MakeCollision(p.Item1, p.Item2), MakeCollision(p.Item2, p.Item1));
             s_Triggers = triggers;
             s_Collisions = collisions;
+        }
+
+        static Rigidbody Moving(Collider c) {
+            Rigidbody rb = c.attachedRigidbody;
+            return rb != null && !rb.isKinematic ? rb : null;
+        }
+
+        // Pushes two overlapping solid colliders apart along the shallowest axis. Between two
+        // moving bodies the correction, the stopped velocity and the friction are shared by mass
+        // (the heavier moves less); a static or kinematic collider, or a frozen axis, takes none.
+        static bool Contact(Collider c, Collider o, bool bothMoving) {
+            if (c.isTrigger || o.isTrigger || ReferenceEquals(c.attachedRigidbody, o.attachedRigidbody)) return false;
+            Rigidbody ra = Moving(c), rb = Moving(o);
+            if (ra == null) { if (rb == null) return false; Collider t = c; c = o; o = t; ra = rb; rb = null; }
+            if (bothMoving != (rb != null)) return false;
+            Bounds a = c.bounds, b = o.bounds;
+            Vector3 push = Vector3.zero; float best = float.MaxValue; int axis = 0;
+            for (int i = 0; i < 3; i++) {
+                float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+                if (up <= 0f || down <= 0f) return false;
+                if (up < best) { best = up; push = Vector3.zero; push[i] = up; axis = i; }
+                if (down < best) { best = down; push = Vector3.zero; push[i] = -down; axis = i; }
+            }
+            bool frozenA = ((int)ra.constraints & (2 << axis)) != 0, frozenB = rb == null || ((int)rb.constraints & (2 << axis)) != 0;
+            if (frozenA && frozenB) return false;
+            float share = frozenA ? 0f : frozenB ? 1f : rb.mass / (ra.mass + rb.mass);
+            ra.transform.position += push * share;
+            if (rb != null) rb.transform.position -= push * (1f - share);
+            Vector3 n = push.normalized, vo = rb != null ? rb.velocity : Vector3.zero;
+            float into = Vector3.Dot(ra.velocity - vo, n);
+            if (into >= 0f) return true;
+            Vector3 tangent = ra.velocity - vo - n * into;
+            float friction = (Friction(c) + Friction(o)) * 0.5f * -into;
+            Vector3 change = n * into + (tangent.magnitude <= friction ? tangent : tangent.normalized * friction);
+            ra.velocity -= change * share;
+            if (rb != null) rb.velocity += change * (1f - share);
+            return true;
         }
 
         static float Friction(Collider c) { return c.sharedMaterial != null ? c.sharedMaterial.dynamicFriction : 0.6f; }
