@@ -179,6 +179,7 @@ namespace UnityEngine {
             }
         }
         static void Disable(Component c) {
+            if (c is ParticleSystem) ((ParticleSystem)c).Stop();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             foreach (Coroutine co in mb.m_Coroutines) co.m_Done = true;
