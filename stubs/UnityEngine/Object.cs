@@ -47,10 +47,11 @@ namespace UnityEngine {
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) {
+        public static Object[] FindObjectsOfType(Type type) { return Find(type, false); }
+        internal static Object[] Find(Type type, bool inactive) {
             List<Object> found = new List<Object>();
             foreach (GameObject go in Engine.Objects.ToArray()) {
-                if (!go.activeInHierarchy || !go) continue;
+                if ((!inactive && !go.activeInHierarchy) || !go) continue;
                 if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
                 foreach (Component c in go.m_Components)
                     if (type.IsInstanceOfType(c) && c) found.Add(c);

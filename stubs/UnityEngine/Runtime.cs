@@ -186,6 +186,7 @@ namespace UnityEngine {
                 string name = Path.GetFileNameWithoutExtension(file);
                 Object asset;
                 if (file.EndsWith(".physicMaterial")) asset = new PhysicMaterial(name);
+                else if (file.EndsWith(".mat")) asset = new Material((Shader)null) { name = name };
                 else if (file.EndsWith(".prefab")) {
                     GameObject go = new GameObject(true);
                     go.name = name;
@@ -198,8 +199,7 @@ namespace UnityEngine {
             }
             return null;
         }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfType(type); }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(Object.Find(typeof(T), true), o => (T)o); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_Done = true, m_Progress = 1f }; }
     }
 }
