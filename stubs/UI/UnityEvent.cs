@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Events (uGUI): UnityEvent and UnityEvent<T0> hold listeners added in
-// code and call them in order on Invoke; there are no inspector-wired calls.
+// code and call them in order on Invoke; there are no inspector-wired calls. Both are
+// serializable, so a new component's event fields start as empty events.
 using System;
 using System.Collections.Generic;
 
@@ -30,6 +31,7 @@ namespace UnityEngine.Events
         }
     }
 
+    [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call)
@@ -49,6 +51,7 @@ namespace UnityEngine.Events
         }
     }
 
+    [Serializable]
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call)
