@@ -106,7 +106,7 @@ public static class Scenes
 		Make("LoadScreen", null, typeof(TALTADORLoadScreen));
 	}
 
-	/// <summary>The player: body, collider, the "Knight" art child with its Animator and sword.</summary>
+	/// <summary>The player: body, collider, renderer, the "Knight" art child with its Animator and sword.</summary>
 	public static TALTADORCharacterController Player(Vector3 position)
 	{
 		GameObject player = new GameObject("Player");
@@ -117,6 +117,7 @@ public static class Scenes
 		Rigidbody body = player.AddComponent<Rigidbody>();
 		body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 		player.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1f, 0.8f);
+		player.AddComponent<MeshRenderer>();
 		GameObject knight = Make("Knight", player.transform, typeof(Animator));
 		Make("Cloth", knight.transform, typeof(SkinnedMeshRenderer));
 		Make("body", knight.transform, typeof(SpriteRenderer));
@@ -147,6 +148,8 @@ public static class Scenes
 		TALTADORCameraController c = cam.AddComponent<TALTADORCameraController>();
 		c.EffectObject = Make("LoseEffect", cam.transform, typeof(Animator), typeof(SpriteRenderer));
 		c.Target = target;
+		// The follow settles HorizontalAlignment / LerpSpeed ahead: 2 units keeps the player in view.
+		c.HorizontalAlignment = 0.1f;
 		return c;
 	}
 
