@@ -10,10 +10,8 @@ public class EnemyTests : GameTest
 		return StartLevel(() => {
 			Scenes.Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 4f));
 			TALTADORCharacterController p = Scenes.Player(new Vector3(0f, 0.5f, 0f));
-			// The camera's lerp keeps its offsets divided by LerpSpeed: these centre the player.
-			TALTADORCameraController cam = Scenes.MainCamera(p.gameObject);
-			cam.HorizontalAlignment = 0f;
-			cam.Distance = 0.5f;
+			// The camera's lerp keeps its offsets divided by LerpSpeed: this distance keeps it near.
+			Scenes.MainCamera(p.gameObject).Distance = 0.5f;
 			more(p.gameObject);
 		});
 	}
@@ -390,7 +388,6 @@ public class EnemyTests : GameTest
 			boss.DeathEffect = Effect("Death", b);
 			boss.FireEffect = Effect("Fire", b);
 			TALTADORLevelCompleteTrigger end = Scenes.Make("LevelEnd", null, typeof(TALTADORLevelCompleteTrigger)).GetComponent<TALTADORLevelCompleteTrigger>();
-			boss.m_OnDestroyedEvent = new UnityEngine.Events.UnityEvent();
 			boss.m_OnDestroyedEvent.AddListener(end.LevelComplete); // wired in the scene
 
 			// The player's deck cannon, shooting at the boss while the player stands by it.
@@ -540,7 +537,6 @@ public class EnemyTests : GameTest
 			cage.RigidBodyObject.rigidbody.isKinematic = true;
 			cage.Prisoner = Scenes.Make("Sparta", c.transform, typeof(Animator));
 			cage.Prisoner.transform.localPosition = new Vector3(0f, 0f, 1f);
-			cage.m_AfterExplode = new UnityEngine.Events.UnityEvent();
 			cage.m_AfterExplode.AddListener(() => after++);
 		});
 		Swing(player);

@@ -44,19 +44,23 @@ public class LevelObjectTests : GameTest
 	{
 		TALTADORMoneyBag bag = null;
 		Level(() => {
-			bag = Trigger<TALTADORMoneyBag>(3f, 0.5f);
+			bag = Trigger<TALTADORMoneyBag>(1f, 0.5f);
 			bag.PointsValue = 10;
 			bag.EffectObject = Scenes.Make("GemEffect", bag.transform, typeof(ParticleSystem));
 			Scenes.Make("Points", bag.EffectObject.transform, typeof(TextMesh));
 			bag.EffectObject.SetActive(false);
 		});
 		Transform points = bag.EffectObject.transform.GetChild(0);
-		RunTo(3.5f);
-		StandIn.Frame(3);
-		Assert.Equal(10, TALTADORGameData.ContextMenuController.Score);
-		Assert.Equal("10", TALTADORGameData.ContextMenuController.GemsCount.text);
-		Assert.True(points.position.y > 1.1f);
-		StandIn.Frame(40);
+		ENKUIContextMenuController menu = TALTADORGameData.ContextMenuController;
+		StandIn.Press(KeyCode.RightArrow);
+		for (int i = 0; i < 30 && menu.Score == 0; i++) StandIn.Frame();
+		StandIn.Release(KeyCode.RightArrow);
+		Assert.Equal(10, menu.Score);
+		Assert.Equal("10", menu.GemsCount.text);
+		// Taken within a second of the load, the effect plays from the take and its text floats.
+		StandIn.Frame(20);
+		Assert.True(bag != null && points.position.y > 2f);
+		StandIn.Frame(20);
 		Assert.True(bag == null);
 	}
 
@@ -80,16 +84,19 @@ public class LevelObjectTests : GameTest
 	[Fact]
 	public void FallingPlatformDropsAfterItsDelayAndKillsThePlayerRidingIt()
 	{
+		GameObject p = null;
 		TALTADORCharacterController player = Level(() => {
-			GameObject p = Scenes.Box("Falling", new Vector3(6f, 5f, 0f), new Vector3(2f, 0.5f, 2f));
+			p = Scenes.Box("Falling", new Vector3(6f, 5f, 0f), new Vector3(2f, 0.5f, 2f));
 			BoxCollider zone = p.AddComponent<BoxCollider>();
 			zone.isTrigger = true;
 			zone.center = new Vector3(0f, 1f, 0f);
 			zone.size = new Vector3(2f, 1.5f, 2f);
 			Rigidbody body = p.AddComponent<Rigidbody>();
 			body.useGravity = false;
+			body.mass = 200f;
 			body.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 			TALTADORGameData.MainPlayer.transform.position = new Vector3(6f, 5.75f, 0f);
+			Scenes.Box("Crate", new Vector3(6.7f, 5.5f, 0f), new Vector3(0.5f, 0.5f, 1f)).AddComponent<Rigidbody>();
 			TALTADORFallingPlatform f = p.AddComponent<TALTADORFallingPlatform>();
 			f.FallOnTrigger = true;
 			f.KillOnFallingOver = true;
@@ -97,6 +104,8 @@ public class LevelObjectTests : GameTest
 		});
 		StandIn.Frame(5);
 		Assert.False(player.Death);
+		// Until its delay ends, the heavy platform barely gives under the player and the crate.
+		Assert.InRange(p.transform.position.y, 4.99f, 5f);
 		StandIn.Frame(60);
 		Assert.True(player.Death);
 	}
@@ -138,11 +147,18 @@ public class LevelObjectTests : GameTest
 			TALTADORSpiralCube s = cube.AddComponent<TALTADORSpiralCube>();
 			s.PivotPoint = Scenes.Make("Pivot");
 			s.PivotPoint.transform.position = new Vector3(0f, 5f, 0f);
+			s.NextCube = Scenes.Box("NextCube", new Vector3(0f, 8.5f, 0f), new Vector3(2f, 0.5f, 2f));
 			TALTADORGameData.MainPlayer.transform.position = new Vector3(0f, 5.75f, 0f);
 			TALTADORGameData.MainPlayer.AddComponent<TALTADORCharacterSpiralController>();
 		});
-		StandIn.Frame(30);
-		Assert.True(cube.transform.position.y > 6f);
+		float top = 0f;
+		for (int i = 0; i < 30; i++)
+		{
+			StandIn.Frame();
+			top = Mathf.Max(top, cube.transform.position.y);
+		}
+		// It rises until twice the player's height below the next cube.
+		Assert.InRange(top, 6f, 6.2f);
 		Assert.True(player.transform.position.y > cube.transform.position.y);
 		Assert.Equal(cube, player.GetComponent<TALTADORCharacterSpiralController>().CurrentCube);
 	}

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.Cloud.Analytics;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
@@ -37,14 +36,13 @@ public class MenuTests : GameTest, IDisposable
 
 	// ---- scenes ----
 
-	/// <summary>Gives each empty GameObject, Component and UnityEvent field a blank child or event, as the scene wires them.</summary>
+	/// <summary>Gives each empty GameObject and Component field a blank child, as the scene wires them.</summary>
 	static T Fill<T>(T c, params Type[] parts) where T : Component
 	{
 		foreach (FieldInfo f in typeof(T).GetFields())
 		{
 			if (f.GetValue(c) != null) continue;
-			if (f.FieldType == typeof(UnityEvent)) f.SetValue(c, new UnityEvent());
-			else if (f.FieldType == typeof(GameObject)) f.SetValue(c, Scenes.Make(f.Name, c.transform, parts));
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, Scenes.Make(f.Name, c.transform, parts));
 			else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, Scenes.Make(f.Name, c.transform).AddComponent(f.FieldType));
 		}
 		return c;
@@ -589,11 +587,15 @@ public class MenuTests : GameTest, IDisposable
 	{
 		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "GeneratedUI", "LayoutScene.xml");
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		var layout = new List<TALTADORElement> { new TALTADORElement { ObjectName = "PauseButton", NormalizedScreenPosition = new Vector3(0.75f, 0.25f, 10f) } };
+		var layout = new List<TALTADORElement> { new TALTADORElement { ObjectName = "ResumeButton", NormalizedScreenPosition = new Vector3(0.75f, 0.25f, 10f) } };
 		using (StreamWriter w = new StreamWriter(file)) new XmlSerializer(typeof(List<TALTADORElement>)).Serialize(w, layout);
+		GameObject resume = null;
 		StandIn.SceneBuilder = n => {
 			MenuCamera();
-			Scenes.Make("PauseButton", null, typeof(ENKUIElement));
+			// The resume button sits in the pause panel, hidden until the game is paused.
+			GameObject panel = Scenes.Make("PausePanel");
+			resume = Scenes.Make("ResumeButton", panel.transform, typeof(ENKUIElement));
+			panel.SetActive(false);
 			Scenes.Make("OtherButton", null, typeof(ENKUIElement));
 			Scenes.Make("Form", null, typeof(ENKUIForm)).GetComponent<ENKUIForm>().LoadUI = true;
 		};
@@ -604,7 +606,7 @@ public class MenuTests : GameTest, IDisposable
 		}
 		finally { File.Delete(file); }
 		Vector3 p = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.25f, 10f));
-		Vector3 moved = GameObject.Find("PauseButton").transform.position;
+		Vector3 moved = resume.transform.position;
 		Assert.Equal(p.x * 1280f / 1255f, moved.x, 3);
 		Assert.Equal(p.y, moved.y, 3);
 		Assert.Equal(Vector3.zero, GameObject.Find("OtherButton").transform.position);

@@ -21,8 +21,9 @@ public class ServiceAndToolTests : GameTest
 	/// <summary>A test resource, written beside the program where Resources.Load reads.</summary>
 	static void WriteResource(string file, string text)
 	{
-		Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "Resources"));
-		File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", file), text);
+		string path = Path.Combine(AppContext.BaseDirectory, "Resources", file);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, text);
 	}
 
 	/// <summary>A 3 x 3 grid in the z = 0 plane whose middle vertex (4) sticks out to z = 1.</summary>
@@ -247,19 +248,29 @@ public class ServiceAndToolTests : GameTest
 		browser.previousAsset();
 		Assert.Equal(1, browser.CurrentIndex);
 
-		string folder = Path.Combine(StandIn.DataPath, "Assets", "Resources", "Mats");
+		// The editor lists the project's Assets/Resources; Resources.Load reads the build's copy.
+		string folder = Path.Combine("Assets", "Resources", "Mats");
 		Directory.CreateDirectory(folder);
-		foreach (string n in new[] { "Red", "Green", "Blue" }) File.WriteAllText(Path.Combine(folder, n + ".mat"), "");
+		foreach (string n in new[] { "Red", "Green", "Blue" })
+		{
+			File.WriteAllText(Path.Combine(folder, n + ".mat"), "");
+			WriteResource(Path.Combine("Mats", n + ".mat"), "");
+		}
 		TALTADORTextureHolder holder = Scenes.Make("Holder", null, typeof(MeshRenderer)).AddComponent<TALTADORTextureHolder>();
 		holder.AssetsFolder = folder;
 		StandIn.Frame();
 		string[] names = new string[4];
-		for (int i = 0; i < 4; i++) { holder.nextAsset(); names[i] = holder.CurrentMaterialName; }
+		for (int i = 0; i < 4; i++)
+		{
+			holder.nextAsset();
+			names[i] = holder.CurrentMaterialName;
+			Assert.Equal(names[i], "Mats/" + holder.renderer.sharedMaterial.name);
+		}
 		Assert.Equal(3, names.Take(3).Distinct().Count());
 		Assert.Equal(names[0], names[3]);
-		Assert.All(names, n => Assert.Matches("/Mats/(Red|Green|Blue)$", n));
+		Assert.All(names, n => Assert.Matches("^Mats/(Red|Green|Blue)$", n));
 		holder.previousAsset();
-		Assert.Equal(names[2], holder.CurrentMaterialName);
+		Assert.Equal(names[2], "Mats/" + holder.renderer.sharedMaterial.name);
 	}
 
 	[Fact]
