@@ -90,7 +90,7 @@ public class SmoothFilter : MonoBehaviour
 
         Vector3[] xyz = new Vector3[sv.Length];
 
-        xyz = laplacianFilter(sv, t);
+        xyz = laplacianFilter(pv, t);
 
         //caculate bi
         for (int i = 0; i < xyz.Length; i++)
@@ -119,8 +119,8 @@ public class SmoothFilter : MonoBehaviour
 
             triangleIndexList.Clear();
 
-            // Indexes come from the source vertices, so bi is averaged over the same neighbourhood
-            // that the Laplacian step used.
+            // Indexes come from the source vertices; they share the triangles of the previous
+            // vertices, so bi is averaged over the same neighbourhood that the Laplacian step used.
             triangleIndexList = MeshUtils.findAdjacentNeighborIndexes(sv, t, sv[i]);
 
             xb = 0f;

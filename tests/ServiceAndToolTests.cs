@@ -186,15 +186,19 @@ public class ServiceAndToolTests : GameTest
 	[Fact]
 	public void J38_TestSmoothFilterSmoothsACopyTowardTheNeighboursAndLeavesTheSharedMesh()
 	{
-		Mesh shared = NoisyGrid();
+		Mesh shared = new Mesh(); // an octahedron of radius 1, its top pushed up to 3
+		shared.vertices = new[] { new Vector3(1f, 0f, 0f), new Vector3(-1f, 0f, 0f), new Vector3(0f, 3f, 0f), new Vector3(0f, -1f, 0f), new Vector3(0f, 0f, 1f), new Vector3(0f, 0f, -1f) };
+		shared.triangles = new[] { 2, 4, 0, 2, 0, 5, 2, 5, 1, 2, 1, 4, 3, 0, 4, 3, 5, 0, 3, 1, 5, 3, 4, 1 };
 		GameObject model = Scenes.Make("Model");
 		SkinnedMeshRenderer skin = Scenes.Make("Skin", model.transform, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
 		skin.sharedMesh = shared;
 		model.AddComponent<TestSmoothFilter>();
 		StandIn.Frame();
 		Assert.NotSame(shared, skin.sharedMesh);
-		Assert.Equal(1f, shared.vertices[4].z);
-		Assert.InRange(skin.sharedMesh.vertices[4].z, 0f, 0.5f);
+		Assert.Equal(3f, shared.vertices[2].y);
+		// Six passes that each build on the last: one Laplacian step of the original would give 0.5 and 0.
+		Assert.InRange(skin.sharedMesh.vertices[0].y, 0.33f, 0.34f);
+		Assert.InRange(skin.sharedMesh.vertices[2].y, 0.36f, 0.37f);
 	}
 
 	[Fact]
