@@ -40,7 +40,8 @@ public class ENKUFOGenerator : MonoBehaviour
     public void RemoveUFO(GameObject ufo)
     {
         // Enemies removed here are no longer moved, and the count reaching zero triggers the
-        // prize.
+        // prize, which drops where the last one removed was.
+        lastUFOPosition = ufo.transform.position;
         mObjects.Remove(ufo);
     }
     void Start()
@@ -160,8 +161,7 @@ public class ENKUFOGenerator : MonoBehaviour
         {
 
 
-            // The prize spawns once, at z 0, at the last position recorded while one enemy
-            // remained.
+            // The prize spawns once, at z 0, where the last enemy was removed.
             if (Prize != null && prizeClaimed == false)
             {
                 lastUFOPosition.z = 0;

@@ -286,9 +286,10 @@ public class EnemyTests : GameTest
 		Assert.True(Vector3.Distance(start, ufos[0].transform.position) > 0.5f);
 		foreach (ENKUFO u in ufos) Assert.Equal(2f, Vector3.Distance(u.transform.position, gen.transform.position), 1);
 
-		for (int i = 0; i < 3; i++) ufos[i].Die(); // as the ship's bullets do
+		for (int i = 0; i < 2; i++) ufos[i].Die(); // as the ship's bullets do
 		StandIn.Frame(2);
 		Vector3 last = ufos[3].transform.position;
+		ufos[2].Die(); // one rocket blast takes the last two
 		ufos[3].Die();
 		StandIn.Frame();
 		GameObject prize = GameObject.Find("Prize(Clone)");
