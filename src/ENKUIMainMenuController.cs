@@ -410,9 +410,11 @@ public class ENKUIMainMenuController : MonoBehaviour
 			if(CurrentState == "ChaptersState" || CurrentState == "LevelsState" ||CurrentState == "SettingsState"||CurrentState == "CreditsState"){
 				DelayActivate(BackButtonObject);
 			}else{
+				StopCoroutine("delayActivate");
 				BackButtonObject.SetActive(false);	
 			}
 		}else{
+			StopCoroutine("delayActivate");
 			BackButtonObject.SetActive(false);
 		}
 		

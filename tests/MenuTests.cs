@@ -182,13 +182,19 @@ public class MenuTests : GameTest, IDisposable
 	{
 		ENKUIMainMenuController menu = MainMenu();
 		StandIn.Frame();
-		string[] from = { "ChaptersState", "LevelsState", "CreditsState", "MessageBoxState", "SettingsState", "LeaderboardState" };
-		string[] to = { "MainState", "ChaptersState", "MainState", "ChaptersState", "MainState", "MainState" };
+		string[] from = { "LevelsState", "CreditsState", "MessageBoxState", "SettingsState", "LeaderboardState", "ChaptersState" };
+		string[] to = { "ChaptersState", "MainState", "ChaptersState", "MainState", "MainState", "MainState" };
 		for (int i = 0; i < from.Length; i++)
 		{
 			menu.SetCurrentState(from[i]);
+			StandIn.Frame(5);
 			Tap(KeyCode.Escape);
 			Assert.Equal(to[i], menu.CurrentState);
+		}
+		for (int f = 0; f < 24; f++)
+		{
+			StandIn.Frame(); // the back button stays hidden on the main screen
+			Assert.False(menu.BackButtonObject.activeSelf);
 		}
 		Tap(KeyCode.Escape);
 		Assert.True(menu.EndGameMessageBox.activeSelf);
