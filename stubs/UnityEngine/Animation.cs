@@ -10,18 +10,13 @@ namespace UnityEngine {
 
     public struct AnimatorStateInfo {
         internal string m_Name;
-        internal float m_Time;
         public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
-        public float normalizedTime { get { return m_Time; } }
-        public float length { get { return 1f; } }
     }
 
 
     public class Animator : Behaviour {
         Dictionary<string, object> m_Params = new Dictionary<string, object>();
         string m_State = "";
-        float m_StateStart;
-        public float speed = 1f;
 
         T Get<T>(string name) { object v; return m_Params.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
         public void SetTrigger(string name) { m_Params[name] = true; }
@@ -29,17 +24,11 @@ namespace UnityEngine {
         public void SetBool(string name, bool value) { m_Params[name] = value; }
         public bool GetBool(string name) { return Get<bool>(name); }
         public void SetInteger(string name, int value) { m_Params[name] = value; }
-        public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) {
+        public void Play(string stateName) {
             m_State = stateName.StartsWith("Base Layer.") ? stateName.Substring(11) : stateName;
-            m_StateStart = Time.time - normalizedTime;
         }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
-            return new AnimatorStateInfo { m_Name = m_State, m_Time = (Time.time - m_StateStart) * speed };
+            return new AnimatorStateInfo { m_Name = m_State };
         }
         public bool IsInTransition(int layerIndex) { return false; }
     }
@@ -51,7 +40,7 @@ namespace UnityEngine {
     public class AnimationState {
         public string name;
         public AnimationClip clip;
-        public float time, speed = 1f, weight;
+        public float time;
         public bool enabled;
         public WrapMode wrapMode;
         public float length { get { return clip != null ? clip.length : 0f; } }
@@ -62,7 +51,6 @@ namespace UnityEngine {
         float m_Started;
         public AnimationClip clip;
         public WrapMode wrapMode;
-        public bool playAutomatically = true;
 
         public void AddClip(AnimationClip clip, string newName) {
             m_States.Add(new AnimationState { name = newName, clip = clip });
@@ -79,7 +67,6 @@ namespace UnityEngine {
             m_Started = Time.time;
             return true;
         }
-        public void CrossFade(string animation) { Play(animation); }
         public void Stop() { if (m_Playing != null) m_Playing.enabled = false; m_Playing = null; }
         public bool IsPlaying(string name) { return isPlaying && m_Playing.name == name; }
         public bool isPlaying {
@@ -98,15 +85,11 @@ namespace UnityEngine {
         float m_Started = float.NegativeInfinity;
         bool m_Playing;
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop, playOnAwake = true;
         internal override void OnEngineAwake() { if (playOnAwake && clip != null && !m_Playing) Play(); }
         public void Play() { m_Playing = true; m_Started = Time.time; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
         public bool isPlaying {
             get { return m_Playing && clip != null && enabled && gameObject.activeInHierarchy && (loop || Time.time - m_Started < clip.length); }
         }
@@ -120,8 +103,8 @@ namespace UnityEngine {
     public class ParticleSystem : Component {
         float m_Started = float.NegativeInfinity;
         bool m_Playing;
-        public float duration = 1f, startLifetime = 1f, startSpeed = 5f, startSize = 1f, playbackSpeed = 1f, emissionRate = 10f, gravityModifier;
-        public bool loop, playOnAwake = true, enableEmission = true;
+        public float duration = 1f, startLifetime = 1f;
+        public bool loop, playOnAwake = true;
         internal override void OnEngineAwake() { if (playOnAwake && !isPlaying) Play(); }
         public void Play() { Play(true); }
         public void Play(bool withChildren) {
@@ -130,7 +113,6 @@ namespace UnityEngine {
         }
         public void Stop() { m_Playing = false; }
         public void Stop(bool withChildren) { Stop(); }
-        public void Pause() { m_Playing = false; }
         public void Clear() { }
         public bool isPlaying { get { return m_Playing && (loop || Time.time - m_Started < duration); } }
         public bool IsAlive() { return IsAlive(true); }

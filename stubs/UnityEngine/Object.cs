@@ -185,13 +185,6 @@ namespace UnityEngine {
                 if (go.name == name && go.activeInHierarchy && !go.m_PendingDestroy) return go;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag) {
-            return Engine.Objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
 
         // The Unity 4 shortcuts.
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -336,7 +329,6 @@ namespace UnityEngine {
             foreach (Coroutine c in m_Coroutines) if (c.m_Stack.Contains(routine)) c.m_Done = true;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines) c.m_Done = true; }
 
         public void Invoke(string methodName, float time) { m_Invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1f)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) {

@@ -35,7 +35,7 @@ namespace UnityEngine {
     }
 
     public class PhysicMaterial : Object {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
+        public float dynamicFriction = 0.6f;
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -43,7 +43,7 @@ namespace UnityEngine {
     public class Rigidbody : Component {
         public float mass = 1f, drag, angularDrag = 0.05f;
         public Vector3 velocity, angularVelocity;
-        public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
+        public bool useGravity = true, isKinematic;
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
         internal Vector3 m_Force, m_Acceleration, m_Impulse;
@@ -146,15 +146,10 @@ namespace UnityEngine {
         public Rigidbody connectedBody;
         public Vector3 anchor, connectedAnchor, axis = Vector3.right;
         public bool autoConfigureConnectedAnchor = true;
-        public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
+        public float breakForce = float.PositiveInfinity;
         internal bool m_Configured;
     }
-    public struct JointSpring { public float spring, damper, targetPosition; }
-    public struct JointMotor { public float targetVelocity, force; public bool freeSpin; }
-    public struct JointLimits { public float min, max, minBounce, maxBounce; }
     public class HingeJoint : Joint {
-        public bool useSpring, useMotor, useLimits;
-        public JointSpring spring; public JointMotor motor; public JointLimits limits;
     }
 
     public static class Physics {

@@ -11,7 +11,7 @@ namespace UnityEngine {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Camera : Behaviour {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public float fieldOfView = 60f, orthographicSize = 5f, depth;
         public bool orthographic;
         public TransparencySortMode transparencySortMode;
 
@@ -107,7 +107,6 @@ namespace UnityEngine {
     public class Renderer : Component {
         internal bool m_Enabled = true;
         public Material sharedMaterial;
-        public Material[] sharedMaterials = new Material[0];
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
@@ -145,7 +144,7 @@ namespace UnityEngine {
     public class Light : Behaviour {
         public LightType type = LightType.Point;
         public Color color = Color.white;
-        public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f;
+        public float intensity = 1f, range = 10f;
     }
     public static class RenderSettings {
         public static bool fog;

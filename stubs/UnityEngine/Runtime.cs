@@ -18,7 +18,6 @@ namespace UnityEngine {
         }
         public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixed ? s_FixedDeltaTime : s_DeltaTime; } }
-        public static float unscaledDeltaTime { get { return 1f / 30f; } }
         public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = value; } }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
     }
@@ -65,7 +64,6 @@ namespace UnityEngine {
             if (name == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
             return 0f;
         }
-        public static float GetAxis(string name) { return GetAxisRaw(name); }
     }
 
     public class AsyncOperation : YieldInstruction {
