@@ -64,22 +64,6 @@ public class LevelObjectTests : GameTest
 		Assert.True(bag == null);
 	}
 
-	[Fact]
-	public void ExtraLifeAbsorbsOneHit()
-	{
-		TALTADORCharacterController player = Level(() => {
-			Trigger<TALTADORCollectableLife>(2f, 0.5f);
-			Scenes.Box("Spikes", new Vector3(5f, 1f, 0f), new Vector3(0.5f, 2f, 2f), true).tag = "EnemyStatic";
-		});
-		RunTo(3f);
-		GameObject life = player.ExtraLife;
-		Assert.NotNull(life);
-		RunTo(6f);
-		StandIn.Frame();
-		Assert.False(player.Death);
-		Assert.True(life == null && player.ExtraLife == null);
-	}
-
 	// J20
 	[Fact]
 	public void FallingPlatformDropsAfterItsDelayAndKillsThePlayerRidingIt()

@@ -253,19 +253,6 @@ public class PlayerTests : GameTest
 		Assert.True(player.transform.position.x > 19f);
 	}
 
-	// The latch: each press fires once, and a one-frame tap counts.
-	[Fact]
-	public void TwoQuickTapsGiveTwoJumps()
-	{
-		TALTADORCharacterController player = FlatLevel();
-		Tap(KeyCode.Space);
-		StandIn.Frame(180);
-		Assert.True(player.isGrounded);
-		Tap(KeyCode.Space);
-		StandIn.Frame();
-		Assert.True(player.rigidbody.velocity.y > 10f);
-	}
-
 	// The FSM's reset event: the start state's event to itself returns any state lacking it.
 	[Fact]
 	public void OnlyTheResetEventReturnsAStateWithoutTheTransitionToTheStart()

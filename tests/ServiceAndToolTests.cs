@@ -117,6 +117,9 @@ public class ServiceAndToolTests : GameTest
 
 		admob.PrepareFullScreenAd();
 		admob.setAdStatus(true);
+		admob.FailedToRecieveAd(); // a failed load leaves nothing to show
+		admob.ShowFullScreenAd();
+		admob.setAdStatus(true);
 		admob.ShowFullScreenAd();
 		Assert.Equal((1, 1), (requests, shows));
 
@@ -132,24 +135,6 @@ public class ServiceAndToolTests : GameTest
 		admob.setAdStatus(true);
 		admob.ShowFullScreenAd();
 		Assert.Equal((1, 1), (requests, shows));
-	}
-
-	[Fact]
-	public void AdmobShowsOnlyAReadyAdAndOnceEachTimeItIsReady()
-	{
-		TALTADORAdmob admob = Scenes.Make("Admob", null, typeof(TALTADORAdmob)).GetComponent<TALTADORAdmob>();
-		StandIn.Frame();
-		int shows = 0;
-		admob.OnShowAdEvent += () => shows++;
-		admob.ShowFullScreenAd();
-		admob.setAdStatus(true);
-		admob.FailedToRecieveAd();
-		admob.ShowFullScreenAd();
-		Assert.Equal(0, shows);
-		admob.setAdStatus(true);
-		admob.ShowFullScreenAd();
-		admob.ShowFullScreenAd();
-		Assert.Equal(1, shows);
 	}
 
 	[Fact]
