@@ -154,9 +154,11 @@ public class TALTADORCartController : MonoBehaviour
 			playerObject.GetComponent<TALTADORCharacterController>().TrackKills = trackKills;
 		}
 
+        // read on every step, so a landing after a jump is seen and the cart may jump again
+        bool grounded = isGrounded;
         if (braking)
         {
-            if (isGrounded && !BrakesEffect.particleSystem.isPlaying)
+            if (grounded && !BrakesEffect.particleSystem.isPlaying)
             {
                 // add particle here, only play when braking and grounded
                 BrakesEffect.particleSystem.Play();

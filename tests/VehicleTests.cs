@@ -190,6 +190,12 @@ public class VehicleTests : GameTest
 		menu.OnKartJumpButtonClick();
 		StandIn.Frame();
 		Assert.True(cart.rigidbody.velocity.y < v);
+		// Back on the rail, the button jumps again.
+		StandIn.Frame(60);
+		Assert.Equal(0.3f, cart.transform.position.y, 2);
+		menu.OnKartJumpButtonClick();
+		StandIn.Frame();
+		Assert.InRange(cart.rigidbody.velocity.y, 4f, 5f);
 	}
 
 	[Fact]
