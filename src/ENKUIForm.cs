@@ -83,9 +83,6 @@ public class ENKUIForm : MonoBehaviour
                 {
 
                     Vector3 newPosition = Camera.main.ViewportToWorldPoint(e.NormalizedScreenPosition);
-                    // X is scaled by the longer screen side against 1255. On a 1920x1080 screen, x
-                    // is multiplied by 1920/1255 ≈ 1.53.
-                    newPosition.x = newPosition.x * (Mathf.Max(Screen.width, Screen.height) / 1255f);
                     Debug.Log(newPosition);
                     ui.gameObject.transform.position = newPosition;
                 }

@@ -613,7 +613,7 @@ public class MenuTests : GameTest, IDisposable
 		finally { File.Delete(file); }
 		Vector3 p = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.25f, 10f));
 		Vector3 moved = resume.transform.position;
-		Assert.Equal(p.x * 1280f / 1255f, moved.x, 3);
+		Assert.Equal(p.x, moved.x, 3);
 		Assert.Equal(p.y, moved.y, 3);
 		Assert.Equal(Vector3.zero, GameObject.Find("OtherButton").transform.position);
 	}
