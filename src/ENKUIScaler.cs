@@ -81,9 +81,9 @@ public class ENKUIScaler : MonoBehaviour {
 		}
 	}
 
-	void FixedUpdate(){
+	void Update(){
 		if(zoomInObject!=null){
-			// A fixed fraction of 0.1 per physics step gives an ease-out toward the target that
+			// A fixed fraction of 0.1 per frame gives an ease-out toward the target that
 			// slows as it gets close.
 			zoomInObject.transform.localScale = Vector3.Slerp(zoomInObject.transform.localScale, ScaleFactor,0.1f);
 		}
@@ -129,7 +129,7 @@ public class ENKUIScaler : MonoBehaviour {
 					}
 					else if(TALTADORInputManager.m_PlayerActions.Move.IsPressed && TALTADORInputManager.m_PlayerActions.Move.Y>0.5f){
 						if(zoomInObject!=null){
-							ENKUIChapterButton btn  =  zoomInObject.GetComponentInChildren<ENKUIChapterButton>();
+							ENKUICharacterButton btn  =  zoomInObject.GetComponentInChildren<ENKUICharacterButton>();
 							if(btn!=null){
 								// Selection is cleared first, so setting the same object again
 								// still counts as a new selection.
@@ -144,7 +144,7 @@ public class ENKUIScaler : MonoBehaviour {
 				}
 			}
 		}
-	}// fixed update End
+	}// update End
 
 
 

@@ -339,8 +339,9 @@ public class MenuTests : GameTest, IDisposable
 		menu.SetCurrentState("ChaptersState");
 		Assert.True(chapter.GetComponent<Button>().interactable);
 		Assert.True(chapter.transform.parent.localScale.x > 1.2f);
-		Tap(KeyCode.Return);
-		Assert.True(clicks > 0);
+		// One click per press, whatever the number of physics steps in its frame.
+		for (int i = 0; i < 3; i++) Tap(KeyCode.Return);
+		Assert.Equal(3, clicks);
 	}
 
 	// ---- J27 loading ----
