@@ -55,8 +55,13 @@ public class ENKUILoadingCanvas : MonoBehaviour {
 	void Awake () 
     {
 
-        // The latest Awake overwrites the static instance. Any earlier object is kept alive by
-        // DontDestroyOnLoad, not destroyed.
+        // The first canvas is kept by DontDestroyOnLoad; a copy from a scene loaded again is
+        // destroyed.
+        if (m_Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         m_Instance = this;
 
         DontDestroyOnLoad(gameObject);

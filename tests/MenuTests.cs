@@ -364,6 +364,12 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Contains(UnityAnalytics.Events, e => e.Name == "Level" && (string)e.Values["LevelName"] == "Level_15");
 		StandIn.Frame(16);
 		Assert.False(canvas.LoadingPanel.activeSelf);
+		// A scene holding its own loading canvas, loaded again, keeps the first one only.
+		StandIn.SceneBuilder = n => Scenes.LoadingCanvas();
+		Application.LoadLevel("Splash");
+		StandIn.Frame();
+		Assert.Same(canvas, Assert.Single(UnityEngine.Object.FindObjectsOfType<ENKUILoadingCanvas>()));
+		Assert.Same(canvas, ENKUILoadingCanvas.Instance);
 	}
 
 	[Fact]
