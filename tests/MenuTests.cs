@@ -289,7 +289,7 @@ public class MenuTests : GameTest, IDisposable
 			StandIn.Frame(2);
 			StandIn.Release(key);
 			StandIn.Frame(30);
-			Assert.Equal(key == KeyCode.LeftArrow ? -400f : -800f, pages.localPosition.x, 0);
+			Assert.Equal(key == KeyCode.LeftArrow ? -1200f : -800f, pages.localPosition.x, 0);
 		}
 	}
 

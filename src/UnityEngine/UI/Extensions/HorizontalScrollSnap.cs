@@ -105,20 +105,21 @@ namespace UnityEngine.UI.Extensions
 
 		public void GoToNext()
 		{
-			// Moves the container by one ItemWidth and snaps to the page nearest that point.
-			if (CurrentIndex >= 0)
+			// Moves the container by one ItemWidth and snaps to the page nearest that point; later
+			// pages sit further left.
+			if (CurrentIndex < Screens - 1)
 			{
 				_lerp = true;
-				_lerp_target = FindClosestFrom(ScreensContainer.localPosition + new Vector3(ItemWidth, 0,0), _positions);
+				_lerp_target = FindClosestFrom(ScreensContainer.localPosition - new Vector3(ItemWidth, 0,0), _positions);
 			}
 		}
 
 		public void GoToPrevious()
 		{
-			if (CurrentIndex < Screens - 1)
+			if (CurrentIndex > 0)
 			{
 				_lerp = true;
-				_lerp_target = FindClosestFrom(ScreensContainer.localPosition - new Vector3(ItemWidth, 0,0), _positions);
+				_lerp_target = FindClosestFrom(ScreensContainer.localPosition + new Vector3(ItemWidth, 0,0), _positions);
 			}
 		}
 		
