@@ -153,8 +153,7 @@ public class ENKGPS : MonoBehaviour {
 	private void CheckBossAchievements()
 	{
 		// The order must match ChaptersArray, whose entry 5 is read as the boss level. That needs
-		// at most five chapters of six or more levels each. Only the first scored boss unlocks per
-		// call.
+		// at most five chapters of six or more levels each. Every scored boss unlocks its own.
 		string[] bossACs = new string[] {m_Keys["DragonSlayer"], m_Keys["SpiderTerminator"], m_Keys["LeviathanKiller"], m_Keys["StarWarsHero"], m_Keys["KingOfTheCastle"]};
 		for (int i = 0; i < TALTADORLoadScreen.ChaptersArray.Length; i++) 
 		{
@@ -163,7 +162,6 @@ public class ENKGPS : MonoBehaviour {
 			if(bossSocre > 0)
 			{
 				UnlockAcievement(bossACs[i]);
-				return;
 			}
 		}
 		

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Scales this object so its shape follows the material texture's height to width ratio, with
 /// optional mirroring.
 /// </summary>
-[RequireComponent(typeof(Material))]
+[RequireComponent(typeof(MeshRenderer))]
 public class TALTADORTextureHolder : MonoBehaviour
 {
     public string AssetsFolder = String.Empty;
@@ -60,9 +60,9 @@ public class TALTADORTextureHolder : MonoBehaviour
 
             this.transform.localScale = new Vector3(1 * flipX * AspectScale, 1 * matRatio * flipY * AspectScale, 1);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            
+            Debug.LogError(ex);
         }
     }
 
