@@ -21,7 +21,7 @@ public class TALTADOR2DWaterGen : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{		
-		// The template goes into the list too, so DestroyWaterObjects also destroys the template.
+		// The template goes into the list too, so DestroyWaterObjects also hides the template.
 		particles.Add(WaterTemplate);
 		var colliders = WaterTemplate.GetComponents<SphereCollider>();
 		foreach(var col in colliders)
@@ -35,16 +35,23 @@ public class TALTADOR2DWaterGen : MonoBehaviour
 	{
 		foreach(var item in particles)
 		{
-			Destroy(item);	
+			// The template is hidden, not destroyed, so a later create can copy it again.
+			if(item == WaterTemplate)
+				item.SetActive(false);
+			else
+				Destroy(item);	
 		}
-		// Clearing drops references to objects that were destroyed.
+		// Clearing drops references to objects that were destroyed; a later create starts over.
 		particles.Clear();
+		particles.Add(WaterTemplate);
+		currentCount = 0;
 	}
 
 	void FixedUpdate ()
 	{
 		if(firstInit)
 		{
+			WaterTemplate.SetActive(true);
 			if(!timer.IsRunning)
 				timer.Start();
 

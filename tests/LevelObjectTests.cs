@@ -506,6 +506,11 @@ public class LevelObjectTests : GameTest
 		RunTo(7f);
 		StandIn.Frame();
 		Assert.Equal(0, Count("Drop(Clone)") + Count("Drop"));
+		StandIn.Press(KeyCode.LeftArrow); // back through the create trigger
+		for (int i = 0; i < 300 && TALTADORGameData.MainPlayer.transform.position.x > 1.5f; i++) StandIn.Frame();
+		StandIn.Release(KeyCode.LeftArrow);
+		for (int i = 0; i < 30; i++) { StandIn.Frame(); System.Threading.Thread.Sleep(20); }
+		Assert.Equal(2, Count("Drop(Clone)"));
 	}
 
 	[Fact]
