@@ -89,8 +89,10 @@ public class TALTADOREnemyRagdollManager : MonoBehaviour {
 
 		r.rigidbody.AddExplosionForce(Force, r.transform.position, 5);
 
-		// A repeated hit restarts the TransitionTime wait. A waitToLerp already running is not
-		// stopped here.
+		// A repeated hit restarts the TransitionTime wait and ends any easing back from the last
+		// one.
+		StopCoroutine("waitToLerp");
+		reEnable = false;
 		StopCoroutine("waitToKinematic");
 		StartCoroutine("waitToKinematic");
 

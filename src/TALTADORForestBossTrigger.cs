@@ -37,7 +37,7 @@ public class TALTADORForestBossTrigger : MonoBehaviour
         }
 
         // The check keeps a second Rigidbody from being added if this runs again.
-        if (DragonHead.GetComponent<Rigidbody>() == null)
+        if (DragonHead != null && DragonHead.GetComponent<Rigidbody>() == null)
         {
             DragonHead.AddComponent<Rigidbody>();
         }

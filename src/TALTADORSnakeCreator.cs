@@ -60,8 +60,8 @@ public class TALTADORSnakeCreator : MonoBehaviour {
 		var t = Instantiate(TailObject) as GameObject;
 		var tb = t.AddComponent<TALTADORSnakeBody>();
 		tb.VerticalSpacing = TailBodySpacing;
-		// With BodyCount 0 the list is empty and this index is -1, which throws.
-		tb.goLeader = m_Parts[m_Parts.Count-1];
+		// With BodyCount 0 the tail follows the head.
+		tb.goLeader = m_Parts.Count > 0 ? m_Parts[m_Parts.Count-1] : this.gameObject;
 		m_Parts.Add(t);
 		t.SetActive(true);
 

@@ -22,12 +22,13 @@ public class TALTADORSpawnEnemies : MonoBehaviour {
 	}
 
 	private void spawn(){
-		// A remainder smaller than MaxNumberAtOnce is never spawned, e.g. 22 with batch 5 leaves
-		// 2.
-		if (NumberOfEnemies>=MaxNumberAtOnce) {
+		// A remainder smaller than MaxNumberAtOnce is the last batch, e.g. 22 with batch 5 ends
+		// with 2.
+		if (NumberOfEnemies>0) {
+			int batch = Mathf.Min(MaxNumberAtOnce, NumberOfEnemies);
 			// Each pass spawns one bat and one zombie, so a batch of 5 creates 10 objects while
 			// counting 5.
-			for (int i=0;i<MaxNumberAtOnce;i++){
+			for (int i=0;i<batch;i++){
 				GameObject bat = (GameObject) GameObject.Instantiate (BatTemplate);
 				bat.transform.position = new Vector3((BatTemplate.transform.position.x+Random.Range(-6,6)),(BatTemplate.transform.position.y+Random.Range(-2,2)),(BatTemplate.transform.position.z));
 				bat.SetActive (true);
@@ -35,7 +36,7 @@ public class TALTADORSpawnEnemies : MonoBehaviour {
 				zombie.transform.position = new Vector3((ZombieTemplate.transform.position.x+Random.Range(-6,6)),(ZombieTemplate.transform.position.y),(ZombieTemplate.transform.position.z));
 				zombie.SetActive (true);
 			}
-			NumberOfEnemies-=MaxNumberAtOnce;
+			NumberOfEnemies-=batch;
 			// Each batch schedules the next, so batches repeat every SpawnTimePeriod seconds.
 			this.StartCoroutine ("spawnEnemies");
 		}

@@ -48,7 +48,7 @@ public class TALTADORSpiderBoss : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "DeathPath")
+        if (other.tag == "DeathPath" && !dead)
         {
             dead = true;
             anim.SetTrigger("Die");
