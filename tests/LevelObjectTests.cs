@@ -351,15 +351,15 @@ public class LevelObjectTests : GameTest
 			TALTADORSpawnEnemies s = Scenes.Make("Spawner").AddComponent<TALTADORSpawnEnemies>();
 			s.BatTemplate = bat;
 			s.ZombieTemplate = zombie;
-			s.NumberOfEnemies = 4;
+			s.NumberOfEnemies = 6;
 			s.MaxNumberAtOnce = 2;
 			s.SpawnTimePeriod = 1f;
 		});
 		Assert.Equal(2, Count("Zombie(Clone)"));
 		StandIn.Frame(31);
-		Assert.Equal(4, Count("Bat(Clone)"));
+		Assert.Equal(4, Count("Bat(Clone)")); // one chain of batches, one batch a second
 		StandIn.Frame(90);
-		Assert.Equal(4, Count("Zombie(Clone)"));
+		Assert.Equal(6, Count("Zombie(Clone)"));
 		foreach (Transform t in Object.FindObjectsOfType<Transform>())
 			if (t.name == "Zombie(Clone)") Assert.Equal(-1f, t.position.z);
 	}
