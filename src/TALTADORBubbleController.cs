@@ -180,7 +180,7 @@ public class TALTADORBubbleController : TALTADORCharacterController {
                 ExtraLife.SetActive(true);
         }
 
-        // Counts down even outside the bubble unless paused.
+        // Counts down from boarding until the release stops the timer, unless paused.
         if (timer.ElapsedMilliseconds - startTime >= 1000 && Pause==false) {
             startTime = timer.ElapsedMilliseconds;
             AirTime--;
@@ -201,6 +201,7 @@ public class TALTADORBubbleController : TALTADORCharacterController {
     /// </summary>
     public void ReleaseFromShip(Vector3 releasePosition) {
         InsideBubble = false;
+        timer.Stop();
         transform.position = releasePosition;
         collider.enabled = true;
         gameObject.AddComponent<Rigidbody>();

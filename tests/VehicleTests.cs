@@ -81,6 +81,12 @@ public class VehicleTests : GameTest
 		StandIn.Frame(20);
 		Assert.True(bubble.transform.position.y > y + 0.5f);
 		Assert.True(monster.GetComponent<Animator>().GetBool("Rise"));
+		// Released on foot, the player's air no longer runs out.
+		diver.AirTime = 1;
+		diver.ReleaseFromShip(new Vector3(0f, 0.5f, 0f));
+		System.Threading.Thread.Sleep(1000);
+		StandIn.Frame(2);
+		Assert.False(diver.Death);
 	}
 
 	[Fact]
