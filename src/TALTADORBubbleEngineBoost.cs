@@ -25,7 +25,8 @@ public class TALTADORBubbleEngineBoost : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The boost timer starts on pickup; the sprite and particles are hidden so it looks collected.
+	/// The boost timer starts on pickup; the sprite and particles are hidden and the trigger turned
+	/// off, so it is collected once.
 	/// </summary>
 	void OnTriggerEnter(Collider other){
 		if(other.gameObject.tag == "BubbleShip"){
@@ -34,6 +35,7 @@ public class TALTADORBubbleEngineBoost : MonoBehaviour {
                 timer.Start();            
             }
             GetComponentInChildren<SpriteRenderer>().enabled = false;
+            collider.enabled = false;
             BubbleShip = other.gameObject;
             activateTool = true;
             GetComponentInChildren<ParticleSystem>().Stop();

@@ -133,7 +133,7 @@ public class VehicleTests : GameTest
 		SeaLevel();
 		Vector3 top = bubble.transform.position + new Vector3(0f, 1f, 0f);
 		Scenes.Box("Rock", top + new Vector3(1.51f, 3f, 0f), new Vector3(1f, 2f, 1f));
-		GameObject kit = Scenes.Box("Repair", top + new Vector3(0f, 10f, 0f), Vector3.one, true);
+		GameObject kit = Scenes.Box("Repair", top + new Vector3(10f, 10f, 0f), new Vector3(22f, 1f, 1f), true);
 		Scenes.Make("Sprite", kit.transform, typeof(SpriteRenderer));
 		Scenes.Make("Sparkle", kit.transform, typeof(ParticleSystem));
 		kit.AddComponent<TALTADORBubbleEngineBoost>().ToolType = TALTADORBubbleEngineBoost.BubbleEngineTools.Engine_Fix;
@@ -142,6 +142,14 @@ public class VehicleTests : GameTest
 		Assert.True(bubble.Cracks[0].activeSelf);
 		StandIn.Frame(10);
 		Assert.False(bubble.Cracks[0].activeSelf);
+		// A second scrape cracks it again; the used kit, flown back through, mends nothing.
+		Scenes.Box("Rock", top + new Vector3(1.51f, 18f, 0f), new Vector3(1f, 2f, 1f));
+		Scenes.Box("Roof", top + new Vector3(0f, 24f, 0f), new Vector3(4f, 1f, 1f));
+		StandIn.Frame(20);
+		Assert.True(bubble.Cracks[0].activeSelf);
+		TALTADORGameData.JoystickCtrl.position = new Vector2(0f, -1f);
+		StandIn.Frame(30);
+		Assert.True(bubble.Cracks[0].activeSelf && bubble.transform.position.y < top.y + 8f);
 	}
 
 	[Fact]
