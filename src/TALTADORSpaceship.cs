@@ -46,7 +46,8 @@ public class TALTADORSpaceship : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other){
 
-			if (other.gameObject.tag == "Player") {
+			// A ship wrecked before boarding has no body left to carry the player.
+			if (other.gameObject.tag == "Player" && !dead) {
 						other.gameObject.GetComponent<TALTADORSpaceShipController> ().enterSpaceship (this.gameObject);
 						PlayerObject = mPlayer = other.gameObject;
 						rigidbody.isKinematic = false;
@@ -105,8 +106,10 @@ public class TALTADORSpaceship : MonoBehaviour {
 		Destroy (rigidbody);
 		FireWallEffect.SetActive (false);
 		SmokeEffect.SetActive (false);
-		// mPlayer is set only on boarding, so Die before boarding fails here.
-		mPlayer.GetComponent<TALTADORSpaceShipController> ().Die ();
+		// mPlayer is set only on boarding; a ship wrecked before that has no pilot to kill.
+		if (mPlayer != null) {
+			mPlayer.GetComponent<TALTADORSpaceShipController> ().Die ();
+		}
 		Renderer [] rends = this.GetComponentsInChildren<Renderer> ();
 		foreach (Renderer rend in rends) {
 			rend.enabled=false;		
@@ -117,9 +120,11 @@ public class TALTADORSpaceship : MonoBehaviour {
 		}
 		DeathEffect.SetActive (true);
 		EngineEffect.SetActive (false);
-		Renderer [] rends1 = mPlayer.GetComponentsInChildren<Renderer> ();
-		foreach (Renderer rend in rends1) {
-			rend.enabled=false;		
+		if (mPlayer != null) {
+			Renderer [] rends1 = mPlayer.GetComponentsInChildren<Renderer> ();
+			foreach (Renderer rend in rends1) {
+				rend.enabled=false;		
+			}
 		}
 	}
 	void FixedUpdate () {
