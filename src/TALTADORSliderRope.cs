@@ -47,7 +47,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 
 	/// <summary>
 	/// Only the TALTADORRopeScript source yields joints. With only a QuickRope2 this is null, and
-	/// every loop over Joints throws.
+	/// getSliderFromJoint passes such a slider by.
 	/// </summary>
 	GameObject[] Joints
 	{
@@ -86,6 +86,9 @@ public class TALTADORSliderRope : MonoBehaviour {
 	{
 		foreach(TALTADORSliderRope slider in Sliders)
 		{
+			// A destroyed slider, or one on a QuickRope2, has no joints to own.
+			if(slider == null || slider.Joints == null)
+				continue;
 			foreach(var jnt in slider.Joints)
 			{
 				if(jnt==joint)

@@ -169,7 +169,11 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void AManualSliderRopeCarriesThePlayerBothWaysAndReleasesOnJump()
 	{
-		TALTADORCharacterController player = Level(new Vector3(0f, 3.5f, 0f), p => SliderRope(p, -10f, 4f, 21));
+		// A slider on the other rope kind, which has no joints, is registered first.
+		TALTADORCharacterController player = Level(new Vector3(0f, 3.5f, 0f), p => {
+			Scenes.Make("QuickRope", null, typeof(QuickRope2), typeof(TALTADORSliderRope));
+			SliderRope(p, -10f, 4f, 21);
+		});
 		Assert.True(player.GetComponent<HingeJoint>() != null);
 		StandIn.Press(KeyCode.RightArrow);
 		StandIn.Frame(12);
