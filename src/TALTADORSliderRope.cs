@@ -255,7 +255,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 	
 	/// <summary>
 	/// Reversing direction drops the carried fraction. val / 4 adds up until it rounds: val 1 gives
-	/// 0.25, 0.5, then 0.75, which rounds to 1 and advances one joint.
+	/// 0.25, 0.5, then 0.75, which rounds to 1, advances one joint and starts the sum again.
 	/// </summary>
 	public void MoveJoint(float val)
 	{
@@ -266,7 +266,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 		MoveIndex += val / MaxIntegral;
 		StartIndex += Mathf.RoundToInt(MoveIndex);
 		
-		if(MoveIndex>1 || MoveIndex <-1)
+		if(Mathf.RoundToInt(MoveIndex) != 0)
 			MoveIndex = 0;
 	}
 	
