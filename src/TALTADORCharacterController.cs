@@ -1072,6 +1072,10 @@ public class TALTADORCharacterController : MonoBehaviour
 		if (other.tag != "Meteor") {
 			return;
 		}
+		// Hits are ignored in the 2 s after an extra life is lost, as enemy hits are.
+		if (allowHit == false) {
+			return;
+		}
 		if(ExtraLife != null && allowHit == true)
 		{
 			loseExtraLife();
