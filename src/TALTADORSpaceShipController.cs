@@ -20,6 +20,7 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 
 		protected bool Pause=false;
 		private Stopwatch timer = new Stopwatch ();
+		private bool offScreenCheck = false;
 		private float screenX=0;
 		private float screenY=0;
 	// Use this for initialization
@@ -92,16 +93,19 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 
 	IEnumerator outOfScreenDeathCheck(){
 		yield return new WaitForSeconds (3.0f);
+		offScreenCheck = false;
 		if (IsInsideSpaceship && Spaceship != null && ! Spaceship.renderer.isVisible) {
 			Spaceship.GetComponent<TALTADORSpaceship>().Die();
 				}
 	}
 	protected override void FixedUpdate ()
 	{
-		// A new check is started on every step while the ship is off screen; each one kills the
-		// ship if it is still invisible 3 seconds later.
-		if (IsInsideSpaceship && Spaceship != null && ! Spaceship.renderer.isVisible)
+		// One check at a time is started while the ship is off screen; it kills the ship if it is
+		// still invisible 3 seconds later.
+		if (IsInsideSpaceship && Spaceship != null && ! Spaceship.renderer.isVisible && !offScreenCheck) {
+						offScreenCheck = true;
 						StartCoroutine ("outOfScreenDeathCheck");
+		}
 		if (!IsInsideSpaceship)
 						base.FixedUpdate ();
 		else {
