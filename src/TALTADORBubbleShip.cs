@@ -24,8 +24,9 @@ public class TALTADORBubbleShip : MonoBehaviour {
 	}
 
     void OnTriggerEnter(Collider other) {
-        if(other.gameObject.tag=="EnemyStatic") {
+        if(other.gameObject.tag=="EnemyStatic" && !dead) {
             DestroyShip();
+            dead = true;
         }
     }
 
@@ -37,7 +38,7 @@ public class TALTADORBubbleShip : MonoBehaviour {
     }
 
     void OnCollisionEnter(Collision other) {
-        if (other.gameObject.tag != "Player" && other.gameObject.tag != "AirMachine") {
+        if (!dead && other.gameObject.tag != "Player" && other.gameObject.tag != "AirMachine") {
             if (rigidbody != null) {
                 // Hits slower than 7 units per second do no damage.
                 if (rigidbody.velocity.magnitude < 7) {
