@@ -404,6 +404,7 @@ public class VehicleTests : GameTest
 	{
 		SpaceLevel();
 		Scenes.Box("Hull", ship.transform.position + Vector3.up, new Vector3(2f, 0.4f, 1f)).transform.SetParent(ship.transform, true);
+		// Three enemies drop on the parked ship: the third hit wrecks it.
 		for (int i = -1; i < 2; i++)
 			Body(Scenes.Box("Rock", ship.transform.position + new Vector3(i * 0.6f, 2f, 0f), new Vector3(0.5f, 0.5f, 1f)), true).tag = "Enemy";
 		StandIn.Frame(30);
