@@ -47,7 +47,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 
 	/// <summary>
 	/// Only the TALTADORRopeScript source yields joints. With only a QuickRope2 this is null, and
-	/// every loop over Joints throws.
+	/// getSliderFromJoint passes such a slider by.
 	/// </summary>
 	GameObject[] Joints
 	{
@@ -86,6 +86,9 @@ public class TALTADORSliderRope : MonoBehaviour {
 	{
 		foreach(TALTADORSliderRope slider in Sliders)
 		{
+			// A destroyed slider, or one on a QuickRope2, has no joints to own.
+			if(slider == null || slider.Joints == null)
+				continue;
 			foreach(var jnt in slider.Joints)
 			{
 				if(jnt==joint)
@@ -252,7 +255,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 	
 	/// <summary>
 	/// Reversing direction drops the carried fraction. val / 4 adds up until it rounds: val 1 gives
-	/// 0.25, 0.5, then 0.75, which rounds to 1 and advances one joint.
+	/// 0.25, 0.5, then 0.75, which rounds to 1, advances one joint and starts the sum again.
 	/// </summary>
 	public void MoveJoint(float val)
 	{
@@ -263,7 +266,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 		MoveIndex += val / MaxIntegral;
 		StartIndex += Mathf.RoundToInt(MoveIndex);
 		
-		if(MoveIndex>1 || MoveIndex <-1)
+		if(Mathf.RoundToInt(MoveIndex) != 0)
 			MoveIndex = 0;
 	}
 	

@@ -81,6 +81,12 @@ public class VehicleTests : GameTest
 		StandIn.Frame(20);
 		Assert.True(bubble.transform.position.y > y + 0.5f);
 		Assert.True(monster.GetComponent<Animator>().GetBool("Rise"));
+		// Released on foot, the player's air no longer runs out.
+		diver.AirTime = 1;
+		diver.ReleaseFromShip(new Vector3(0f, 0.5f, 0f));
+		System.Threading.Thread.Sleep(1000);
+		StandIn.Frame(2);
+		Assert.False(diver.Death);
 	}
 
 	[Fact]
@@ -127,7 +133,7 @@ public class VehicleTests : GameTest
 		SeaLevel();
 		Vector3 top = bubble.transform.position + new Vector3(0f, 1f, 0f);
 		Scenes.Box("Rock", top + new Vector3(1.51f, 3f, 0f), new Vector3(1f, 2f, 1f));
-		GameObject kit = Scenes.Box("Repair", top + new Vector3(0f, 10f, 0f), Vector3.one, true);
+		GameObject kit = Scenes.Box("Repair", top + new Vector3(10f, 10f, 0f), new Vector3(22f, 1f, 1f), true);
 		Scenes.Make("Sprite", kit.transform, typeof(SpriteRenderer));
 		Scenes.Make("Sparkle", kit.transform, typeof(ParticleSystem));
 		kit.AddComponent<TALTADORBubbleEngineBoost>().ToolType = TALTADORBubbleEngineBoost.BubbleEngineTools.Engine_Fix;
@@ -136,6 +142,14 @@ public class VehicleTests : GameTest
 		Assert.True(bubble.Cracks[0].activeSelf);
 		StandIn.Frame(10);
 		Assert.False(bubble.Cracks[0].activeSelf);
+		// A second scrape cracks it again; the used kit, flown back through, mends nothing.
+		Scenes.Box("Rock", top + new Vector3(1.51f, 18f, 0f), new Vector3(1f, 2f, 1f));
+		Scenes.Box("Roof", top + new Vector3(0f, 24f, 0f), new Vector3(4f, 1f, 1f));
+		StandIn.Frame(20);
+		Assert.True(bubble.Cracks[0].activeSelf);
+		TALTADORGameData.JoystickCtrl.position = new Vector2(0f, -1f);
+		StandIn.Frame(30);
+		Assert.True(bubble.Cracks[0].activeSelf && bubble.transform.position.y < top.y + 8f);
 	}
 
 	[Fact]
@@ -383,6 +397,21 @@ public class VehicleTests : GameTest
 		Assert.False(pilot.Death);
 		StandIn.Frame(15);
 		Assert.True(pilot.Death);
+	}
+
+	[Fact]
+	public void AShipWreckedBeforeBoardingPlaysItsDeathAndSparesThePlayer()
+	{
+		SpaceLevel();
+		Scenes.Box("Hull", ship.transform.position + Vector3.up, new Vector3(2f, 0.4f, 1f)).transform.SetParent(ship.transform, true);
+		// Three enemies drop on the parked ship: the third hit wrecks it.
+		for (int i = -1; i < 2; i++)
+			Body(Scenes.Box("Rock", ship.transform.position + new Vector3(i * 0.6f, 2f, 0f), new Vector3(0.5f, 0.5f, 1f)), true).tag = "Enemy";
+		StandIn.Frame(30);
+		Assert.True(ship.DeathEffect.activeSelf);
+		StandIn.Press(KeyCode.RightArrow);
+		StandIn.Frame(30);
+		Assert.True(pilot.rigidbody != null && !pilot.Death);
 	}
 
 	[Fact]
