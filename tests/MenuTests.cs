@@ -283,13 +283,16 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Equal(-800f, pages.localPosition.x, 0);
 		Assert.True(Shown(menu.LevelsPanels.transform, "PanelLevels_Chapter3") && !Shown(menu.LevelsPanels.transform, "PanelLevels_Chapter1"));
 		menu.SetCurrentState("ChaptersState");
-		foreach (KeyCode key in new[] { KeyCode.LeftArrow, KeyCode.RightArrow })
+		// Left, right, then right to page 0, where one push left and one push right bring the pages back.
+		float[] xs = { -1200f, -800f, -400f, 0f, -400f, 0f };
+		KeyCode[] keys = { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.RightArrow };
+		for (int i = 0; i < keys.Length; i++)
 		{
-			StandIn.Press(key);
+			StandIn.Press(keys[i]);
 			StandIn.Frame(2);
-			StandIn.Release(key);
+			StandIn.Release(keys[i]);
 			StandIn.Frame(30);
-			Assert.Equal(key == KeyCode.LeftArrow ? -1200f : -800f, pages.localPosition.x, 0);
+			Assert.Equal(xs[i], pages.localPosition.x, 0);
 		}
 	}
 

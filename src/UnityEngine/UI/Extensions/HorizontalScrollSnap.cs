@@ -78,8 +78,8 @@ namespace UnityEngine.UI.Extensions
 			get
 			{
 				if(_scroll_rect != null){
-					// The position is truncated, so partway between pages it gives the lower page.
-					return (int)(_scroll_rect.horizontalNormalizedPosition * (Screens-1));
+					// The position is rounded, so a snap that stops just short of a page gives that page.
+					return Mathf.RoundToInt(_scroll_rect.horizontalNormalizedPosition * (Screens-1));
 				}
 				return 0;
 			}
