@@ -60,13 +60,18 @@ public class ENKUIForm : MonoBehaviour
     // Update the UI based on the Screen Position that is loaded from the XML.
     private void updateUI()
     {
-        // Search all the ENKUIElement in the current scene
+        // Search all the ENKUIElement in the current scene, hidden panels included; the list also
+        // holds assets and hidden objects. A prefab asset is never active in a hierarchy, though it
+        // and its parents are all active themselves.
         GameObject[] allObjs = Resources.FindObjectsOfTypeAll<GameObject>();
 
         List<ENKUIElement> allUIElements = new List<ENKUIElement>();
         foreach (GameObject g in allObjs)
         {
-            if (g.GetComponent<ENKUIElement>() != null)
+            bool inScene = g.activeInHierarchy;
+            for (Transform t = g.transform; !inScene && t != null; t = t.parent)
+                inScene = !t.gameObject.activeSelf;
+            if (g.GetComponent<ENKUIElement>() != null && inScene && (g.hideFlags & HideFlags.HideInHierarchy) == 0)
             {
                 allUIElements.Add(g.GetComponent<ENKUIElement>());
             }

@@ -605,8 +605,13 @@ public class MenuTests : GameTest, IDisposable
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
 		var layout = new List<TALTADORElement> { new TALTADORElement { ObjectName = "ResumeButton", NormalizedScreenPosition = new Vector3(0.75f, 0.25f, 10f) } };
 		using (StreamWriter w = new StreamWriter(file)) new XmlSerializer(typeof(List<TALTADORElement>)).Serialize(w, layout);
-		GameObject resume = null;
+		// A loaded prefab and a hidden object of the same name are not in the scene, so they stay.
+		string prefab = Path.Combine(Path.GetDirectoryName(file), "ResumeButton.prefab");
+		File.WriteAllText(prefab, "ENKUIElement");
+		GameObject resume = null, asset = null, hidden = null;
 		StandIn.SceneBuilder = n => {
+			asset = (GameObject)Resources.Load("GeneratedUI/ResumeButton");
+			(hidden = Scenes.Make("ResumeButton", null, typeof(ENKUIElement))).hideFlags = HideFlags.HideInHierarchy;
 			MenuCamera();
 			// The resume button sits in the pause panel, hidden until the game is paused.
 			GameObject panel = Scenes.Make("PausePanel");
@@ -620,7 +625,9 @@ public class MenuTests : GameTest, IDisposable
 			Application.LoadLevel("LayoutScene");
 			StandIn.Frame();
 		}
-		finally { File.Delete(file); }
+		finally { File.Delete(file); File.Delete(prefab); }
+		Assert.Equal(Vector3.zero, asset.transform.position);
+		Assert.Equal(Vector3.zero, hidden.transform.position);
 		Vector3 p = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.25f, 10f));
 		Vector3 moved = resume.transform.position;
 		Assert.Equal(p.x, moved.x, 3);

@@ -12,6 +12,7 @@ namespace UnityEngine {
         internal bool m_Destroyed;
         internal bool m_PendingDestroy;
         string m_Name = "";
+        public HideFlags hideFlags;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
@@ -63,6 +64,7 @@ namespace UnityEngine {
         }
     }
 
+    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public sealed class GameObject : Object {

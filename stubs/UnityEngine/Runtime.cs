@@ -174,6 +174,7 @@ namespace UnityEngine {
     }
 
     public static class Resources {
+        internal static List<Object> s_Loaded = new List<Object>();
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
@@ -193,11 +194,16 @@ namespace UnityEngine {
                     asset = go;
                 }
                 else asset = new TextAsset { m_Text = File.ReadAllText(file), name = name };
-                if (systemTypeInstance.IsInstanceOfType(asset)) return asset;
+                if (systemTypeInstance.IsInstanceOfType(asset)) { s_Loaded.Add(asset); return asset; }
             }
             return null;
         }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(Object.Find(typeof(T), true), o => (T)o); }
+        // Lists the loaded assets too, as Unity does.
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object {
+            List<Object> all = new List<Object>(Object.Find(typeof(T), true));
+            all.AddRange(s_Loaded.FindAll(o => o is T));
+            return all.ConvertAll(o => (T)o).ToArray();
+        }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_Done = true, m_Progress = 1f }; }
     }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine {
 
         internal static void Reset() {
             foreach (GameObject go in Objects.ToArray()) { go.m_Destroyed = true; foreach (Component c in go.m_Components) c.m_Destroyed = true; }
-            Objects.Clear();
+            Objects.Clear(); Resources.s_Loaded.Clear();
             s_Delayed.Clear(); s_Pending.Clear(); s_Loads.Clear(); s_PendingLevel = null; s_FixedAccum = 0f;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Physics.Reset(); Application.Reset();
             Screen.width = 1280; Screen.height = 720;
