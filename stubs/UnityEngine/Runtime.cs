@@ -199,11 +199,7 @@ namespace UnityEngine {
             return null;
         }
         // Lists the loaded assets too, as Unity does.
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object {
-            List<Object> all = new List<Object>(Object.Find(typeof(T), true));
-            all.AddRange(s_Loaded.FindAll(o => o is T));
-            return all.ConvertAll(o => (T)o).ToArray();
-        }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.Find(typeof(T), true).Concat(s_Loaded).OfType<T>().ToArray(); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_Done = true, m_Progress = 1f }; }
     }
 }
