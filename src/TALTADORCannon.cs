@@ -19,7 +19,7 @@ public class TALTADORCannon : MonoBehaviour
 	
 	private bool startShooting = false;
 	private bool dead = false;
-	private float cnt = 0;
+	private float reloadTimer = 0;
 	
 	
 	// Use this for initialization
@@ -61,15 +61,15 @@ public class TALTADORCannon : MonoBehaviour
 	{
 		// The timer only advances while shooting and is kept when the player leaves, so the first
 		// shot on re-entry can come early.
-		cnt += Time.deltaTime;
-		if(cnt >ReloadingTime)
+		reloadTimer += Time.deltaTime;
+		if(reloadTimer >ReloadingTime)
 		{
-			GameObject cb = (GameObject)Instantiate(CannonBall,CannonBallPivot.transform.position,new Quaternion());
-			cb.transform.LookAt(PlayerObject.transform.position+ AimAccurcy);
-			cb.SetActive(true);
+			GameObject ball = (GameObject)Instantiate(CannonBall,CannonBallPivot.transform.position,new Quaternion());
+			ball.transform.LookAt(PlayerObject.transform.position+ AimAccurcy);
+			ball.SetActive(true);
 			// An impulse of CannonBallSpeed along the ball's forward gives a speed of
 			// CannonBallSpeed divided by the ball's mass.
-			cb.rigidbody.AddForce(CannonBallSpeed*cb.transform.forward, ForceMode.Impulse);
+			ball.rigidbody.AddForce(CannonBallSpeed*ball.transform.forward, ForceMode.Impulse);
 			
 			if(audio != null)
 			{
@@ -77,7 +77,7 @@ public class TALTADORCannon : MonoBehaviour
 				audio.Play();
 			}
 
-			cnt = 0;
+			reloadTimer = 0;
 		}
 	}
 	
