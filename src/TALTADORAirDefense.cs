@@ -21,7 +21,7 @@ public class TALTADORAirDefense : MonoBehaviour {
 	public bool DieEvenNotVisible;
 	Animator anim;
 	public string ExtraTag = "None";
-	float cnt;
+	float reloadTimer;
 	// Use this for initialization
 	void Start ()
 	{
@@ -120,29 +120,29 @@ public class TALTADORAirDefense : MonoBehaviour {
 	{
 		// Fires when the accumulated time passes ReloadingTime. At 1.5 that is two bullets about
 		// every 1.5 seconds while the target is in range.
-		cnt += Time.deltaTime;
-		if(cnt > ReloadingTime)
+		reloadTimer += Time.deltaTime;
+		if(reloadTimer > ReloadingTime)
 		{
 			if(anim != null)
 				anim.SetBool("Fire", true);
-			var cloned = (GameObject)Instantiate(LBullet, LBulletPivot.transform.position, new Quaternion());
+			var leftBullet = (GameObject)Instantiate(LBullet, LBulletPivot.transform.position, new Quaternion());
 			
 			// Each bullet aims at the ship's position plus AimAccurcy, not at the ship itself.
-			cloned.transform.LookAt(Spaceship.transform.position + AimAccurcy);
-			cloned.SetActive(true);
-			cloned.rigidbody.AddForce(BulletSpeed * cloned.transform.forward, ForceMode.VelocityChange);
+			leftBullet.transform.LookAt(Spaceship.transform.position + AimAccurcy);
+			leftBullet.SetActive(true);
+			leftBullet.rigidbody.AddForce(BulletSpeed * leftBullet.transform.forward, ForceMode.VelocityChange);
 
-			var cloned1 = (GameObject)Instantiate(RBullet, RBulletPivot.transform.position, new Quaternion());
-			cloned1.transform.LookAt(Spaceship.transform.position + AimAccurcy);
-			cloned1.SetActive(true);
-			cloned1.rigidbody.AddForce(BulletSpeed * cloned1.transform.forward, ForceMode.VelocityChange);
+			var rightBullet = (GameObject)Instantiate(RBullet, RBulletPivot.transform.position, new Quaternion());
+			rightBullet.transform.LookAt(Spaceship.transform.position + AimAccurcy);
+			rightBullet.SetActive(true);
+			rightBullet.rigidbody.AddForce(BulletSpeed * rightBullet.transform.forward, ForceMode.VelocityChange);
 			
 			if(ShootingSFX != null)
 			{
 				ShootingSFX.volume = TALTADORDontDestroy.SfxVolume;
 				ShootingSFX.Play();
 			}
-			cnt = 0;
+			reloadTimer = 0;
 
 
 		}
