@@ -74,11 +74,11 @@ public class TALTADORCameraController : MonoBehaviour
 			// Screen height is capped at 900 and divided by 800, so the distance grows by at most
 			// 1.125x and never shrinks: 600 px gives 0.75 and Max keeps 0.32, while 900 px gives
 			// 0.36.
-			float d = Mathf.Min(900, Screen.height);
-			d = (d / 800.0f);
+			float heightScale = Mathf.Min(900, Screen.height);
+			heightScale = (heightScale / 800.0f);
 
-			float dif = this.Distance * d;
-			Distance = Mathf.Max(Distance, dif);
+			float scaledDistance = this.Distance * heightScale;
+			Distance = Mathf.Max(Distance, scaledDistance);
 		}
 
 		// On a replay pause stays true, so FixedUpdate leaves the camera still until something
@@ -99,14 +99,13 @@ public class TALTADORCameraController : MonoBehaviour
 					// restore the pivot's tween distance; this assumes ctr is an
 					// TALTADORSpaceShipController and that both objects exist in the scene.
 					if(TALTADORLastCheckPoint.IsSpaceLevel) {
-						var cart = (TALTADORSpaceship) FindObjectOfType(typeof(TALTADORSpaceship));
-						var o = cart.gameObject;
-                        o.transform.position = TALTADORLastCheckPoint.CheckPointPosition;
+						var spaceship = (TALTADORSpaceship) FindObjectOfType(typeof(TALTADORSpaceship));
+                        spaceship.gameObject.transform.position = TALTADORLastCheckPoint.CheckPointPosition;
 
-						var p = GameObject.Find(TALTADORLastCheckPoint.SpaceCameraPivot);
-						p.transform.position = TALTADORLastCheckPoint.CheckPointPosition;
+						var pivot = GameObject.Find(TALTADORLastCheckPoint.SpaceCameraPivot);
+						pivot.transform.position = TALTADORLastCheckPoint.CheckPointPosition;
 
-						(ctr as TALTADORSpaceShipController).CameraPivot = p;
+						(ctr as TALTADORSpaceShipController).CameraPivot = pivot;
 						(ctr as TALTADORSpaceShipController).CameraPivot.GetComponent<ENKITweenSpeedAdjust>().CurrentDistance = TALTADORLastCheckPoint.SpaceCameraPivotDistance;
 						ctr.anim.SetTrigger("AlwaysStandTrigger");
 					}

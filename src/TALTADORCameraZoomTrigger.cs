@@ -9,13 +9,13 @@ public class TALTADORCameraZoomTrigger : MonoBehaviour
 	void Start ()
 	{
 		//We check the screen height and adjust the camera distance accordingly
-		float d = Mathf.Min(900, Screen.height);
+		float heightScale = Mathf.Min(900, Screen.height);
 		// Same scaling as the camera controller: height capped at 900 over 800, and Max keeps the
 		// zoom from going below the set value, e.g. 1 at 900 px becomes 1.125.
-		d = (d / 800.0f);
+		heightScale = (heightScale / 800.0f);
 		
-		float dif = this.NewZoom * d;
-		NewZoom = Mathf.Max(NewZoom, dif);
+		float scaledZoom = this.NewZoom * heightScale;
+		NewZoom = Mathf.Max(NewZoom, scaledZoom);
 	}	
 	
 	void OnTriggerEnter(Collider other)
