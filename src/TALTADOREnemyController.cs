@@ -26,7 +26,7 @@ public class TALTADOREnemyController : TALTADOREnemy
     public float TurnRightAngle, TurnLeftAngle;
     private Animator anim;
     private Renderer render;
-    private float sTime;
+    private float phaseStartTime;
     private bool startRotation;
     private Rigidbody body;
     private bool death;
@@ -131,9 +131,8 @@ public class TALTADOREnemyController : TALTADOREnemy
     void setRunPhysics(float speed)
     {
         Vector3 velocity = body.velocity;
-        float vel = speed;
-        float vel2 = vel - velocity.x;
-        float push = body.mass * vel2;
+        float missingSpeed = speed - velocity.x;
+        float push = body.mass * missingSpeed;
         body.AddForce(new Vector3(push, 0, 0), ForceMode.Impulse);
     }
 
@@ -210,27 +209,27 @@ public class TALTADOREnemyController : TALTADOREnemy
                 return;
         }
 
-        // Each attack resets sTime, so the walk and turn timing below counts from the last attack.
+        // Each attack resets phaseStartTime, so the walk and turn timing below counts from the last attack.
         if (distance < ReactionDistance)
         {
             anim.SetInteger("Speed", 0);
             anim.SetTrigger("Attack");
 
             Walk = false;
-            sTime = time;
+            phaseStartTime = time;
         }
         else
         {
             // WalkingDistance is compared with seconds here. With the default of 6, the enemy
             // stands still for 3.5 s, walks until 6 s, then turns and starts over. If it is 3.5 or
             // less, the walk window never opens.
-            float doTime = time - sTime;
-            if (doTime > 3.5f && doTime < WalkingDistance)
+            float phaseTime = time - phaseStartTime;
+            if (phaseTime > 3.5f && phaseTime < WalkingDistance)
             {
                 Walk = true;
                 anim.SetInteger("Speed", 1);
             }
-            else if (doTime > WalkingDistance)
+            else if (phaseTime > WalkingDistance)
             {
                 if (m_Direction == EnemyDirection.DIRECTION_LEFT)
                 {
@@ -240,7 +239,7 @@ public class TALTADOREnemyController : TALTADOREnemy
                 {
                     m_Direction = EnemyDirection.DIRECTION_LEFT;
                 }
-                sTime = time;
+                phaseStartTime = time;
                 Walk = false;
                 setRunPhysics(0);
                 anim.SetInteger("Speed", 0);
