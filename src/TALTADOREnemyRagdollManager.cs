@@ -30,9 +30,9 @@ public class TALTADOREnemyRagdollManager : MonoBehaviour {
 
 	void showTarget(GameObject target, bool show)
 	{
-		var rs = target.GetComponentsInChildren<Renderer>();
+		var renderers = target.GetComponentsInChildren<Renderer>();
 
-		foreach (var r in rs) {
+		foreach (var r in renderers) {
 			r.enabled = show;			
 		}
 	}
@@ -71,23 +71,23 @@ public class TALTADOREnemyRagdollManager : MonoBehaviour {
 		}
 	}
 
-	public void Hit(TALTADOREnemyRagdol r){
+	public void Hit(TALTADOREnemyRagdol hitDoll){
 
 		// Stops the bones from following their targets while physics moves them.
 		pause = true;
 		
-		foreach(var q in m_Dolls)
+		foreach(var doll in m_Dolls)
 		{
-			showTarget(q.gameObject, true);
+			showTarget(doll.gameObject, true);
 			
 			// ForceKinematic bones are shown but never simulated.
-			if(!q.ForceKinematic)
-				q.rigidbody.isKinematic = false;
+			if(!doll.ForceKinematic)
+				doll.rigidbody.isKinematic = false;
 			
-			showTarget(q.Target, false);
+			showTarget(doll.Target, false);
 		}
 
-		r.rigidbody.AddExplosionForce(Force, r.transform.position, 5);
+		hitDoll.rigidbody.AddExplosionForce(Force, hitDoll.transform.position, 5);
 
 		// A repeated hit restarts the TransitionTime wait and ends any easing back from the last
 		// one.
