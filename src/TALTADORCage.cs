@@ -34,10 +34,10 @@ public class TALTADORCage : MonoBehaviour {
 		
 		if( other.tag == "Weapon")
 		{
-			TALTADORPlayerWeapon w = other.GetComponent<TALTADORPlayerWeapon>();
+			TALTADORPlayerWeapon weapon = other.GetComponent<TALTADORPlayerWeapon>();
 			// Only hits during an attack count. A Weapon-tagged collider without
 			// TALTADORPlayerWeapon throws here.
-			if(w.Attacking)
+			if(weapon.Attacking)
 			{
 				Hits--;
 				
@@ -65,7 +65,7 @@ public class TALTADORCage : MonoBehaviour {
 		var anim = Prisoner.GetComponentInChildren<Animator>();
 		anim.SetBool("Grounded",true);
 		
-		var m1 = GetComponentsInChildren<Renderer>();
+		var renderers = GetComponentsInChildren<Renderer>();
 		var rigid = Prisoner.AddComponent<Rigidbody>();
 		rigid.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 		Prisoner.transform.rotation = new Quaternion();
@@ -73,7 +73,7 @@ public class TALTADORCage : MonoBehaviour {
 		// Snaps the prisoner onto z = 0, the plane its frozen z keeps it in.
 		Prisoner.transform.position = new Vector3(Prisoner.transform.position.x,Prisoner.transform.position.y, 0);
 		
-		foreach (var r in m1) {
+		foreach (var r in renderers) {
 			if(r.particleSystem == null)
 				r.enabled = false;
 		}
