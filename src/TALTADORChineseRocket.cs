@@ -17,7 +17,7 @@ public class TALTADORChineseRocket : MonoBehaviour {
 	private Vector3 VerticalTarget = new Vector3();
 
 	bool m_Start = false;
-	bool m_Takeff = false;
+	bool m_TakenOff = false;
 	bool m_Exploded = false;
 	bool m_Trace = false;
 
@@ -26,8 +26,8 @@ public class TALTADORChineseRocket : MonoBehaviour {
 	public float InitialVerticalSpeed = 1;
 	public float InitialVerticalTime = 1;
 
-	float m_TempSpeed;
-	float m_TempInitialVertical;
+	float m_CurrentSpeed;
+	float m_CurrentVerticalSpeed;
 
 	public UnityEngine.Events.UnityEvent m_OnExplodeEvent;
 
@@ -50,8 +50,8 @@ public class TALTADORChineseRocket : MonoBehaviour {
 
 		if(other.tag=="Weapon")
 		{
-			var w = other.GetComponent<TALTADORPlayerWeapon>();
-			if(w.Attacking)
+			var weapon = other.GetComponent<TALTADORPlayerWeapon>();
+			if(weapon.Attacking)
 			{
 				if(TriggerEffect!=null)
 					TriggerEffect.SetActive(true);
@@ -89,9 +89,9 @@ public class TALTADORChineseRocket : MonoBehaviour {
 		// This step runs only once per call before the wait. Because FixedUpdate starts a new
 		// coroutine every step until m_Trace is true, the rise is spread over many steps and the
 		// speed builds up.
-		m_TempInitialVertical = Mathf.Lerp(m_TempInitialVertical, InitialVerticalSpeed, 0.01f);
+		m_CurrentVerticalSpeed = Mathf.Lerp(m_CurrentVerticalSpeed, InitialVerticalSpeed, 0.01f);
 
-		transform.position = Vector3.Lerp(transform.position, VerticalTarget, m_TempInitialVertical);
+		transform.position = Vector3.Lerp(transform.position, VerticalTarget, m_CurrentVerticalSpeed);
 
 		yield return new WaitForSeconds(InitialVerticalTime);
 
@@ -102,17 +102,17 @@ public class TALTADORChineseRocket : MonoBehaviour {
 	{
 		if(m_Start)
 		{
-			if(!m_Takeff)
+			if(!m_TakenOff)
 			{
 				if(Target.transform.position.z>150)
 				{
-					m_Takeff = true;
+					m_TakenOff = true;
 					EmessionEffect.SetActive(true);
 					if(m_WhistleSoundFX!=null)
 						m_WhistleSoundFX.Play();
 				}
 			}
-			else if(m_Takeff && !m_Trace)
+			else if(m_TakenOff && !m_Trace)
 			{		
 				StartCoroutine("verticalTakeOff");
 			}
@@ -120,11 +120,11 @@ public class TALTADORChineseRocket : MonoBehaviour {
 			{
 				transform.LookAt(Target.transform.position);
 		
-				// m_TempSpeed starts at 0 and creeps toward Speed, so the homing starts slow and
+				// m_CurrentSpeed starts at 0 and creeps toward Speed, so the homing starts slow and
 				// speeds up.
-				m_TempSpeed = Mathf.Lerp(m_TempSpeed, Speed, 0.001f);
+				m_CurrentSpeed = Mathf.Lerp(m_CurrentSpeed, Speed, 0.001f);
 
-				transform.position = Vector3.Lerp(transform.position, Target.transform.position, m_TempSpeed);
+				transform.position = Vector3.Lerp(transform.position, Target.transform.position, m_CurrentSpeed);
 		
 				if(Vector3.Distance(transform.position, Target.transform.position)<MinDistanceToExplode)
 				{
