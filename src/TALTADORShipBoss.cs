@@ -59,9 +59,9 @@ public class TALTADORShipBoss : MonoBehaviour {
 			audio.volume = TALTADORDontDestroy.SfxVolume;
 			audio.Play ();
 		}
-		TALTADORCannon [] Cans = this.GetComponentsInChildren<TALTADORCannon> ();
-		foreach (TALTADORCannon can in Cans) {
-			can.enabled = false;
+		TALTADORCannon [] cannons = this.GetComponentsInChildren<TALTADORCannon> ();
+		foreach (TALTADORCannon cannon in cannons) {
+			cannon.enabled = false;
 				}
 		StartCoroutine ("delayLevelEnd");
 		}
@@ -71,13 +71,13 @@ public class TALTADORShipBoss : MonoBehaviour {
 		if (startChasing && ! died) {
 			// Only x follows the player; y and z stay at the boss's own values, so the chase is
 			// horizontal.
-			Vector3 targetDir = new Vector3 (PlayerObject.transform.position.x, transform.position.y, transform.position.z);
-			transform.position = Vector3.Lerp (transform.position, targetDir, Speed);
+			Vector3 targetPos = new Vector3 (PlayerObject.transform.position.x, transform.position.y, transform.position.z);
+			transform.position = Vector3.Lerp (transform.position, targetPos, Speed);
 		}else if (died){
 			// Once dead, the boss turns toward the player on the player's z and drifts at a tenth
 			// of its speed.
-			Vector3 targetDir = new Vector3 (PlayerObject.transform.position.x, transform.position.y, PlayerObject.transform.position.z);
-			Quaternion rot = Quaternion.LookRotation (targetDir - transform.position);
+			Vector3 targetPos = new Vector3 (PlayerObject.transform.position.x, transform.position.y, PlayerObject.transform.position.z);
+			Quaternion rot = Quaternion.LookRotation (targetPos - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation,rot,Speed/2);
 			transform.position = Vector3.Lerp (transform.position, PlayerObject.transform.position, Speed/10);
 		}
