@@ -50,9 +50,9 @@ public class TALTADORSpaceBoss : MonoBehaviour {
 						col.enabled=false;
 				}
 		renderer.enabled=false;
-		TALTADORAirDefense [] AirDefences = this.GetComponentsInChildren<TALTADORAirDefense>();
-		foreach (TALTADORAirDefense tmp in AirDefences) {
-			tmp.Die();
+		TALTADORAirDefense [] airDefenses = this.GetComponentsInChildren<TALTADORAirDefense>();
+		foreach (TALTADORAirDefense airDefense in airDefenses) {
+			airDefense.Die();
 				}
 		foreach (GameObject obj in EnginesEffects) {
 			obj.SetActive(false);
