@@ -72,9 +72,9 @@ public class TALTADORSpawn : MonoBehaviour {
 			}
 		}
 		if (DestroyItemsOutsideScreen){
-						List<GameObject> toDestry = new List<GameObject> ();
-						List<GameObject> its = new List<GameObject> (Items.Keys);
-						foreach (GameObject obj in its) {
+						List<GameObject> toDestroy = new List<GameObject> ();
+						List<GameObject> keys = new List<GameObject> (Items.Keys);
+						foreach (GameObject obj in keys) {
 								// Destroyed objects compare equal to null in Unity and are dropped
 								// from the map.
 								if (obj == null) {
@@ -96,15 +96,15 @@ public class TALTADORSpawn : MonoBehaviour {
 								// The flag marks an item as seen; only seen items are destroyed
 								// when invisible, so fresh spawns off screen survive.
 								if (Items [obj] && out_of_scene) {
-										toDestry.Add (obj);
+										toDestroy.Add (obj);
 								}
 								if (!out_of_scene)
 										Items [obj] = true;
 					}
 								}
 						}
-						for (int i =0; i< toDestry.Count ;i++) {
-								GameObject obj = toDestry [i];
+						for (int i =0; i< toDestroy.Count ;i++) {
+								GameObject obj = toDestroy [i];
 								Items.Remove (obj);
 								
 								GameObject.Destroy (obj);
@@ -119,11 +119,11 @@ public class TALTADORSpawn : MonoBehaviour {
 	void spawn () {
 		// The cap counts the spawned items still alive.
 		if (Items.Count < MaxNumber) {
-						GameObject tmp = (GameObject) GameObject.Instantiate (TemplateObject [Random.Range (0, TemplateObject.Length)], this.transform.position, TemplateObject [0].transform.rotation);
-						tmp.transform.parent = RootObject;
+						GameObject item = (GameObject) GameObject.Instantiate (TemplateObject [Random.Range (0, TemplateObject.Length)], this.transform.position, TemplateObject [0].transform.rotation);
+						item.transform.parent = RootObject;
 						if (UnPackOnCreation) {
-								while (tmp.transform.childCount > 0) {
-										Transform child = tmp.transform.GetChild (0);
+								while (item.transform.childCount > 0) {
+										Transform child = item.transform.GetChild (0);
 										child.transform.parent = RootObject;
 										if (child.gameObject.name == RandomeTNTBoxName) {
 												if (UseRandomLocation)
@@ -132,13 +132,13 @@ public class TALTADORSpawn : MonoBehaviour {
 								}
 						} else {
 								if (UseRandomLocation)
-										tmp.transform.localPosition += new Vector3 (Random.Range (-RelativeRandomeLocation.x, RelativeRandomeLocation.x), Random.Range (-RelativeRandomeLocation.y, RelativeRandomeLocation.y), Random.Range (-RelativeRandomeLocation.z, RelativeRandomeLocation.z));
+										item.transform.localPosition += new Vector3 (Random.Range (-RelativeRandomeLocation.x, RelativeRandomeLocation.x), Random.Range (-RelativeRandomeLocation.y, RelativeRandomeLocation.y), Random.Range (-RelativeRandomeLocation.z, RelativeRandomeLocation.z));
 						}
-						tmp.SetActive (true);
+						item.SetActive (true);
 
 						
 						// New items start as not yet seen.
-						Items [tmp] = false;
+						Items [item] = false;
 				}
 	}
 }
