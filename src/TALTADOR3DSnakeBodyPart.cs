@@ -16,12 +16,12 @@ public class TALTADOR3DSnakeBodyPart : MonoBehaviour {
 	public float RotationLerpSpeed = 0.1f;
 
 	private Vector3 CurrentSpeed = new Vector3();
-	private Vector3 PreviousPosistion = new Vector3();
+	private Vector3 PreviousPosition = new Vector3();
 	public Vector3 BodyRotationOffset  = new Vector3();
 	// Use this for initialization
 	void Start () {
 
-		PreviousPosistion = transform.position;
+		PreviousPosition = transform.position;
 
 	}
 
@@ -52,8 +52,8 @@ public class TALTADOR3DSnakeBodyPart : MonoBehaviour {
 	/// </summary>
 	void Update () {
 
-		CurrentSpeed = transform.position - PreviousPosistion;
-		PreviousPosistion = transform.position;
+		CurrentSpeed = transform.position - PreviousPosition;
+		PreviousPosition = transform.position;
 		rotate();
 	}
 

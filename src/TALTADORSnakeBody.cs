@@ -9,11 +9,11 @@ public class TALTADORSnakeBody : MonoBehaviour {
 	public float VerticalSpacing = 1;
 	public float RotationLerpSpeed = 0.1f;
 	private Vector3 CurrentSpeed;
-	private Vector3 PreviousPosistion;
+	private Vector3 PreviousPosition;
 	// Use this for initialization
 	void Start () {
 
-		PreviousPosistion = transform.position;
+		PreviousPosition = transform.position;
 	}
 
 	private void FixedUpdate()
@@ -33,8 +33,8 @@ public class TALTADORSnakeBody : MonoBehaviour {
 	void Update () {
 
 		// Speed is measured per rendered frame, after FixedUpdate has moved the segment.
-		CurrentSpeed = (transform.position - PreviousPosistion) / Time.deltaTime;
-		PreviousPosistion = transform.position;
+		CurrentSpeed = (transform.position - PreviousPosition) / Time.deltaTime;
+		PreviousPosition = transform.position;
 
 		rotate();
 	}

@@ -25,11 +25,11 @@ public class TALTADORSnakeCreator : MonoBehaviour {
 	public float PartsRotationSpeed = 0.1f;
 
 	private Vector3 CurrentSpeed;
-	private Vector3 PreviousPosistion;
+	private Vector3 PreviousPosition;
 
 	// Use this for initialization
 	void Start () {
-		PreviousPosistion = transform.position;
+		PreviousPosition = transform.position;
 
 		// Create all snake pieces
 		for(int i=0;i<BodyCount;i++)
@@ -37,33 +37,33 @@ public class TALTADORSnakeCreator : MonoBehaviour {
 
 			// Parts are not parented to the head, so they keep their world positions and stay
 			// behind when the head is destroyed.
-			GameObject g = Instantiate( BodyObject) 
+			GameObject part = Instantiate( BodyObject) 
 							as GameObject;	
-			var b = g.AddComponent<TALTADORSnakeBody>();
+			var body = part.AddComponent<TALTADORSnakeBody>();
 			if(i==0)
 			{
-				b.VerticalSpacing = FirstBodyPartSpacing;
-				b.goLeader = this.gameObject;
+				body.VerticalSpacing = FirstBodyPartSpacing;
+				body.goLeader = this.gameObject;
 			}
 			else
 			{
-				b.VerticalSpacing = BodySpacing;
-				b.goLeader = m_Parts[i-1];
+				body.VerticalSpacing = BodySpacing;
+				body.goLeader = m_Parts[i-1];
 			}
 
-			m_Parts.Add(g);
+			m_Parts.Add(part);
 
-			g.SetActive(true);
+			part.SetActive(true);
 
 		}
 
-		var t = Instantiate(TailObject) as GameObject;
-		var tb = t.AddComponent<TALTADORSnakeBody>();
-		tb.VerticalSpacing = TailBodySpacing;
+		var tail = Instantiate(TailObject) as GameObject;
+		var tailBody = tail.AddComponent<TALTADORSnakeBody>();
+		tailBody.VerticalSpacing = TailBodySpacing;
 		// With BodyCount 0 the tail follows the head.
-		tb.goLeader = m_Parts.Count > 0 ? m_Parts[m_Parts.Count-1] : this.gameObject;
-		m_Parts.Add(t);
-		t.SetActive(true);
+		tailBody.goLeader = m_Parts.Count > 0 ? m_Parts[m_Parts.Count-1] : this.gameObject;
+		m_Parts.Add(tail);
+		tail.SetActive(true);
 
 		// Head draws on top. With 5 bodies the head gets 7, the bodies 6 down to 2, and the tail
 		// 1. Math.Max keeps every order at 0 or above.
@@ -75,9 +75,9 @@ public class TALTADORSnakeCreator : MonoBehaviour {
 			
 			int index = BodyCount +1;
 			
-			foreach(var r in m_Parts)
+			foreach(var part in m_Parts)
 			{
-				var sr = r.GetComponent<SpriteRenderer>();
+				var sr = part.GetComponent<SpriteRenderer>();
 				if(sr!=null)
 				{
 					sr.sortingOrder = Math.Max(index,0);
@@ -103,8 +103,8 @@ public class TALTADORSnakeCreator : MonoBehaviour {
 	{
 		// The head's speed comes from its own movement between physics steps, so it turns toward
 		// where it actually moved.
-		CurrentSpeed = (transform.position - PreviousPosistion) / Time.deltaTime;
-		PreviousPosistion = transform.position;
+		CurrentSpeed = (transform.position - PreviousPosition) / Time.deltaTime;
+		PreviousPosition = transform.position;
 
 		rotate();
 
