@@ -70,17 +70,17 @@ public class TALTADORForestBossCaveTrigger : MonoBehaviour
                 Renderer[] renderers = Ceiling1.GetComponentsInChildren<Renderer>();
                 // Every object with a renderer under a ceiling gets a new Rigidbody and must have
                 // a collider, or this throws.
-                foreach (var m_Rend in renderers)
+                foreach (var rend in renderers)
                 {
-                    m_Rend.gameObject.AddComponent<Rigidbody>();
-                    m_Rend.gameObject.collider.enabled = false;
+                    rend.gameObject.AddComponent<Rigidbody>();
+                    rend.gameObject.collider.enabled = false;
                 }
 
                 renderers = Ceiling2.GetComponentsInChildren<Renderer>();
-                foreach (var m_Rend in renderers)
+                foreach (var rend in renderers)
                 {
-                    m_Rend.gameObject.AddComponent<Rigidbody>();
-                    m_Rend.gameObject.collider.enabled = false;
+                    rend.gameObject.AddComponent<Rigidbody>();
+                    rend.gameObject.collider.enabled = false;
                 }
 
 
