@@ -70,17 +70,17 @@ public class TALTADORForestBossTrigger : MonoBehaviour
                 }
                 // The animation trigger fires even when no boat is assigned.
                 anim.SetTrigger(TriggerName);
-                disableObjectOnTrigger();
+                swapObjectsOnTrigger();
             }
         }
         else if (other.gameObject == DragonHead)
         {
             DragonHead.collider.enabled = EnableDragonCollider;
-            disableObjectOnTrigger();
+            swapObjectsOnTrigger();
         }
     }
 
-    private void disableObjectOnTrigger()
+    private void swapObjectsOnTrigger()
     {
         if (DisableOnTrigger != null)
         {
