@@ -20,8 +20,8 @@ public class TALTADORLevelCompleteTrigger : MonoBehaviour {
 		m_Done = true;
 
 		// Same rule as the winning platform: a missing key reads as 0, the higher score is kept.
-		int level_Score = PlayerPrefs.GetInt(TALTADORLoadScreen.LevelName);
-		PlayerPrefs.SetInt(TALTADORLoadScreen.LevelName, Mathf.Max(TALTADORGameData.ContextMenuController.Score, level_Score));
+		int savedScore = PlayerPrefs.GetInt(TALTADORLoadScreen.LevelName);
+		PlayerPrefs.SetInt(TALTADORLoadScreen.LevelName, Mathf.Max(TALTADORGameData.ContextMenuController.Score, savedScore));
 		PlayerPrefs.Save();
 
 		// As the menu's next level button does: the next level starts from zero and without a
