@@ -91,18 +91,18 @@ public class TALTADOROrbitor : MonoBehaviour
 		
 	if(AutoStart)
 	{
-		DoRotatation();
+		DoRotation();
 	}
 	else
 	{
 		if(StartRotation)
 	  {
-			DoRotatation();
+			DoRotation();
 		}
 		}
 		}
 
-	private void DoRotatation()
+	private void DoRotation()
 	{
 		// SelfRotate wins over DoPivotRotation when both are set.
 		if (SelfRotate == false && DoPivotRotation == false)
