@@ -18,7 +18,6 @@ public class TALTADORRipple : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) {
 		if(other.gameObject.tag == "Player"){
-			Vector3 distVector = transform.position - other.transform.position;
 			mat.SetVector("_ImpactPos" , other.transform.position);
 			// Without a rigidbody the impact position still moves, but the magnitude keeps
 			// decaying from its last value.
