@@ -38,8 +38,8 @@ public class TALTADORRollingBall : MonoBehaviour {
 	{
 		
 		var velocity= rigidbody.velocity;
-		float neededFactor = speed  - (velocity.x);
-		float force = rigidbody.mass * neededFactor;
+		float velChange = speed  - (velocity.x);
+		float force = rigidbody.mass * velChange;
 		rigidbody.AddForce(new Vector3(force,0,0),ForceMode.Impulse );
 	}
 	void FixedUpdate () {
