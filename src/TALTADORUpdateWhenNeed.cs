@@ -23,8 +23,8 @@ public class TALTADORUpdateWhenNeed : MonoBehaviour {
 	void Start () {
 		// Needs a TALTADORCharacterController in the scene when this starts.
 		playerObject = FindObjectOfType<TALTADORCharacterController>().gameObject;
-		float d = Mathf.Abs (transform.position.x - playerObject.transform.position.x);
-		if (d < MinDistanceToActivate) {
+		float distance = Mathf.Abs (transform.position.x - playerObject.transform.position.x);
+		if (distance < MinDistanceToActivate) {
 
 			//find all child and activate them
 			
@@ -60,8 +60,8 @@ public class TALTADORUpdateWhenNeed : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		float d = Mathf.Abs (transform.position.x - playerObject.transform.position.x);
-		if (d < MinDistanceToActivate) {
+		float distance = Mathf.Abs (transform.position.x - playerObject.transform.position.x);
+		if (distance < MinDistanceToActivate) {
 			// m_Active limits the SetActive loops to the step where the distance crosses the
 			// threshold.
 			if(!m_Active){
