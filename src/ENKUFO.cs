@@ -134,13 +134,13 @@ public class ENKUFO : MonoBehaviour {
     {
         if(vertical)
         {
-            float velChange = (float)(speed - rigidbody.velocity.y);
+            float velChange = speed - rigidbody.velocity.y;
             float force = rigidbody.mass * velChange;
             rigidbody.AddForce(new Vector3(0, force, 0), ForceMode.Impulse);
         }
         else
         {
-            float velChange = (float)(speed - rigidbody.velocity.x);
+            float velChange = speed - rigidbody.velocity.x;
             float force = rigidbody.mass * velChange;
             rigidbody.AddForce(new Vector3(force, 0, 0), ForceMode.Impulse);
         }

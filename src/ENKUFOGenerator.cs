@@ -210,7 +210,7 @@ public class ENKUFOGenerator : MonoBehaviour
     void setRunPhysics(float speed, Rigidbody body)
     {
         
-        float velChange = (float)(speed - body.velocity.x);
+        float velChange = speed - body.velocity.x;
         float force = body.mass * velChange;
         body.AddForce(new Vector3(force, 0, 0), ForceMode.Impulse);
     }
@@ -237,10 +237,10 @@ public class ENKUFOGenerator : MonoBehaviour
             float destinationX = (Radius * Mathf.Cos(_angle)) + transform.position.x;
             float destinationY = (Radius * Mathf.Sin(_angle)) + transform.position.y;
             Vector3 Destination = new Vector3(destinationX, destinationY, 0);
-            Vector3 Velocity2f = (Destination - obj.Key.transform.position);
-            Velocity2f /= (Time.deltaTime);
+            Vector3 velocity = (Destination - obj.Key.transform.position);
+            velocity /= (Time.deltaTime);
 
-            moveWithPhysics(Velocity2f.x, Velocity2f.y, 0, obj.Key.transform.rigidbody);
+            moveWithPhysics(velocity.x, velocity.y, 0, obj.Key.transform.rigidbody);
 
         }
         // The shared angle grows by Speed degrees per physics step and is never wrapped; only each
@@ -270,10 +270,10 @@ public class ENKUFOGenerator : MonoBehaviour
             float destinationX = (Radius * Mathf.Cos(_angle) * (Mathf.Cos(Time.time) + 2)) + transform.position.x;
             float destinationY = (Radius * Mathf.Sin(_angle)) * (Mathf.Cos(Time.time) + 2) + transform.position.y;
             Vector3 Destination = new Vector3(destinationX, destinationY, 0);
-            Vector3 Velocity2f = (Destination - obj.Key.transform.position);
-            Velocity2f /= (Time.deltaTime);
+            Vector3 velocity = (Destination - obj.Key.transform.position);
+            velocity /= (Time.deltaTime);
 
-            moveWithPhysics(Velocity2f.x, Velocity2f.y, 0, obj.Key.transform.rigidbody);
+            moveWithPhysics(velocity.x, velocity.y, 0, obj.Key.transform.rigidbody);
 
         }
         angle += Speed * Mathf.Deg2Rad;
@@ -302,10 +302,10 @@ public class ENKUFOGenerator : MonoBehaviour
             // turns of the angle per cycle.
             float destinationY = ((amplitude * Radius) * Mathf.Sin(omega * _angle)) + transform.position.y;
             Vector3 Destination = new Vector3(destinationX, destinationY, 0);
-            Vector3 Velocity2f = (Destination - obj.Key.transform.position);
-            Velocity2f /= (Time.deltaTime);
+            Vector3 velocity = (Destination - obj.Key.transform.position);
+            velocity /= (Time.deltaTime);
             
-            moveWithPhysics(Velocity2f.x, Velocity2f.y, 0, obj.Key.transform.rigidbody);
+            moveWithPhysics(velocity.x, velocity.y, 0, obj.Key.transform.rigidbody);
         }
         angle += Speed * Mathf.Deg2Rad;
     }
@@ -313,14 +313,14 @@ public class ENKUFOGenerator : MonoBehaviour
     void moveWithPhysics(float x, float y, float z, Rigidbody body)
     {
         body.useGravity = false;
-        Vector3 cur_rvelocity = body.velocity;
-        float velChange = (float)(x - cur_rvelocity.x);
+        Vector3 velocity = body.velocity;
+        float velChange = x - velocity.x;
         float force = body.mass * velChange;
 
-        float velChange2 = (float)(y - cur_rvelocity.y);
+        float velChange2 = y - velocity.y;
         float force2 = body.mass * velChange2;
 
-        float velChange3 = (float)(z - cur_rvelocity.z);
+        float velChange3 = z - velocity.z;
         float force3 = body.mass * velChange3;
 
         body.AddForce(new Vector3(force, force2, force3), ForceMode.Impulse);
