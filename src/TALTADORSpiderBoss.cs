@@ -41,7 +41,7 @@ public class TALTADORSpiderBoss : MonoBehaviour
     {
         // Impulse of mass times velocity change sets the x velocity to exactly speed in one step,
         // leaving y and z untouched.
-        float velChange = (float)(speed - rigidbody.velocity.x);
+        float velChange = speed - rigidbody.velocity.x;
         float force = rigidbody.mass * velChange;
         rigidbody.AddForce(new Vector3(force, 0, 0), ForceMode.Impulse);
     }
