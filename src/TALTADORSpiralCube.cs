@@ -126,14 +126,14 @@ public class TALTADORSpiralCube : MonoBehaviour
         }
         float destinationY = transform.position.y + moveUp;
         Vector3 Destination = new Vector3(destinationX, destinationY, 0);
-        Vector3 Velocity2f = (Destination - transform.position);
+        Vector3 velocity = (Destination - transform.position);
         // Dividing the one-step offset by deltaTime gives the velocity that reaches the target in
         // one physics step.
-        Velocity2f /= (Time.deltaTime);
+        velocity /= (Time.deltaTime);
 
         transform.Rotate(0, 1, 0);
 
-        moveWithPhysics(Velocity2f.x, Velocity2f.y, 0);
+        moveWithPhysics(velocity.x, velocity.y, 0);
         // Angle advances by a fixed RotationSpeed degrees per physics step, not per second.
         angle += RotationSpeed * Mathf.Deg2Rad;
     }
@@ -145,14 +145,14 @@ public class TALTADORSpiralCube : MonoBehaviour
     void moveWithPhysics(float x, float y, float z)
     {
         rigidbody.useGravity = false;
-        Vector3 cur_rvelocity = rigidbody.velocity;
-        float velChange = (float)(x - cur_rvelocity.x);
+        Vector3 velocity = rigidbody.velocity;
+        float velChange = x - velocity.x;
         float force = rigidbody.mass * velChange;
 
-        float velChange2 = (float)(y - cur_rvelocity.y);
+        float velChange2 = y - velocity.y;
         float force2 = rigidbody.mass * velChange2;
 
-        float velChange3 = (float)(z - cur_rvelocity.z);
+        float velChange3 = z - velocity.z;
         float force3 = rigidbody.mass * velChange3;
 
         rigidbody.AddForce(new Vector3(force, force2, force3), ForceMode.Impulse);
