@@ -26,18 +26,18 @@ public class TALTADOREyePupil : MonoBehaviour {
 	{
 		if(m_PlayerObject!=null)
 		{
-			var d = m_PlayerObject.transform.position - transform.position;
+			var direction = m_PlayerObject.transform.position - transform.position;
 
-			d= d.normalized;
+			direction= direction.normalized;
 
 			Vector3 prev = transform.position;
 
 			// Eases 10% a step toward the point MovementRadius out along the player's direction.
 			// The z is kept.
-			Vector3 tar = Vector3.Lerp(transform.position, origin + d*MovementRadius, 0.1f);            
-			tar.z = transform.position.z;
+			Vector3 target = Vector3.Lerp(transform.position, origin + direction*MovementRadius, 0.1f);            
+			target.z = transform.position.z;
 
-			transform.position = tar;
+			transform.position = target;
 
 			// A step that would leave the radius is undone, so the pupil stays still rather than
 			// crossing the limit.
