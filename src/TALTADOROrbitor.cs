@@ -20,10 +20,10 @@ public class TALTADOROrbitor : MonoBehaviour
 
 	private Renderer mRen;
 	
-	private Vector3 norm=new Vector3();
+	private Vector3 orbitAxis=new Vector3();
 	
 	public bool AlwaysRotate;
-	private float mag;
+	private float orbitAngle;
 	private  bool StartRotation;
 
 
@@ -50,8 +50,8 @@ public class TALTADOROrbitor : MonoBehaviour
 
 		// The direction of PivotRotation is the axis and its length is degrees per step. For
 		// example, (0,0,3) orbits 3 degrees about z.
-		norm = PivotRotation.normalized;
-		mag = PivotRotation.magnitude;
+		orbitAxis = PivotRotation.normalized;
+		orbitAngle = PivotRotation.magnitude;
 
 		if(UseDelayStart)
 		{
@@ -112,7 +112,7 @@ public class TALTADOROrbitor : MonoBehaviour
 			transform.Rotate (SelfAngles);
 		} else if (DoPivotRotation) {
 
-			transform.RotateAround(Pivot.transform.position, norm, mag); 
+			transform.RotateAround(Pivot.transform.position, orbitAxis, orbitAngle); 
 		}
 		
 	}
