@@ -11,7 +11,7 @@ public class TALTADORSpiralCube : MonoBehaviour
     public GameObject PivotPoint = null;
     public GameObject NextCube = null;
 
-    private Vector3 pos = new Vector3();
+    private Vector3 startPosition = new Vector3();
     public float RotationSpeed = 3;
     public float StartingAngle = 0;
 
@@ -25,10 +25,10 @@ public class TALTADORSpiralCube : MonoBehaviour
 
     void Start()
     {
-        pos = transform.position;
+        startPosition = transform.position;
         // Radius comes from the x offset to the pivot at start, so the scene placement sets the
         // swing width.
-        Radius = Mathf.Abs(pos.x - PivotPoint.transform.position.x);
+        Radius = Mathf.Abs(startPosition.x - PivotPoint.transform.position.x);
         angle = (StartingAngle) * Mathf.Deg2Rad;
     }
 
@@ -117,7 +117,7 @@ public class TALTADORSpiralCube : MonoBehaviour
         if (backToOrigin)
         {
             // Descent stops once the platform is back at or below its starting height.
-            if (transform.position.y<=pos.y)
+            if (transform.position.y<=startPosition.y)
             {
                 backToOrigin = false;
                 moveUp = 0;
