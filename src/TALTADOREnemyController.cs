@@ -130,8 +130,7 @@ public class TALTADOREnemyController : TALTADOREnemy
     /// </summary>
     void setRunPhysics(float speed)
     {
-        Vector3 velocity = body.velocity;
-        float missingSpeed = speed - velocity.x;
+        float missingSpeed = speed - body.velocity.x;
         float push = body.mass * missingSpeed;
         body.AddForce(new Vector3(push, 0, 0), ForceMode.Impulse);
     }
