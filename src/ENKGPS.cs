@@ -56,7 +56,7 @@ public class ENKGPS : MonoBehaviour {
 		}
 		
 		if(isComplete)
-			UnlockAcievement(m_Keys["MasterOfTheForests"]);
+			UnlockAchievement(m_Keys["MasterOfTheForests"]);
 	}
 	
 	private void checkMasterOfTheCaves()
@@ -72,7 +72,7 @@ public class ENKGPS : MonoBehaviour {
 		}
 		
 		if(isComplete)
-			UnlockAcievement(m_Keys["MasterOfTheCaves"]);
+			UnlockAchievement(m_Keys["MasterOfTheCaves"]);
 	}
 	
 	private void checkMasterOfTheWater()
@@ -88,7 +88,7 @@ public class ENKGPS : MonoBehaviour {
 		}
 		
 		if(isComplete)
-			UnlockAcievement(m_Keys["MasterOfTheWater"]);
+			UnlockAchievement(m_Keys["MasterOfTheWater"]);
 	}
 	
 	private void checkMasterOfTheSpace()
@@ -104,7 +104,7 @@ public class ENKGPS : MonoBehaviour {
 		}
 		
 		if(isComplete)
-			UnlockAcievement(m_Keys["MasterOfTheSpace"]);
+			UnlockAchievement(m_Keys["MasterOfTheSpace"]);
 	}
 	
 	private void checkMasterOfTheCastle()
@@ -120,7 +120,7 @@ public class ENKGPS : MonoBehaviour {
 		}
 		
 		if(isComplete)
-			UnlockAcievement(m_Keys["MasterOfTheCastle"]);
+			UnlockAchievement(m_Keys["MasterOfTheCastle"]);
 	}
 	
 	
@@ -136,7 +136,7 @@ public class ENKGPS : MonoBehaviour {
 				
 				if(tLevelScore > 0)
 				{
-					UnlockAcievement(m_Keys["NewHeroInTown"]);
+					UnlockAchievement(m_Keys["NewHeroInTown"]);
 					return;
 				}
 			}
@@ -154,14 +154,14 @@ public class ENKGPS : MonoBehaviour {
 	{
 		// The order must match ChaptersArray, whose entry 5 is read as the boss level. That needs
 		// at most five chapters of six or more levels each. Every scored boss unlocks its own.
-		string[] bossACs = new string[] {m_Keys["DragonSlayer"], m_Keys["SpiderTerminator"], m_Keys["LeviathanKiller"], m_Keys["StarWarsHero"], m_Keys["KingOfTheCastle"]};
+		string[] bossAchievements = new string[] {m_Keys["DragonSlayer"], m_Keys["SpiderTerminator"], m_Keys["LeviathanKiller"], m_Keys["StarWarsHero"], m_Keys["KingOfTheCastle"]};
 		for (int i = 0; i < TALTADORLoadScreen.ChaptersArray.Length; i++) 
 		{
-			int bossSocre = PlayerPrefs.GetInt(TALTADORLoadScreen.ChaptersArray[i][5]);
+			int bossScore = PlayerPrefs.GetInt(TALTADORLoadScreen.ChaptersArray[i][5]);
 			
-			if(bossSocre > 0)
+			if(bossScore > 0)
 			{
-				UnlockAcievement(bossACs[i]);
+				UnlockAchievement(bossAchievements[i]);
 			}
 		}
 		
@@ -245,7 +245,7 @@ public class ENKGPS : MonoBehaviour {
 
 	}
 	
-	private void UnlockAcievement(string id)
+	private void UnlockAchievement(string id)
 	{
 	}
 	
