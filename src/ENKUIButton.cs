@@ -37,7 +37,7 @@ public class ENKUIButton : MonoBehaviour {
 		TALTADORLoadScreen.IsWinningScreen=false;
 	}
 
-	bool firstIniti=true;
+	bool firstInit=true;
 	/// <summary>
 	/// The done flag makes this run at most once per button, so repeated calls cannot start a
 	/// second scene load.
@@ -91,14 +91,14 @@ public class ENKUIButton : MonoBehaviour {
 
 		// Runs once: detaching from the parent and removing orbitors stops them fighting the slide
 		// toward the origin, and the level launch starts 1.5 s later.
-		if(firstIniti){
+		if(firstInit){
 			gameObject.transform.parent = null;
 
 				TALTADOROrbitor[] orbitors = gameObject.GetComponents<TALTADOROrbitor>();
-				foreach(TALTADOROrbitor ork in orbitors){
-					Destroy(ork);
+				foreach(TALTADOROrbitor orbitor in orbitors){
+					Destroy(orbitor);
 				}
-			firstIniti=false;
+			firstInit=false;
 
 			StartCoroutine("waitToLaunch");
 		}
