@@ -35,7 +35,7 @@ public class ENKUILoadingCanvas : MonoBehaviour {
     /// <summary>
     /// The 0.5 s delay lets the fade animation play before the panels are switched off.
     /// </summary>
-    IEnumerator delayedCameraDeactivate(bool activate)
+    IEnumerator delayedPanelsDeactivate(bool activate)
     {
         yield return new WaitForSeconds(0.5f);
         LoadingPanel.SetActive(activate);
@@ -47,7 +47,7 @@ public class ENKUILoadingCanvas : MonoBehaviour {
 
         m_Camera.SetActive(false);
         anim.SetTrigger("FadeTrigger");
-        StartCoroutine(delayedCameraDeactivate(false));
+        StartCoroutine(delayedPanelsDeactivate(false));
 
     }
 
