@@ -9,13 +9,13 @@ public class TestSmoothFilter : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		SkinnedMeshRenderer skinnderMeshRender = this.gameObject.GetComponentInChildren<SkinnedMeshRenderer> ();
+		SkinnedMeshRenderer skinnedMeshRenderer = this.gameObject.GetComponentInChildren<SkinnedMeshRenderer> ();
 
-		this.sourceMesh = skinnderMeshRender.sharedMesh;
+		this.sourceMesh = skinnedMeshRenderer.sharedMesh;
 
 		this.workingMesh = CloneMesh(this.sourceMesh);
 
-		skinnderMeshRender.sharedMesh = this.workingMesh;
+		skinnedMeshRenderer.sharedMesh = this.workingMesh;
 //start smoothing
 
 		for (int i = 0, n = 6; i < n; i++) {
