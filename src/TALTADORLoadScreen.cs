@@ -46,15 +46,15 @@ public class TALTADORLoadScreen : MonoBehaviour {
 	static int getLevelIndex()
 	{
 		nextLevelName=string.Empty;
-		foreach (string[] cArray in ChaptersArray)
+		foreach (string[] chapterLevels in ChaptersArray)
 		{
-		for(int i=0;i<cArray.Length;i++)
+		for(int i=0;i<chapterLevels.Length;i++)
 		{
-			if(LevelName==cArray[i])
+			if(LevelName==chapterLevels[i])
 			{
-				if(i<cArray.Length-1)
+				if(i<chapterLevels.Length-1)
 				{
-					nextLevelName=cArray[i+1];
+					nextLevelName=chapterLevels[i+1];
 				}
 				else
 				{
@@ -70,9 +70,9 @@ public class TALTADORLoadScreen : MonoBehaviour {
 
 	public static int ChapterIndex=0;
 	/// <summary>
-	/// Searches for the static LevelName; the mlevelName argument is not consulted.
+	/// Searches for the static LevelName; the levelName argument is not consulted.
 	/// </summary>
-	public static int GetChapterIndex(string mlevelName)
+	public static int GetChapterIndex(string levelName)
 	{
 		for(int i=0;i<ChaptersArray.Length;i++)
 		{
