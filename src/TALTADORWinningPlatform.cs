@@ -26,9 +26,9 @@ public class TALTADORWinningPlatform : MonoBehaviour {
 	private bool start;
 
 	private int totalCount;
-	private int cnt;
+	private int shownCount;
 
-	private bool wUIOn;
+	private bool winningUIShown;
 
 	public int GemsCollected;
 
@@ -74,9 +74,9 @@ public class TALTADORWinningPlatform : MonoBehaviour {
 			playerObject.GetComponent<TALTADORCharacterController>().WinningFreeze=true;
 			StartCoroutine("delayStart");
 
-			TALTADORDontDestroy dd =  FindObjectOfType<TALTADORDontDestroy>() as TALTADORDontDestroy;
-			if(dd!=null){
-				dd.audio.Stop();
+			TALTADORDontDestroy music =  FindObjectOfType<TALTADORDontDestroy>();
+			if(music!=null){
+				music.audio.Stop();
 			}
 
 			TALTADORLoadScreen.IsWinningScreen=true;
@@ -131,25 +131,25 @@ public class TALTADORWinningPlatform : MonoBehaviour {
 
 				// Counts from 0 up to and including the score; each step shows the number and
 				// plays the gem sound.
-				if(cnt <= totalCount){
-					TextObject.text = cnt.ToString();
+				if(shownCount <= totalCount){
+					TextObject.text = shownCount.ToString();
 					DiamondSoundFX.volume = TALTADORDontDestroy.SfxVolume;
 					DiamondSoundFX.Play();
 					// Gem one appears at 1, gem two at 50 and gem three at 90; a score of 0 gives
 					// no gem.
-					if(cnt==1){
+					if(shownCount==1){
 						GemsCollected=1;
 						LeftGem.GetComponent<Animator>().SetTrigger("Collect");
-					}else if(cnt==50){
+					}else if(shownCount==50){
 						GemsCollected=2;
 						RightGem.GetComponent<Animator>().SetTrigger("Collect");
-					}else if (cnt==90){
+					}else if (shownCount==90){
 						TopGem.GetComponent<Animator>().SetTrigger("Collect");
 						GemsCollected=3;
 					}
 					timer.Reset();
 					timer.Start();
-					cnt++;
+					shownCount++;
 				}else{
 					// Once past the score, this branch runs once: the timer is reset and not
 					// started again.
@@ -167,12 +167,12 @@ public class TALTADORWinningPlatform : MonoBehaviour {
 						}
 					}
 					//winning screen ui
-					if(!wUIOn){
-						wUIOn=true;
+					if(!winningUIShown){
+						winningUIShown=true;
 						TALTADORGameData.ContextMenuController.ShowWinningUI(true);
-						int level_Score=PlayerPrefs.GetInt(TALTADORLoadScreen.LevelName);
+						int levelScore=PlayerPrefs.GetInt(TALTADORLoadScreen.LevelName);
 						// Keeps the best score for the level name; a missing key reads as 0.
-						PlayerPrefs.SetInt(TALTADORLoadScreen.LevelName,Mathf.Max(totalCount,level_Score));
+						PlayerPrefs.SetInt(TALTADORLoadScreen.LevelName,Mathf.Max(totalCount,levelScore));
 						PlayerPrefs.Save();
 						ENKGPS.Instance.CheckAchievements();
 						ENKGPS.Instance.PostLeaderboardScore();
