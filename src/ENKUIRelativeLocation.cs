@@ -9,10 +9,10 @@ public class ENKUIRelativeLocation : MonoBehaviour {
 
 	void Awake(){
 		// x is width, y is height
-		relY = (float)Screen.height / refHeight;
+		relY = Screen.height / refHeight;
 		// Text never grows above its authored size, but its vertical offset follows height, e.g.
 		// 480/624 ≈ 0.77.
-		rel = Mathf.Min(1f, (float)Screen.width / refWidth);
+		rel = Mathf.Min(1f, Screen.width / refWidth);
 		if(guiTexture) guiTextureResize(guiTexture);
 		if(guiText) guiTextResize(guiText);
 	}
@@ -31,8 +31,8 @@ public class ENKUIRelativeLocation : MonoBehaviour {
 	
 	void guiTextResize(GUIText text){
 		int fsize = text.fontSize;
-		Vector2 atr = text.pixelOffset;
+		Vector2 offset = text.pixelOffset;
 		text.fontSize = (int)(fsize*rel );
-		text.pixelOffset = new Vector2((Mathf.Round(atr.x*rel)), Mathf.Round(atr.y*relY));
+		text.pixelOffset = new Vector2((Mathf.Round(offset.x*rel)), Mathf.Round(offset.y*relY));
 	}
 }
