@@ -115,13 +115,13 @@ public class ENKUIScaler : MonoBehaviour {
 					if(TALTADORInputManager.m_PlayerActions.Jump.WasPressed|| Input.GetButtonUp("Submit")){
 						if(zoomInObject!=null){
 							ENKUICharacterButton btn  =  zoomInObject.GetComponentInChildren<ENKUICharacterButton>();
-							UnityEngine.UI.Toggle rad = btn!=null ? btn.SelectionButton : null;
-							if(btn!=null && rad!=null){
+							UnityEngine.UI.Toggle toggle = btn!=null ? btn.SelectionButton : null;
+							if(btn!=null && toggle!=null){
 								// The calls run in this order, select, set the toggle, report the
 								// change, then click, so the toggle is on before the change is
 								// reported.
 								btn.OnCharacterSelectionClick();
-								rad.isOn = true;
+								toggle.isOn = true;
 								btn.OnCharacterSelectionChanged();
 								btn.OnClick();
 							}
