@@ -12,7 +12,7 @@ public class TALTADORAutoResize : MonoBehaviour {
 
         // Scales against a 1255-pixel reference width, so a 2510-wide screen doubles sizes and 627
         // halves them; height uses the same ratio to keep proportions.
-        float scaleRatio = Screen.width / (float)1255;
+        float scaleRatio = Screen.width / 1255f;
         float scaleRatioH = scaleRatio;
         
         // Set before scaling so a repeated Start call cannot scale twice.
