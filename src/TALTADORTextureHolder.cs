@@ -48,7 +48,7 @@ public class TALTADORTextureHolder : MonoBehaviour
         try
         {
             // Example: a 512 by 256 texture gives ratio 0.5, so y scale is half of x scale.
-            matRatio = (float)CurrentMaterial.mainTexture.height / (float)CurrentMaterial.mainTexture.width;
+            matRatio = (float)CurrentMaterial.mainTexture.height / CurrentMaterial.mainTexture.width;
             Debug.Log("ratio:" + matRatio);
             int flipX = 1;
             int flipY = 1;
@@ -93,14 +93,14 @@ public class TALTADORTextureHolder : MonoBehaviour
         fileNameWithoutExt = fileNameWithoutExt.Replace("\\", "/");
         Debug.Log(fileNameWithoutExt);
         CurrentMaterialName = fileNameWithoutExt;
-        Material Asset = Resources.Load(fileNameWithoutExt, typeof(Material)) as Material;
-        if (Asset == null)
+        Material material = Resources.Load(fileNameWithoutExt, typeof(Material)) as Material;
+        if (material == null)
         {
             Debug.Log("Material not found");
             return;
         }
 
-        this.renderer.sharedMaterial = Asset;
+        this.renderer.sharedMaterial = material;
         CurrentMaterial = renderer.sharedMaterial;
     }
 
