@@ -81,9 +81,9 @@ public class ENKUIMainMenuController : MonoBehaviour
 	/// Keeps both toggles in step with the choice because they are set by code here, not by a
 	/// toggle group.
 	/// </summary>
-	public void OnInputMessageBoxButtonClicked(bool use){
-		TALTADORGameData.IsTouchEnabled = use;
-		if(use){
+	public void OnInputMessageBoxButtonClicked(bool useTouch){
+		TALTADORGameData.IsTouchEnabled = useTouch;
+		if(useTouch){
 			PlayerPrefs.SetInt("UseTouch",99);
 			TouchToggleButton.isOn = true;
 			KeysToggleButton.isOn  = false;
@@ -126,8 +126,7 @@ public class ENKUIMainMenuController : MonoBehaviour
 			TouchToggleButton.interactable = false;
 			KeysToggleButton.interactable  = true;
 		}
-		int val = PlayerPrefs.GetInt("UseTouch");
-		if(val == 99){
+		if(PlayerPrefs.GetInt("UseTouch") == 99){
 			TouchToggleButton.isOn = true;
 			KeysToggleButton.isOn  = false;
 		}else{
@@ -232,7 +231,7 @@ public class ENKUIMainMenuController : MonoBehaviour
 			foreach(Transform child in LevelsPanels.transform){
 				// Panels are matched by name, and chapter numbers in names start at 1 while
 				// ChapterIndex starts at 0; index 2 selects "PanelLevels_Chapter3".
-				if(child.gameObject.gameObject.name=="PanelLevels_Chapter"+(TALTADORLoadScreen.ChapterIndex+1)){
+				if(child.gameObject.name=="PanelLevels_Chapter"+(TALTADORLoadScreen.ChapterIndex+1)){
 					child.gameObject.SetActive(true);
 				}else{
 					child.gameObject.SetActive(false);
