@@ -227,16 +227,16 @@ public class TALTADORCharacterController : MonoBehaviour
 		
 		// The ray reaches 0.01 past the full collider height and uses the mask built in Start that
 		// leaves out the Player and IgnorePlayer layers.
-		bool onGround = Physics.Raycast(transform.position, -transform.up, out hit, collider.bounds.size.y +0.01f,(int)RaycastMask);
+		bool onGround = Physics.Raycast(transform.position, -transform.up, out hit, collider.bounds.size.y +0.01f,RaycastMask);
 		// The player's z tilt eases 10% per step toward the ground normal's angle, mirrored by
 		// facing direction so slopes lean the right way in either facing.
-		Quaternion quaternion = Quaternion.FromToRotation(Vector3.up,hit.normal);
-        Quaternion quaternion2 = new Quaternion();
-        float angle = quaternion.eulerAngles.z * (int) PlayerDirection;
+		Quaternion groundRotation = Quaternion.FromToRotation(Vector3.up,hit.normal);
+        Quaternion tilt = new Quaternion();
+        float angle = groundRotation.eulerAngles.z * (int) PlayerDirection;
 
 
-        quaternion2.eulerAngles = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, Mathf.LerpAngle(transform.rotation.eulerAngles.z, angle, 0.1f));
-		transform.rotation = quaternion2;
+        tilt.eulerAngles = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, Mathf.LerpAngle(transform.rotation.eulerAngles.z, angle, 0.1f));
+		transform.rotation = tilt;
 
 		// Runs only on the step where the player lands: control unfreezes unless the freeze was
 		// made permanent, and the landing effect and sound play once.
@@ -346,25 +346,25 @@ public class TALTADORCharacterController : MonoBehaviour
 
 				// With movement blocked, no probe is cast and the player is never treated as on an
 				// edge.
-				bool out_ = true;
+				bool groundAhead = true;
 
 				if(m_AllowMovement){
 				if(PlayerDirection == TALTADORCharacterController.PlayerDirections.Direction_Left){
 
 						// Probes downward 2 units ahead in the facing direction; no ground there
 						// means the player is at an edge.
-						out_ = Physics.Raycast(transform.position - new Vector3(2,0,0), -Vector3.up, collider.bounds.size.y + 0.1f);
+						groundAhead = Physics.Raycast(transform.position - new Vector3(2,0,0), -Vector3.up, collider.bounds.size.y + 0.1f);
 				}else{
 
-					out_ = Physics.Raycast(transform.position + new Vector3(2,0,0), -Vector3.up, collider.bounds.size.y + 0.1f);
+					groundAhead = Physics.Raycast(transform.position + new Vector3(2,0,0), -Vector3.up, collider.bounds.size.y + 0.1f);
 					
 				}
 				}
 
-				m_IsOnEdge = !out_;
+				m_IsOnEdge = !groundAhead;
 
 
-				return !out_;
+				return !groundAhead;
 			}
 	}
 
@@ -468,8 +468,8 @@ public class TALTADORCharacterController : MonoBehaviour
     public bool Death;
 
 
-    float screenXLoc;
-    float tempAxis = 0;
+    float screenMarginX;
+    float smoothedAxis = 0;
     Vector3 playerPosScreen = new Vector3();
 
     void OnCollisionEnter (Collision pCollision) {
@@ -847,14 +847,12 @@ public class TALTADORCharacterController : MonoBehaviour
 		if (vertical) {
 
 			Vector3 v = body.velocity;
-			float targetVelocity = speed;
-			float velocityChange = targetVelocity - v.y;						
+			float velocityChange = speed - v.y;						
 			float force = (body.mass * velocityChange);
 			body.AddForce(new Vector3(0,force,0),ForceMode.Impulse);
 		}else{
 			Vector3 v = body.velocity;
-			float targetVelocity = speed;
-			float velocityChange = targetVelocity - v.x;						
+			float velocityChange = speed - v.x;						
 			float force = (body.mass * velocityChange);
 			body.AddForce(new Vector3(force,0,0),ForceMode.Impulse);
 		}
@@ -972,7 +970,7 @@ public class TALTADORCharacterController : MonoBehaviour
 	}		
 						
 						
-	public virtual void forceRun(float Axis){
+	public virtual void forceRun(float axis){
 		
 		PlayerDirection = PlayerDirections.Direction_Right;
 		
@@ -984,7 +982,7 @@ public class TALTADORCharacterController : MonoBehaviour
 		}
 		
 		anim.SetInteger("Speed",1);
-		setRunPhysics(Speed * Axis);
+		setRunPhysics(Speed * axis);
 		
 	}
 
@@ -1137,10 +1135,10 @@ public class TALTADORCharacterController : MonoBehaviour
 		var targetPos = transform.position + Vector3.up * JumpDistance;
 		// Example with JumpDistance 10, Duration 0.5 and gravity -9.81: (10 + 0.5 * 9.81 * 0.25) /
 		// 0.5 ≈ 22.45 units per second upward.
-		var gravity = (targetPos.y + 0.5f*-Physics.gravity.y * Duration * Duration - transform.position.y)/Duration;
+		var jumpSpeed = (targetPos.y + 0.5f*-Physics.gravity.y * Duration * Duration - transform.position.y)/Duration;
 		// This sets the vertical velocity directly with the velocity-change impulse, so any
 		// current fall speed is cancelled instead of being added to.
-		setRunPhysics(gravity,true);
+		setRunPhysics(jumpSpeed,true);
 											
 	}
 		
@@ -1164,12 +1162,12 @@ public class TALTADORCharacterController : MonoBehaviour
 		// any hit marks a wall or obstacle ahead.
 		Vector3 dir = transform.right; 
 
-        bool AllowMove_ = true;
+        bool allowMove = true;
 
-        Quaternion org = new Quaternion();
-        org.eulerAngles = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, 0);
+        Quaternion upright = new Quaternion();
+        upright.eulerAngles = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, 0);
 
-        float angle = Quaternion.Angle(transform.rotation, org);
+        float angle = Quaternion.Angle(transform.rotation, upright);
 
         // If the body is tilted more than 45 degrees from upright, movement is refused outright
         // and no probes are cast.
@@ -1178,29 +1176,29 @@ public class TALTADORCharacterController : MonoBehaviour
             return false;
         }
 
-		int zc = 5;
+		int rayGaps = 5;
 		// Example with a collider 2 units tall: interval 0.4, start height -0.8, rays at -0.8,
 		// -0.4, 0, 0.4, 0.8 and 1.2 from the centre.
-		float interval = collider.bounds.size.y/zc;
+		float interval = collider.bounds.size.y/rayGaps;
 		float height = -collider.bounds.size.y/2.5f;
 
-		for(int i = 0; i < zc + 1; i++)
+		for(int i = 0; i < rayGaps + 1; i++)
 		{
 			RaycastHit hit;
 
-			if(Physics.Raycast (transform.position + new Vector3(0, height + i * interval, 0), dir,out hit,2.0f,(int)RaycastMask))
+			if(Physics.Raycast (transform.position + new Vector3(0, height + i * interval, 0), dir,out hit,2.0f,RaycastMask))
 			{
-				AllowMove_ = false;
+				allowMove = false;
 				
 			}
 		}
 
-        if (!AllowMove_ && !alwaysFreeze)
+        if (!allowMove && !alwaysFreeze)
         {
             freezeControl = false;
         }
 
-		return AllowMove_;
+		return allowMove;
 	}
 
 	bool onRope;
@@ -1245,7 +1243,7 @@ public class TALTADORCharacterController : MonoBehaviour
 		
 	bool wallHangDelay = false;
 	
-    private float m_SmoothingAxis = 0.5f;
+    private float m_AxisDeadZone = 0.5f;
 			
     /// <summary>
     /// Jumps away from the wall: the facing flips and horizontal and vertical velocity are both set
@@ -1397,7 +1395,7 @@ public class TALTADORCharacterController : MonoBehaviour
 	public void setOnSliderRope(bool slide){
 
 		IsOnSliderRope = slide;
-		bool SliderHanging = false;
+		bool slideOnRope = false;
 
 		if(slide){
 			if(CurrentSliderRope.SliderType == TALTADORSliderRope.SliderTypes.MANUAL_SLIDER){
@@ -1410,14 +1408,14 @@ public class TALTADORCharacterController : MonoBehaviour
 			else{
 				IsOnSliderRopeHanging = false;
 				onHorizontalRope = false;
-				SliderHanging = true;
+				slideOnRope = true;
 			}
 		}else{
 			IsOnSliderRopeHanging = false;
 			onHorizontalRope = false;
 		}
 
-		anim.SetBool("SlideOnRope",SliderHanging);
+		anim.SetBool("SlideOnRope",slideOnRope);
 		anim.SetBool("SlideOnRope2",IsOnSliderRopeHanging);
 
 	}
@@ -1446,8 +1444,7 @@ public class TALTADORCharacterController : MonoBehaviour
     protected TALTADOREvent wallHangingEvent;
 		
     /// <summary>
-    /// Each state runs its action on entry. The names cross over: walkCommand calls RunLeft and
-    /// runLeftCommand calls RunRight.
+    /// Each state runs its action on entry.
     /// </summary>
     void initStateMachine() {
 				
@@ -1469,8 +1466,8 @@ public class TALTADORCharacterController : MonoBehaviour
         wallHangingEvent = new TALTADOREvent("WallHanging", "16");
 
         TALTADORCommand standCommand = new TALTADORCommand(Stand);
-        TALTADORCommand walkCommand = new TALTADORCommand(RunLeft);
-        TALTADORCommand runLeftCommand = new TALTADORCommand(RunRight);
+        TALTADORCommand runLeftCommand = new TALTADORCommand(RunLeft);
+        TALTADORCommand runRightCommand = new TALTADORCommand(RunRight);
         TALTADORCommand jumpCommand = new TALTADORCommand(Jump);
         TALTADORCommand almostFallingCommand = new TALTADORCommand(almostFalling);
         TALTADORCommand wallJumpCommand = new TALTADORCommand(wallJump);
@@ -1490,7 +1487,7 @@ public class TALTADORCharacterController : MonoBehaviour
         TALTADORState pushObjectsState = new TALTADORState("PushingObject");
         TALTADORState cutSceneState = new TALTADORState("CutSceneStop");
         TALTADORState wallJumpState = new TALTADORState("WallJumping");
-        TALTADORState cllimbUpState = new TALTADORState("ClimbUpState");
+        TALTADORState climbUpState = new TALTADORState("ClimbUpState");
         TALTADORState wallHangState = new TALTADORState("WallHanging");
 
         // States with no transition for an event ignore it, so an unlisted event leaves the state
@@ -1564,9 +1561,9 @@ public class TALTADORCharacterController : MonoBehaviour
         ropeHangingState.addTransition(ropeHangEvent, ropeHangingState);
         ropeHangingState.addTransition(jumpEvent, jumpingState);
 
-        edgeHangingState.addTransition(climbUpEvent, cllimbUpState);
+        edgeHangingState.addTransition(climbUpEvent, climbUpState);
 
-        cllimbUpState.addTransition(standEvent, idleState);
+        climbUpState.addTransition(standEvent, idleState);
 
         attack1State.addTransition(attack2Event, attack2State);
         attack1State.addTransition(standEvent, idleState);
@@ -1593,8 +1590,8 @@ public class TALTADORCharacterController : MonoBehaviour
         attack3State.addTransition(jumpEvent, jumpingState);
 
         idleState.addAction(standCommand);
-        runningLeftState.addAction(walkCommand);
-        runningRightState.addAction(runLeftCommand);
+        runningLeftState.addAction(runLeftCommand);
+        runningRightState.addAction(runRightCommand);
         jumpingState.addAction(jumpCommand);
         almostFallingState.addAction(almostFallingCommand);
         attack1State.addAction(attackCommand);
@@ -1684,7 +1681,7 @@ public class TALTADORCharacterController : MonoBehaviour
         }
 
 		// Five percent of the screen width in pixels, e.g. 96 on a 1920-wide screen.
-		screenXLoc = (Screen.width * 5)/100;
+		screenMarginX = (Screen.width * 5)/100;
 
         // This assigns an instance material; m_PhysicalMat was taken from the shared material just
         // before, so it is the one restored after zero-friction ground.
@@ -1776,8 +1773,7 @@ public class TALTADORCharacterController : MonoBehaviour
 
         if (isInWater) {
             // In water a constant acceleration along the player's up axis acts as buoyancy.
-            Vector3 f = transform.up * UpwardForce;
-            rigidbody.AddRelativeForce(f, ForceMode.Acceleration);
+            rigidbody.AddRelativeForce(transform.up * UpwardForce, ForceMode.Acceleration);
         }
 				
 		anim.SetBool ("Grounded", isGrounded);
@@ -1799,11 +1795,11 @@ public class TALTADORCharacterController : MonoBehaviour
             playerPosScreen = Camera.main.WorldToScreenPoint(transform.position);
             // With screen bounding, input toward an edge is dropped within 5% of the screen width
             // of that edge.
-            if(playerPosScreen.x < screenXLoc){
+            if(playerPosScreen.x < screenMarginX){
                 if(axisValue < 0){
                     axisValue = 0;
                 }
-            }else if(playerPosScreen.x > Screen.width -screenXLoc){
+            }else if(playerPosScreen.x > Screen.width -screenMarginX){
 
                 if(axisValue > 0){
                     axisValue =0;
@@ -1816,20 +1812,20 @@ public class TALTADORCharacterController : MonoBehaviour
 
         // Stick input is smoothed 10% per step; once released, a value within ±0.5 snaps to zero
         // so the player stops instead of drifting.
-        tempAxis = Mathf.Lerp(tempAxis, axisValue, 0.1f);
-        if(tempAxis > -m_SmoothingAxis && tempAxis < m_SmoothingAxis && TALTADORInputManager.m_PlayerActions.Move.IsPressed == false && axisValue == 0){
-            tempAxis = 0;
+        smoothedAxis = Mathf.Lerp(smoothedAxis, axisValue, 0.1f);
+        if(smoothedAxis > -m_AxisDeadZone && smoothedAxis < m_AxisDeadZone && TALTADORInputManager.m_PlayerActions.Move.IsPressed == false && axisValue == 0){
+            smoothedAxis = 0;
         }
 
         // AnalogAxis keeps the last non-zero magnitude, so run speed scales with how far the stick
         // is pushed.
-        if(tempAxis != 0){
-            AnalogAxis = Mathf.Abs(tempAxis);
+        if(smoothedAxis != 0){
+            AnalogAxis = Mathf.Abs(smoothedAxis);
         }
 		
         if (WinningFreeze == false)
         {
-            Run(tempAxis);
+            Run(smoothedAxis);
         }
 										
 	}
