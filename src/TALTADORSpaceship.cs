@@ -32,7 +32,7 @@ public class TALTADORSpaceship : MonoBehaviour {
 	private int hitsCount = 0;
 	private GameObject mPlayer;
 	private int CurrentRocketsCount=2;
-	private int k=0;
+	private int nextRocket=0;
 	private int bulletsCount=0;
 	private bool dead=false;
 	public bool Invincible=false;
@@ -110,19 +110,19 @@ public class TALTADORSpaceship : MonoBehaviour {
 		if (mPlayer != null) {
 			mPlayer.GetComponent<TALTADORSpaceShipController> ().Die ();
 		}
-		Renderer [] rends = this.GetComponentsInChildren<Renderer> ();
-		foreach (Renderer rend in rends) {
+		Renderer [] shipRends = this.GetComponentsInChildren<Renderer> ();
+		foreach (Renderer rend in shipRends) {
 			rend.enabled=false;		
 		}
-		Renderer [] ShipRends = DeathEffect.GetComponentsInChildren<Renderer> ();
-		foreach (Renderer rend in ShipRends) {
+		Renderer [] effectRends = DeathEffect.GetComponentsInChildren<Renderer> ();
+		foreach (Renderer rend in effectRends) {
 			rend.enabled=true;		
 		}
 		DeathEffect.SetActive (true);
 		EngineEffect.SetActive (false);
 		if (mPlayer != null) {
-			Renderer [] rends1 = mPlayer.GetComponentsInChildren<Renderer> ();
-			foreach (Renderer rend in rends1) {
+			Renderer [] playerRends = mPlayer.GetComponentsInChildren<Renderer> ();
+			foreach (Renderer rend in playerRends) {
 				rend.enabled=false;		
 			}
 		}
@@ -138,14 +138,14 @@ public class TALTADORSpaceship : MonoBehaviour {
 	public void machineGunShoot(){
 		if (dead)
 						return;
-		GameObject tmpObj = (GameObject)GameObject.Instantiate (LBullet, LBulletPivot.transform.position, new Quaternion ());
-		tmpObj.SetActive (true);
+		GameObject bullet = (GameObject)GameObject.Instantiate (LBullet, LBulletPivot.transform.position, new Quaternion ());
+		bullet.SetActive (true);
 		// Bullets get an impulse of the ship's x velocity plus 100, so they outpace a moving ship.
-		tmpObj.rigidbody.AddForce (new Vector3 (rigidbody.velocity.x+100f, 0f, 0f), ForceMode.Impulse);
+		bullet.rigidbody.AddForce (new Vector3 (rigidbody.velocity.x+100f, 0f, 0f), ForceMode.Impulse);
 
-		tmpObj = (GameObject)GameObject.Instantiate (RBullet, RBulletPivot.transform.position, new Quaternion ());
-		tmpObj.SetActive (true);
-		tmpObj.rigidbody.AddForce (new Vector3 (rigidbody.velocity.x+100f, 0f, 0f), ForceMode.Impulse);
+		bullet = (GameObject)GameObject.Instantiate (RBullet, RBulletPivot.transform.position, new Quaternion ());
+		bullet.SetActive (true);
+		bullet.rigidbody.AddForce (new Vector3 (rigidbody.velocity.x+100f, 0f, 0f), ForceMode.Impulse);
 
 		if (GunSFX != null) {
 			GunSFX.volume = TALTADORDontDestroy.SfxVolume;
@@ -157,35 +157,35 @@ public class TALTADORSpaceship : MonoBehaviour {
 		// The rocket first drops free for half a second with the ship's x speed, then ignites.
 		yield return new WaitForSeconds (.5f);
 		if (! dead)
-					if (k == 0) {
+					if (nextRocket == 0) {
 								if (LRocket.rigidbody != null) {
 										LRocket.rigidbody.useGravity = false;
 										LRocket.rigidbody.velocity = new Vector3 ();
 										LRocket.rigidbody.AddForce (new Vector3 (100f, 0f, 0f), ForceMode.Impulse);
 										LRocket.GetComponent<TALTADORRocket> ().EngineEffect.SetActive (true);
 								}
-								k++;
+								nextRocket++;
 						}
 	}
 	IEnumerator RRocket_DelayStart(){
 		yield return new WaitForSeconds (.5f);
 		if (! dead)
-					if (k == 1) {
+					if (nextRocket == 1) {
 								if (RRocket.rigidbody != null) {
 										RRocket.rigidbody.useGravity = false;
 										RRocket.rigidbody.velocity = new Vector3 ();
 										RRocket.GetComponent<TALTADORRocket> ().EngineEffect.SetActive (true);
 								RRocket.rigidbody.AddForce (new Vector3 (100f, 0f, 0f), ForceMode.Impulse);
 								}
-								k++;
+								nextRocket++;
 						}
 	}
 	public void ShootMissile () {
 		if (dead)
 						return;
-				// k picks the next rocket: 0 left, 1 right, 2 none until ReloadRockets resets it;
-				// the k++ in the delayed starts is what advances it.
-				if (k == 0) {
+				// nextRocket picks the next rocket: 0 left, 1 right, 2 none until ReloadRockets resets it;
+				// the nextRocket++ in the delayed starts is what advances it.
+				if (nextRocket == 0) {
 			// A rocket that already has a rigidbody is in flight, so a second press before
 			// ignition does nothing.
 			if (LRocket.rigidbody != null)
@@ -202,7 +202,7 @@ public class TALTADORSpaceship : MonoBehaviour {
 			MissileSFX.volume = TALTADORDontDestroy.SfxVolume;
 										MissileSFX.Play ();
 								}
-				} else if (k == 1) {
+				} else if (nextRocket == 1) {
 			if (RRocket.rigidbody != null)
 				return;
 						RRocket.GetComponent<TALTADORRocket> ().Activated = true;
@@ -229,8 +229,8 @@ public class TALTADORSpaceship : MonoBehaviour {
 		LRocket.GetComponent<TALTADORRocket>().DockingPosition=LRocketPivot;
 		RRocket.GetComponent<TALTADORRocket>().ResetRocket();
 		LRocket.GetComponent<TALTADORRocket>().ResetRocket();
-		// Rockets are docked again and k reset so both can be fired anew.
-		k = 0;
+		// Rockets are docked again and nextRocket reset so both can be fired anew.
+		nextRocket = 0;
 		CurrentRocketsCount=2;
 	}
 
