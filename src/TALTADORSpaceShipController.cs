@@ -21,15 +21,15 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 		protected bool Pause=false;
 		private Stopwatch timer = new Stopwatch ();
 		private bool offScreenCheck = false;
-		private float screenX=0;
-		private float screenY=0;
+		private float screenMarginX=0;
+		private float screenMarginY=0;
 	// Use this for initialization
 		protected override void Start () {
 				base.Start ();
 				// Screen margins: 5% of width and 10% of height, e.g. 96 and 108 px on 1920x1080,
 				// beyond which steering outward is blocked.
-				screenX = Screen.width * 5 / 100;
-				screenY = Screen.height * 10 / 100;
+				screenMarginX = Screen.width * 5 / 100;
+				screenMarginY = Screen.height * 10 / 100;
 		}
 
 		protected override void OnTriggerEnter (Collider other)
@@ -62,7 +62,7 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 			Pause = true;
 			timer.Reset ();
 			timer.Start ();
-			((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).Target = CameraPivot;
+			Camera.main.GetComponent<TALTADORCameraController>().Target = CameraPivot;
 
 			// Runs one step immediately so the camera and ship state update in the boarding frame.
 			FixedUpdate ();
@@ -86,8 +86,8 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 	}
 
 	private void RiseShip(){
-		if (((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).Distance < CameraDistance)
-			((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).Distance += .1f;
+		if (Camera.main.GetComponent<TALTADORCameraController>().Distance < CameraDistance)
+			Camera.main.GetComponent<TALTADORCameraController>().Distance += .1f;
 		Spaceship.transform.Translate (0, .3f, 0);
 	}
 
@@ -125,11 +125,11 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 					}
 				if (FollowPath)
 					CameraPivot.GetComponent<ENKITweenSpeedAdjust> ().Play ();
-				((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).VerticalAlignment = 0;
-				((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).HorizontalAlignment = 1;
+				Camera.main.GetComponent<TALTADORCameraController>().VerticalAlignment = 0;
+				Camera.main.GetComponent<TALTADORCameraController>().HorizontalAlignment = 1;
 				// Snaps the camera distance to CameraDistance whenever it differs.
-				if (((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).Distance < CameraDistance || ((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).Distance > CameraDistance)
-						((TALTADORCameraController)Camera.main.GetComponent (typeof(TALTADORCameraController))).Distance = CameraDistance;
+				if (Camera.main.GetComponent<TALTADORCameraController>().Distance < CameraDistance || Camera.main.GetComponent<TALTADORCameraController>().Distance > CameraDistance)
+						Camera.main.GetComponent<TALTADORCameraController>().Distance = CameraDistance;
 				timer.Stop ();
 				Pause = false;
 		}
@@ -155,22 +155,22 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 					AnalogAxisY = Mathf.Abs (yAxis);
 			}
 
-			Vector3 v = (Camera.main.WorldToScreenPoint(Spaceship.transform.position));
+			Vector3 screenPos = Camera.main.WorldToScreenPoint(Spaceship.transform.position);
 			
 			// Near a screen edge only the component that would push further out is zeroed, so the
 			// ship can still move back in.
-			if (v.y < screenY) {
+			if (screenPos.y < screenMarginY) {
 				if (yAxis < 0)
 					yAxis = 0;
-			} else if (v.y > (Screen.height - screenY)) {
+			} else if (screenPos.y > (Screen.height - screenMarginY)) {
 				if (yAxis > 0)
 					yAxis = 0;
 			}
 			
-			if (v.x < screenX) {
+			if (screenPos.x < screenMarginX) {
 				if (xAxis < 0)
 					xAxis = 0;
-			} else if (v.x > Screen.width - screenX) {
+			} else if (screenPos.x > Screen.width - screenMarginX) {
 				if (xAxis > 0)
 					xAxis = 0;
 			}
@@ -199,20 +199,17 @@ public class TALTADORSpaceShipController : TALTADORCharacterController  {
 								return;
 						if (vertical) {
 								Vector3 velocity = Spaceship.rigidbody.velocity;
-								float desiredSpeed = speed;
 
 								// Impulse of mass times speed difference sets that velocity
 								// component straight to the target, e.g. mass 2, target 10,
 								// current 4 gives 12.
-								float finalForce = desiredSpeed - velocity.y;
+								float finalForce = speed - velocity.y;
 								finalForce = Spaceship.rigidbody.mass * finalForce;
 								Spaceship.rigidbody.AddForce (new Vector3 (0f, finalForce, 0f), ForceMode.Impulse);
 						} else {
 								Vector3 velocity = Spaceship.rigidbody.velocity;
 
-								float desiredSpeed = speed;
-
-								float finalForce = desiredSpeed - velocity.x;
+								float finalForce = speed - velocity.x;
 								finalForce = Spaceship.rigidbody.mass * finalForce;
 								Spaceship.rigidbody.AddForce (new Vector3 (finalForce, 0f, 0f), ForceMode.Impulse);
 						}
