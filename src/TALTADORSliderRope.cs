@@ -20,10 +20,10 @@ public class TALTADORSliderRope : MonoBehaviour {
 	}
 	
 	private TALTADORRopeScript rope;
-	private QuickRope2 rope2;
+	private QuickRope2 quickRope;
 	
 	private bool startSliding = false;
-	private int StartIndex = 0;
+	private int JointIndex = 0;
 	
 	private TALTADORCharacterController ctrl;
 	public GameObject HiddenSlider;
@@ -31,7 +31,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 	public SliderTypes SliderType;
 
 	
-	private float MoveIndex = 0f;
+	private float MoveFraction = 0f;
 	
 	public Vector3 Force = new Vector3(0,-10000,0);
 	Stopwatch timer = new Stopwatch();
@@ -40,7 +40,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 	
 	public Vector3 Offset = new Vector3(0.22f,-3.39f,0f);
 
-	private bool m_Allow = true;
+	private bool m_CanHang = true;
 
 	public event Action OnHangOnRopeEventHandler;
 	public event Action OnLeaveRopeEventHandler;
@@ -54,7 +54,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 		get{
 			if(rope!=null)
 				return rope.Joints;
-			else if(rope2!=null)
+			else if(quickRope!=null)
 					return null;
 				else
 					return null;
@@ -101,7 +101,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 	
 	void Start () {
 		if(rope==null) rope = GetComponent<TALTADORRopeScript>();
-		if(rope2==null) rope2 = GetComponent<QuickRope2>();
+		if(quickRope==null) quickRope = GetComponent<QuickRope2>();
 		
 		ctrl = FindObjectOfType(typeof(TALTADORCharacterController)) as TALTADORCharacterController;
 
@@ -127,24 +127,24 @@ public class TALTADORSliderRope : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Ignored while sliding, and for one second after EndSliding, because m_Allow is reset by
+	/// Ignored while sliding, and for one second after EndSliding, because m_CanHang is reset by
 	/// waitToAllowAgain.
 	/// </summary>
 	public void setJoint(GameObject joint)
 	{
-		if(startSliding || !m_Allow)
+		if(startSliding || !m_CanHang)
 			return;
 
-		m_Allow = false;
+		m_CanHang = false;
 		startSliding = true;
 		
 		
 		// A joint from another rope gives -1, and the next line then indexes out of range.
-		StartIndex = getJointIndex(joint);
+		JointIndex = getJointIndex(joint);
 		
-		MoveIndex = 0;
+		MoveFraction = 0;
 
-		HiddenSlider.transform.position = Joints[StartIndex].transform.position;
+		HiddenSlider.transform.position = Joints[JointIndex].transform.position;
 
 
 		if(SliderType != SliderTypes.ROPE_SLIDER)
@@ -183,7 +183,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 	IEnumerator waitToAllowAgain()
 	{
 		yield return new WaitForSeconds(1f);
-		m_Allow = true;
+		m_CanHang = true;
 	}
 	
 	/// <summary>
@@ -223,34 +223,34 @@ public class TALTADORSliderRope : MonoBehaviour {
 	/// </summary>
 	public GameObject AddForceToCurrentJoint()
 	{
-		float dist = Single.MaxValue;
+		float closestDistance = Single.MaxValue;
 		
-		GameObject gClosest = null;
-		foreach (var Joint in Joints) {
-			var dis = Vector3.Distance(HiddenSlider.transform.position, Joint.transform.position);
-			if(dis < dist)
+		GameObject closest = null;
+		foreach (var joint in Joints) {
+			var distance = Vector3.Distance(HiddenSlider.transform.position, joint.transform.position);
+			if(distance < closestDistance)
 			{
-				dist = dis;
-				gClosest = Joint;
+				closestDistance = distance;
+				closest = joint;
 			}
 		}
 		
-		if(gClosest!=null)
-			gClosest.GetComponent<Rigidbody>().AddForce(Force);
+		if(closest!=null)
+			closest.GetComponent<Rigidbody>().AddForce(Force);
 		
-		return gClosest;
+		return closest;
 	}
 
 	/// <summary>
-	/// Clamps StartIndex to the last joint before pushing. A negative index pushes nothing.
+	/// Clamps JointIndex to the last joint before pushing. A negative index pushes nothing.
 	/// </summary>
 	public void AddForceToCurrentJoint(float direction)
 	{
-		if(StartIndex>Joints.Length-1)
-			StartIndex = Joints.Length-1;
+		if(JointIndex>Joints.Length-1)
+			JointIndex = Joints.Length-1;
 		
-		if(StartIndex>=0 && StartIndex<Joints.Length)
-			Joints[StartIndex].GetComponent<Rigidbody>().AddForce(direction * Force);
+		if(JointIndex>=0 && JointIndex<Joints.Length)
+			Joints[JointIndex].GetComponent<Rigidbody>().AddForce(direction * Force);
 	}
 	
 	/// <summary>
@@ -259,44 +259,44 @@ public class TALTADORSliderRope : MonoBehaviour {
 	/// </summary>
 	public void MoveJoint(float val)
 	{
-		if(val<0 && MoveIndex>0) MoveIndex=0;
-		else if(val>0 && MoveIndex<0) MoveIndex=0;
+		if(val<0 && MoveFraction>0) MoveFraction=0;
+		else if(val>0 && MoveFraction<0) MoveFraction=0;
 		
 		float MaxIntegral = 4f;
-		MoveIndex += val / MaxIntegral;
-		StartIndex += Mathf.RoundToInt(MoveIndex);
+		MoveFraction += val / MaxIntegral;
+		JointIndex += Mathf.RoundToInt(MoveFraction);
 		
-		if(Mathf.RoundToInt(MoveIndex) != 0)
-			MoveIndex = 0;
+		if(Mathf.RoundToInt(MoveFraction) != 0)
+			MoveFraction = 0;
 	}
 	
 	void FixedUpdate () {
 		
 		if(startSliding)
 		{
-			float wd = 0;
+			float hangDrop = 0;
 			
 			// The && groups bind tighter than ||, so a valid index is enough. An index past the
 			// end also continues while a non-ROPE slider is still farther than |Offset.y| from the
 			// last joint.
-			if(StartIndex>=0 &&
-			   StartIndex<Joints.Length ||
+			if(JointIndex>=0 &&
+			   JointIndex<Joints.Length ||
 			   Vector3.Distance(HiddenSlider.transform.position,Joints[Joints.Length-1].transform.position)>Mathf.Abs(Offset.y) && SliderType!=SliderTypes.ROPE_SLIDER) //manual slider
 			{
 				if(SliderType != SliderTypes.ROPE_SLIDER)
 				{
-					var Joint = AddForceToCurrentJoint();
-					wd = Joint.transform.position.y - HiddenSlider.transform.position.y;
+					var joint = AddForceToCurrentJoint();
+					hangDrop = joint.transform.position.y - HiddenSlider.transform.position.y;
 					int index = Joints.Length-1;
 					// The index is clamped to the rope's joints, so an AUTO slider past the end keeps
-					// easing toward the end of the rope. wd keeps the slider at the hanging
+					// easing toward the end of the rope. hangDrop keeps the slider at the hanging
 					// joint's height.
-					HiddenSlider.transform.position =  Vector3.Lerp(HiddenSlider.transform.position, Joints[Mathf.Clamp(StartIndex,0,index)].gameObject.transform.position + new Vector3(0,wd,0),0.2f);
+					HiddenSlider.transform.position =  Vector3.Lerp(HiddenSlider.transform.position, Joints[Mathf.Clamp(JointIndex,0,index)].gameObject.transform.position + new Vector3(0,hangDrop,0),0.2f);
 					HiddenSlider.transform.position += Offset;
 				}
 				else if(SliderType == SliderTypes.ROPE_SLIDER)
 				{
-					HiddenSlider.transform.position =  Vector3.Lerp(HiddenSlider.transform.position,  Joints[StartIndex].gameObject.transform.position, 1);
+					HiddenSlider.transform.position =  Vector3.Lerp(HiddenSlider.transform.position,  Joints[JointIndex].gameObject.transform.position, 1);
 
 					// Mirrors the x offset with the player's facing.
 					ctrl.transform.localPosition = new Vector3(Offset.x * (int)ctrl.PlayerDirection, Offset.y, Offset.z);
@@ -315,19 +315,19 @@ public class TALTADORSliderRope : MonoBehaviour {
 				{
 					// Leaves the rope when past the end and near the last joint, or when moved
 					// before the first joint.
-					if(StartIndex >= Joints.Length // old pendulum condition
-					   && Vector3.Distance(HiddenSlider.transform.position,Joints[Joints.Length-1].transform.position)<Mathf.Abs(Offset.y)+Mathf.Abs(wd) 
-					   || StartIndex<0)
+					if(JointIndex >= Joints.Length // old pendulum condition
+					   && Vector3.Distance(HiddenSlider.transform.position,Joints[Joints.Length-1].transform.position)<Mathf.Abs(Offset.y)+Mathf.Abs(hangDrop) 
+					   || JointIndex<0)
 						EndSliding();
 				}
 				
 				if(SliderType==SliderTypes.AUTO_SLIDER)
 				{
-					StartIndex++;
+					JointIndex++;
 				}
-				else if(SliderType == SliderTypes.ROPE_SLIDER && StartIndex < Joints.Length-1)
+				else if(SliderType == SliderTypes.ROPE_SLIDER && JointIndex < Joints.Length-1)
 				{
-					StartIndex++;
+					JointIndex++;
 				}
 			}
 			
