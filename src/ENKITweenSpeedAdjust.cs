@@ -13,7 +13,7 @@ public class ENKITweenSpeedAdjust : MonoBehaviour {
 	private iTweenPath m_Path;
 	private bool m_Playing;
 	private float m_Distance;
-	private Vector3 m_Speed;
+	private Vector3 m_Velocity;
 
 	/// <summary>
 	/// How far along the path the object is. Setting it moves the object there.
@@ -34,7 +34,7 @@ public class ENKITweenSpeedAdjust : MonoBehaviour {
 	/// </summary>
 	public Vector3 CurrentSpeed
 	{
-		get { return m_Speed; }
+		get { return m_Velocity; }
 	}
 
 	void Awake()
@@ -50,7 +50,7 @@ public class ENKITweenSpeedAdjust : MonoBehaviour {
 	public void Stop()
 	{
 		m_Playing = false;
-		m_Speed = Vector3.zero;
+		m_Velocity = Vector3.zero;
 	}
 
 	/// <summary>
@@ -64,7 +64,7 @@ public class ENKITweenSpeedAdjust : MonoBehaviour {
 		Vector3 direction;
 		m_Distance += Speed * Time.fixedDeltaTime;
 		transform.position = pointAt(m_Distance, out direction);
-		m_Speed = direction * Speed;
+		m_Velocity = direction * Speed;
 
 		// The end of the path stops the object there.
 		if(m_Distance >= pathLength())
