@@ -8,7 +8,7 @@ using System.Collections;
 [ExecuteInEditMode]
 public class TALTADORBounceToTarget : MonoBehaviour {
 	
-	bool start = false;
+	bool bouncing = false;
     public bool UnFreezeZTemporarily = false;
     public bool FreezeUntilTarget = true;
     public bool ChangePlayerDirection = true;
@@ -44,14 +44,14 @@ public class TALTADORBounceToTarget : MonoBehaviour {
             return;
         if (FreezeUntilTarget)
             playerObject.GetComponent<TALTADORCharacterController>().UnFreeze();
-        start = false;
+        bouncing = false;
         // Restores the Z and rotation locks lifted in OnTriggerEnter.
         if (UnFreezeZTemporarily)
             playerObject.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
     }
 
 	void onComplete() {
-        start = false;
+        bouncing = false;
         playerObject.rigidbody.isKinematic = false;
 	}
 	
@@ -78,7 +78,7 @@ public class TALTADORBounceToTarget : MonoBehaviour {
                     PlayerDirection = TALTADORCharacterController.PlayerDirections.Direction_Left;
                 }
             }
-            start = true;
+            bouncing = true;
 		}
 	}
 
@@ -130,7 +130,7 @@ public class TALTADORBounceToTarget : MonoBehaviour {
 	/// mid-flight.
 	/// </summary>
 	void FixedUpdate () {
-        if (start && ChangePlayerDirection) {
+        if (bouncing && ChangePlayerDirection) {
             playerObject.GetComponent<TALTADORCharacterController>().PlayerDirection = PlayerDirection;
         }
 	}
