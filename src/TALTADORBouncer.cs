@@ -6,7 +6,7 @@ public class TALTADORBouncer : MonoBehaviour {
     public float Angle=45f;
     public bool FreezePlayer=false;
 
-    bool done=false;
+    bool bounced=false;
     // Use this for initialization
     void Start() {
 
@@ -20,16 +20,16 @@ public class TALTADORBouncer : MonoBehaviour {
 
     void OnCollisionExit(Collision other) {
         if (other.gameObject.tag == "Player") {
-            done = false;
+            bounced = false;
         }
     }
 
     void Bounce( Rigidbody body) {
 
         // Guards against several contacts in one touch; cleared again when the player leaves.
-        if (done)
+        if (bounced)
             return;
-        done = true;
+        bounced = true;
 
         // Motion is zeroed first so the launch does not depend on how the player arrived.
         body.velocity = new Vector3(0,0,0);
@@ -49,12 +49,12 @@ public class TALTADORBouncer : MonoBehaviour {
         float gN = Physics.gravity.y;
 
         float thetaRadians = Angle * Mathf.PI / 180.0f;
-        float cos = Mathf.Cos(thetaRadians) * Mathf.Cos(thetaRadians);
+        float cosSquared = Mathf.Cos(thetaRadians) * Mathf.Cos(thetaRadians);
         // Speed from the projectile-range formula for a launch at Angle reaching a target dx
         // across and dy away.
-        float vY = Mathf.Sqrt(Mathf.Abs(.5f * gN * dxabs * dxabs / (cos * dxabs * Mathf.Tan(thetaRadians) - dy * cos)));
+        float launchSpeed = Mathf.Sqrt(Mathf.Abs(.5f * gN * dxabs * dxabs / (cosSquared * dxabs * Mathf.Tan(thetaRadians) - dy * cosSquared)));
 
-        float vertical = vY * body.mass;
+        float vertical = launchSpeed * body.mass;
         float horizForce = vertical;
 
         float forward = vertical;
