@@ -10,7 +10,7 @@ public class TALTADORBubbleEngineBoost : MonoBehaviour {
     private bool activateTool;
 
 
-    private TALTADORBubbleController bCtrl;
+    private TALTADORBubbleController bubbleController;
     
     public enum BubbleEngineTools{
         Engine_Boost = 0,
@@ -30,7 +30,7 @@ public class TALTADORBubbleEngineBoost : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider other){
 		if(other.gameObject.tag == "BubbleShip"){
-            bCtrl = other.gameObject.GetComponent<TALTADORBubbleShip>().PlayerObject.GetComponent<TALTADORBubbleController>();
+            bubbleController = other.gameObject.GetComponent<TALTADORBubbleShip>().PlayerObject.GetComponent<TALTADORBubbleController>();
             if(ToolType==BubbleEngineTools.Engine_Boost) {
                 timer.Start();            
             }
@@ -44,20 +44,20 @@ public class TALTADORBubbleEngineBoost : MonoBehaviour {
 	
     void FixedUpdate() {
         if (ToolType == BubbleEngineTools.Engine_Boost) {
-            if (activateTool && bCtrl != null) {
+            if (activateTool && bubbleController != null) {
                 // For BoostTimeMS after pickup the ship gets an extra push and three-times engine
                 // particles, then particles go back to normal.
                 if (timer.ElapsedMilliseconds <BoostTimeMS) {
-                bCtrl.ExtraEngineBoost(BoostValue);
-                ParticleScaler[] partScale = BubbleShip.GetComponent<TALTADORBubbleShip>().GetComponentsInChildren<ParticleScaler>();
-                    foreach (ParticleScaler ps in partScale) {
+                bubbleController.ExtraEngineBoost(BoostValue);
+                ParticleScaler[] scalers = BubbleShip.GetComponent<TALTADORBubbleShip>().GetComponentsInChildren<ParticleScaler>();
+                    foreach (ParticleScaler ps in scalers) {
                         ps.particleScale = 3;
                     }
                 }
                 else {
                 activateTool = false;
-                ParticleScaler[] partScale = BubbleShip.GetComponent<TALTADORBubbleShip>().GetComponentsInChildren<ParticleScaler>();
-                    foreach (ParticleScaler ps in partScale) {
+                ParticleScaler[] scalers = BubbleShip.GetComponent<TALTADORBubbleShip>().GetComponentsInChildren<ParticleScaler>();
+                    foreach (ParticleScaler ps in scalers) {
                         ps.particleScale = 1;
                     }
                 }
