@@ -15,10 +15,10 @@ public class TALTADORSinkHoleGravity : MonoBehaviour {
 			float distance = Vector3.Distance(other.gameObject.transform.position,transform.position);
 			// Strength falls with distance: at -4 and distance 2 the impulse is -4 each physics
 			// step; at distance 0 it divides by zero.
-			float u = 2* GravityStrength / distance;
+			float strength = 2* GravityStrength / distance;
 			Vector3 direction = other.gameObject.transform.position - transform.position;
 			direction.Normalize();
-			other.gameObject.rigidbody.AddForce(direction*u,ForceMode.Impulse);
+			other.gameObject.rigidbody.AddForce(direction*strength,ForceMode.Impulse);
 		}
 	}
 	// Update is called once per frame
