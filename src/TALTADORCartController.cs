@@ -10,7 +10,7 @@ public class TALTADORCartController : MonoBehaviour
 
 	bool previousGrounded = false;
 	bool jumped = false;
-	bool done = false; //We allow the player to leave the cart only once
+	bool released = false; //We allow the player to leave the cart only once
 
     // returns if the player is grounded (with a raycast)
     public bool isGrounded
@@ -58,14 +58,14 @@ public class TALTADORCartController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gives control back and sets done, which turns off all later enter, stay and exit handling,
+	/// Gives control back and sets released, which turns off all later enter, stay and exit handling,
 	/// so the cart can only be left once.
 	/// </summary>
 	public void ReleasePlayer() {
 		if (playerObject != null) {
 			playerObject.GetComponent<TALTADORCharacterController>().UnFreeze();
 		}
-		done = true;
+		released = true;
 		if(TALTADORGameData.IsTouchEnabled) {
             TALTADORGameData.ContextMenuController.JoystickContainer.SetActive(true);
 		}
@@ -75,7 +75,7 @@ public class TALTADORCartController : MonoBehaviour
 	//We lock the player in the cart, and display the described controls
 	void OnTriggerEnter(Collider other)
 	{
-		if(done) { return ; }
+		if(released) { return ; }
 		
 		if (other.gameObject.tag == "Player") {
 			playerObject = other.gameObject;
@@ -91,7 +91,7 @@ public class TALTADORCartController : MonoBehaviour
 	}
 	
 	void OnTriggerStay(Collider other) {
-		if(done) { return ; }
+		if(released) { return ; }
 		
 		if (other.gameObject.tag == "Player" && isPlayerInside) {
 			other.gameObject.GetComponent<TALTADORCharacterController>().PlayerDirection = 
@@ -101,7 +101,7 @@ public class TALTADORCartController : MonoBehaviour
 	
 	void OnTriggerExit(Collider other)
 	{
-		if (done) { return; }
+		if (released) { return; }
 
 		// The player is only released on trigger exit when not touching the cart body.
 		if (other.gameObject.tag == "Player" && !isPlayerInside) {
