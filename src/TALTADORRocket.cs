@@ -12,7 +12,7 @@ public class TALTADORRocket : MonoBehaviour {
 	public GameObject DockingPosition{get;set;}
 	public GameObject ParentShip;
 
-	private bool waitToActivate;
+	private bool waitToReload;
 	
 	
 	void OnTriggerEnter(Collider other)
@@ -82,7 +82,7 @@ public class TALTADORRocket : MonoBehaviour {
 		{
 		if(renderer.isVisible)
 		   {
-				waitToActivate=true;
+				waitToReload=true;
 				return;
 				}
 		   }
@@ -114,11 +114,11 @@ public class TALTADORRocket : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 	
-		if(waitToActivate)
+		if(waitToReload)
 		{
 		if(!renderer.isVisible)
 		   {
-				waitToActivate=false;
+				waitToReload=false;
 				reload();
 				}
 		}
