@@ -74,14 +74,14 @@ public class TALTADORBubbleShip : MonoBehaviour {
         PlayerObject.GetComponent<TALTADORBubbleController>().Die();        
         BreakableGlass.SetActive(true);
         FullGlass.SetActive(false);
-        foreach (GameObject gm in Cracks) {
-            gm.SetActive(false);
+        foreach (GameObject crack in Cracks) {
+            crack.SetActive(false);
         }
         Destroy(rigidbody);
-        Rigidbody[] rb = BreakableGlass.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] pieces = BreakableGlass.GetComponentsInChildren<Rigidbody>();
 
-        foreach (Rigidbody r in rb) {           
-                r.AddExplosionForce(ExplosionForce, r.gameObject.transform.position, 3);            
+        foreach (Rigidbody piece in pieces) {           
+                piece.AddExplosionForce(ExplosionForce, piece.gameObject.transform.position, 3);            
         }
     }
     // Update is called once per frame
