@@ -62,7 +62,6 @@ public class PlayerTests : GameTest
 		return slider;
 	}
 
-	// J1
 	[Fact]
 	public void RightKeyRunsThePlayerRightReleasingStandsAndTheJoystickRunsItLeft()
 	{
@@ -81,7 +80,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(TALTADORCharacterController.PlayerDirections.Direction_Left, player.PlayerDirection);
 	}
 
-	// J2, with the wall's friction while sliding down it
+	// Also the wall's friction while sliding down it
 	[Fact]
 	public void JumpLeavesTheGroundOnlyAndAWallJumpPushesOffTheWall()
 	{
@@ -107,7 +106,6 @@ public class PlayerTests : GameTest
 		Assert.Equal(TALTADORCharacterController.PlayerDirections.Direction_Left, player.PlayerDirection);
 	}
 
-	// J3
 	[Fact]
 	public void TheSwordKillsAnEnemyDuringTheAttack()
 	{
@@ -130,7 +128,6 @@ public class PlayerTests : GameTest
 		Assert.False(player.Death);
 	}
 
-	// J4
 	[Theory]
 	[InlineData(typeof(TALTADOR3DEnemyController))]
 	[InlineData(typeof(TALTADORRunAwayEnemy))]
@@ -145,7 +142,6 @@ public class PlayerTests : GameTest
 		Assert.False(player.Death);
 	}
 
-	// J5
 	[Fact]
 	public void AnExtraLifeAbsorbsOneHitAndTheNextEnemyStaticKills()
 	{
@@ -165,7 +161,6 @@ public class PlayerTests : GameTest
 		Assert.Contains(UnityAnalytics.Events, e => e.Name == "LostInLevel");
 	}
 
-	// J6
 	[Fact]
 	public void AManualSliderRopeCarriesThePlayerBothWaysAndReleasesOnJump()
 	{
@@ -219,7 +214,6 @@ public class PlayerTests : GameTest
 		Assert.True(player.transform.position.y > 3f && !player.isGrounded);
 	}
 
-	// J7
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -238,7 +232,6 @@ public class PlayerTests : GameTest
 		Assert.True(player.transform.position.y > 3f);
 	}
 
-	// J8
 	[Fact]
 	public void TheFastPlatformCarriesThePlayerToItsEndAndReleasesIt()
 	{

@@ -33,7 +33,7 @@ public class VehicleTests : GameTest
 		return go;
 	}
 
-	// ---- J9 bubble ship ----
+	// ---- bubble ship ----
 
 	static TALTADORBubbleController diver;
 	static TALTADORBubbleShip bubble;
@@ -164,7 +164,7 @@ public class VehicleTests : GameTest
 		Assert.True(diver.Death);
 	}
 
-	// ---- J11 mine cart ----
+	// ---- mine cart ----
 
 	static TALTADORCartController cart;
 
@@ -246,7 +246,7 @@ public class VehicleTests : GameTest
 		Assert.False(TALTADORGameData.MainCharacterController.TrackKills);
 	}
 
-	// ---- J10 spaceship ----
+	// ---- spaceship ----
 
 	static TALTADORSpaceShipController pilot;
 	static TALTADORSpaceship ship;
