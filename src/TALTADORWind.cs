@@ -9,21 +9,21 @@ public class TALTADORWind : MonoBehaviour {
 	public float MinWindForce;
 	public float MaxWindForce;
 
-	private SphereCollider col;
+	private SphereCollider sphere;
 
 	// Use this for initialization
 	void Start () {
-		col = GetComponent<SphereCollider>();
+		sphere = GetComponent<SphereCollider>();
 	}
 	
 	void checkObjects(){
 		// Uses the unscaled collider radius, so a scaled transform does not change the affected
 		// area.
-		Collider[] cols = Physics.OverlapSphere(transform.position, this.col.radius);
+		Collider[] cols = Physics.OverlapSphere(transform.position, this.sphere.radius);
 		foreach(Collider c in cols)
 		{
 			if(c.rigidbody!=null)
-				c.rigidbody.AddExplosionForce(Random.RandomRange(MinWindForce,MaxWindForce),transform.position, this.col.radius);
+				c.rigidbody.AddExplosionForce(Random.RandomRange(MinWindForce,MaxWindForce),transform.position, this.sphere.radius);
 			
 		}
 	}
