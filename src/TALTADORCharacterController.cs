@@ -1687,10 +1687,10 @@ public class TALTADORCharacterController : MonoBehaviour
         // before, so it is the one restored after zero-friction ground.
         collider.material = (PhysicMaterial)Resources.Load("Max Friction");
 
-        GameObject obj = getKnightObject();
+        GameObject knight = getKnightObject();
 
-		if(obj.GetComponent<TALTADORPlayerAnimSounds>() == null){
-            obj.gameObject.AddComponent<TALTADORPlayerAnimSounds>();
+		if(knight.GetComponent<TALTADORPlayerAnimSounds>() == null){
+            knight.gameObject.AddComponent<TALTADORPlayerAnimSounds>();
 		}
 
 		camCtrl = Camera.main.GetComponent<TALTADORCameraController>();		
