@@ -265,7 +265,7 @@ public class LevelObjectTests : GameTest
 		Assert.Equal(-1f, stairs.transform.forward.x, 3);
 	}
 
-	/// <summary>The steam vent (its entry timer is mended here): the first push on each entry is not cut short.</summary>
+	/// <summary>J7's steam vent (its entry timer is mended here): the first push on each entry is not cut short.</summary>
 	[Fact]
 	public void SteamVentGivesItsFirstPushOnEveryEntry()
 	{

@@ -62,6 +62,7 @@ public class PlayerTests : GameTest
 		return slider;
 	}
 
+	// J1
 	[Fact]
 	public void RightKeyRunsThePlayerRightReleasingStandsAndTheJoystickRunsItLeft()
 	{
@@ -80,7 +81,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(TALTADORCharacterController.PlayerDirections.Direction_Left, player.PlayerDirection);
 	}
 
-	// Also the wall's friction while sliding down it
+	// J2, with the wall's friction while sliding down it
 	[Fact]
 	public void JumpLeavesTheGroundOnlyAndAWallJumpPushesOffTheWall()
 	{
@@ -106,6 +107,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(TALTADORCharacterController.PlayerDirections.Direction_Left, player.PlayerDirection);
 	}
 
+	// J3
 	[Fact]
 	public void TheSwordKillsAnEnemyDuringTheAttack()
 	{
@@ -128,6 +130,7 @@ public class PlayerTests : GameTest
 		Assert.False(player.Death);
 	}
 
+	// J4
 	[Theory]
 	[InlineData(typeof(TALTADOR3DEnemyController))]
 	[InlineData(typeof(TALTADORRunAwayEnemy))]
@@ -142,6 +145,7 @@ public class PlayerTests : GameTest
 		Assert.False(player.Death);
 	}
 
+	// J5
 	[Fact]
 	public void AnExtraLifeAbsorbsOneHitAndTheNextEnemyStaticKills()
 	{
@@ -161,6 +165,7 @@ public class PlayerTests : GameTest
 		Assert.Contains(UnityAnalytics.Events, e => e.Name == "LostInLevel");
 	}
 
+	// J6
 	[Fact]
 	public void AManualSliderRopeCarriesThePlayerBothWaysAndReleasesOnJump()
 	{
@@ -214,6 +219,7 @@ public class PlayerTests : GameTest
 		Assert.True(player.transform.position.y > 3f && !player.isGrounded);
 	}
 
+	// J7
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -232,6 +238,7 @@ public class PlayerTests : GameTest
 		Assert.True(player.transform.position.y > 3f);
 	}
 
+	// J8
 	[Fact]
 	public void TheFastPlatformCarriesThePlayerToItsEndAndReleasesIt()
 	{

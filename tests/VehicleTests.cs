@@ -33,7 +33,7 @@ public class VehicleTests : GameTest
 		return go;
 	}
 
-	// ---- bubble ship ----
+	// ---- J9 bubble ship ----
 
 	static TALTADORBubbleController diver;
 	static TALTADORBubbleShip bubble;
@@ -164,7 +164,7 @@ public class VehicleTests : GameTest
 		Assert.True(diver.Death);
 	}
 
-	// ---- mine cart ----
+	// ---- J11 mine cart ----
 
 	static TALTADORCartController cart;
 
@@ -246,7 +246,7 @@ public class VehicleTests : GameTest
 		Assert.False(TALTADORGameData.MainCharacterController.TrackKills);
 	}
 
-	// ---- spaceship ----
+	// ---- J10 spaceship ----
 
 	static TALTADORSpaceShipController pilot;
 	static TALTADORSpaceship ship;
