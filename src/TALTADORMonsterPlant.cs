@@ -26,7 +26,7 @@ public class TALTADORMonsterPlant : MonoBehaviour {
 		TongueRope.OnHangOnRopeEventHandler += TongueRope_OnHangOnRopeEventHandler;
 		TongueRope.OnLeaveRopeEventHandler += TongueRope_OnLeaveRopeEventHandler;
 
-		TALTADORCharacterController ctrl = FindObjectOfType(typeof(TALTADORCharacterController)) as TALTADORCharacterController;
+		TALTADORCharacterController ctrl = FindObjectOfType<TALTADORCharacterController>();
 		if(ctrl!=null)
 			playerObject = ctrl.gameObject;
 

@@ -103,7 +103,7 @@ public class TALTADORSliderRope : MonoBehaviour {
 		if(rope==null) rope = GetComponent<TALTADORRopeScript>();
 		if(quickRope==null) quickRope = GetComponent<QuickRope2>();
 		
-		ctrl = FindObjectOfType(typeof(TALTADORCharacterController)) as TALTADORCharacterController;
+		ctrl = FindObjectOfType<TALTADORCharacterController>();
 
 		Sliders.Add(this);
 	}
