@@ -58,11 +58,9 @@ public class TALTADORBubbleShip : MonoBehaviour {
             }
             else if (hits >= Cracks.Length) {                
                 DestroyShip();
-                if (!dead) {
-                    audio.volume = TALTADORDontDestroy.SfxVolume;
-                    audio.Play();
-                    dead = true;
-                }
+                audio.volume = TALTADORDontDestroy.SfxVolume;
+                audio.Play();
+                dead = true;
             }
         }
     }

@@ -1074,7 +1074,7 @@ public class TALTADORCharacterController : MonoBehaviour
 		if (allowHit == false) {
 			return;
 		}
-		if(ExtraLife != null && allowHit == true)
+		if(ExtraLife != null)
 		{
 			loseExtraLife();
 			return;
